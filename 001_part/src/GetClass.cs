@@ -1,0 +1,30 @@
+using Boo.Lang.Runtime;
+
+[System.Serializable]
+public class GetClass : UnityEngine.MonoBehaviour
+{
+	public UnityEngine.GameObject cible;
+
+	public float preclasse;
+
+	public bool switchy;
+
+	public GetClass()
+	{
+	}
+
+	public virtual void Update()
+	{
+		if (((UnityEngine.Component)this).tag == "Cible" && !switchy)
+		{
+			Definir();
+		}
+	}
+
+	public virtual void Definir()
+	{
+		switchy = true;
+		preclasse = cible.transform.localScale.x / 5000;
+		UnityEngine.Debug.Log((object)RuntimeServices.op_Addition("preclasse vaut ", (object)preclasse));
+	}
+}

@@ -1,0 +1,22 @@
+[System.Serializable]
+public class ReverseYawSpinnerGentle : UnityEngine.MonoBehaviour
+{
+	public ReverseYawSpinnerGentle()
+	{
+	}
+
+	public virtual void Update()
+	{
+		((UnityEngine.Component)this).transform.Rotate((float)0, -0.05f, (float)0);
+	}
+
+	public virtual void OnBecameVisible()
+	{
+		((UnityEngine.Behaviour)this).enabled = true;
+	}
+
+	public virtual void OnBecameInvisible()
+	{
+		((UnityEngine.Behaviour)this).enabled = false;
+	}
+}

@@ -1,0 +1,45 @@
+using System.Collections;
+using System.Globalization;
+using System.IO;
+using Boo.Lang.Runtime;
+using UnityEngine;
+
+[System.Serializable]
+public class Score4 : UnityEngine.MonoBehaviour
+{
+	public string fileName;
+
+	public GameObject centraliseurNoir;
+
+	public Score4()
+	{
+		fileName = "Magnitude4.txt";
+	}
+
+	public virtual void Start()
+	{
+		Actualiser();
+	}
+
+	public virtual System.Collections.IEnumerator Wait()
+	{
+		yield return new WaitForSeconds((float)10);
+		Actualiser();
+	}
+
+	public virtual void Actualiser()
+	{
+		StreamReader streamReader = new StreamReader(fileName);
+		string text = streamReader.ReadToEnd();
+		streamReader.Close();
+		Debug.Log((object)text);
+		float num = float.Parse(text, (System.IFormatProvider)CultureInfo.InvariantCulture.NumberFormat);
+		if (num < 0 || num > 10f || num == 0)
+		{
+			num = 0;
+			Debug.Log((object)"le code était différent des normes et a été transformé en 0.0");
+		}
+		RuntimeServices.SetProperty(centraliseurNoir.GetComponent("CentraliseurNoir"), "score4", (object)num);
+		((UnityEngine.MonoBehaviour)this).StartCoroutine(Wait());
+	}
+}

@@ -1,0 +1,30 @@
+using System;
+using System.Collections;
+using UnityEngine;
+
+[Serializable]
+public class TimedDeletSpells : MonoBehaviour
+{
+    public   bool switchOn;
+    public   float timeLine;
+    public   bool switchMode;
+    public   bool alphaOn;
+    private  bool appuis;
+
+    public TimedDeletSpells()
+    {
+        this.switchOn = true;
+        this.timeLine = 10f;
+    }
+
+    public IEnumerator Start()
+    {
+        var cond = true;
+        if (this.switchOn == cond) this.appuis = true;
+        if (!this.switchOn)
+            {
+                yield return new WaitForSeconds(this.timeLine);
+                UnityEngine.Object.Destroy(this.gameObject);
+            }
+    }
+}
