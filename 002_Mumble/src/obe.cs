@@ -851,16 +851,16 @@ public class obe : MonoBehaviour
 
                             if (formal_wings == 1)
                             {
-                                GameObject formal_wings = Tools_modele.FindInChildren(formelRemote, "FaeAiles");
-                                if (formal_wings != null)
+                                GameObject formal_wings_go = Tools_modele.FindInChildren(formelRemote, "FaeAiles");
+                                if (formal_wings_go != null)
                                 {
-                                    formal_wings.SetActive(true);
+                                    formal_wings_go.SetActive(true);
                                 }
                             }
                             else
                             {
-                                GameObject formal_wings = Tools_modele.FindInChildren(formelRemote, "FaeAiles");
-                                if (formal_wings != null && formal_wings.activeSelf)
+                                GameObject formal_wings_go = Tools_modele.FindInChildren(formelRemote, "FaeAiles");
+                                if (formal_wings_go != null && formal_wings_go.activeSelf)
                                 {
                                     GameObject ether_wings = Tools_modele.FindInChildren(remoteEthericCreature, "FaeAiles");
                                     if (ether_wings != null)

@@ -5,7 +5,7 @@ namespace UnityEngine
 {
 	public enum EventType { MouseDown, MouseUp, KeyDown, KeyUp, Repaint, Layout }
 
-	public class Event
+	public partial class Event
 	{
 		public static Event current { get; internal set; }
 		public EventType type { get; set; }

@@ -181,6 +181,7 @@ namespace UnityEngine
 			foreach (var p in touching.Where(p => !now.Contains(p)).ToList()) if (p.Item1 && p.Item2) Send(p, "OnTriggerExit");
 			touching.Clear();
 			touching.UnionWith(now);
+			StepCollisions();
 		}
 		static void Send((Collider t, Collider o) p, string msg)
 		{

@@ -9,21 +9,37 @@ namespace UnityEngine.Events
 {
 	public delegate void UnityAction();
 	public delegate void UnityAction<T0>(T0 arg0);
-	public class UnityEvent
+	public abstract class UnityEventBase
 	{
-		readonly List<UnityAction> calls = new List<UnityAction>();
+		// Instantiate copies an event: a listener that is a method of a copied component calls the copy's method.
+		internal UnityEventBase CopyFor(Func<object, object> map)
+		{
+			var copy = (UnityEventBase)MemberwiseClone();
+			copy.Calls = new List<Delegate>();
+			foreach (var c in Calls)
+			{
+				var t = c.Target == null ? null : map(c.Target);
+				copy.Calls.Add(t == null || t == c.Target ? c : Delegate.CreateDelegate(c.GetType(), t, c.Method));
+			}
+			return copy;
+		}
+		internal List<Delegate> Calls = new List<Delegate>();
+	}
+	public class UnityEvent : UnityEventBase
+	{
+		List<Delegate> calls { get { return Calls; } }
 		public void AddListener(UnityAction a) { calls.Add(a); }
 		public void RemoveListener(UnityAction a) { calls.Remove(a); }
 		public void RemoveAllListeners() { calls.Clear(); }
-		public void Invoke() { foreach (var c in calls.ToArray()) c(); }
+		public void Invoke() { foreach (UnityAction c in calls.ToArray()) c(); }
 	}
-	public class UnityEvent<T0>
+	public class UnityEvent<T0> : UnityEventBase
 	{
-		readonly List<UnityAction<T0>> calls = new List<UnityAction<T0>>();
+		List<Delegate> calls { get { return Calls; } }
 		public void AddListener(UnityAction<T0> a) { calls.Add(a); }
 		public void RemoveListener(UnityAction<T0> a) { calls.Remove(a); }
 		public void RemoveAllListeners() { calls.Clear(); }
-		public void Invoke(T0 v) { foreach (var c in calls.ToArray()) c(v); }
+		public void Invoke(T0 v) { foreach (UnityAction<T0> c in calls.ToArray()) c(v); }
 	}
 }
 
@@ -181,7 +197,7 @@ namespace UnityEngine.UI
 		float v;
 		public float value { get { return v; } set { if (v == value) return; v = value; onValueChanged.Invoke(value); } }
 	}
-	public class ScrollRect : UIBehaviour
+	public partial class ScrollRect : UIBehaviour
 	{
 		public float verticalNormalizedPosition { get; set; } = 1f;
 		public float horizontalNormalizedPosition { get; set; }

@@ -183,6 +183,7 @@ namespace UnityEngine
 		{
 			if (v == null) return null;
 			if (v is Object o) return map.TryGetValue(o, out var m) ? m : o;
+			if (v is Events.UnityEventBase ev) return ev.CopyFor(x => map.TryGetValue(x, out var y) ? y : x);
 			if (v is Array a)
 			{
 				var n = Array.CreateInstance(a.GetType().GetElementType(), a.Length);
