@@ -13,7 +13,7 @@ using Sfs2X.Logging;
 /// when 152 switched off, turn everything off to allow client from moving from robot to humanoid
 /// </summary>
 [ExecuteInEditMode]
-public class DB_SeatOnMyOwnRobot : MonoBehaviour 
+public class DB_SeatOnMyOwnRobot : DB_SeatOnMyOwnObject 
 {
     public Vector3 controllerCenterOn;
     public GUISkin gSkin;
@@ -230,7 +230,7 @@ public class DB_SeatOnMyOwnRobot : MonoBehaviour
 
     }
 
-    public void OffSeat() //for the player
+    public override void OffSeat() //for the player
     {
         if (seatBusy)
         {

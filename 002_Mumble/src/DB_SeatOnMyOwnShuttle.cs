@@ -6,7 +6,7 @@ using Sfs2X.Requests;
 using Sfs2X.Entities.Data;
 
 [ExecuteInEditMode]
-public class DB_SeatOnMyOwnShuttle: MonoBehaviour {
+public class DB_SeatOnMyOwnShuttle: DB_SeatOnMyOwnObject {
 
 	public int maxCamDistance = 10000;
 	public int maxCamDistanceOff = 10000;
@@ -155,7 +155,7 @@ public class DB_SeatOnMyOwnShuttle: MonoBehaviour {
 	}// fin method controler_shuttle_off()
 	
 	
-	public void OffSeat() {
+	public override void OffSeat() {
 		if( seatBusy) { 
 			SendNetworkLastShuttleState() ;
 			MakeThePlayerFree() ;

@@ -7,7 +7,7 @@ using Sfs2X.Requests;
 using Sfs2X.Entities.Data;
 
 [ExecuteInEditMode]
-public class DB_SeatOnMyOwnUnicorn: MonoBehaviour {
+public class DB_SeatOnMyOwnUnicorn: DB_SeatOnMyOwnObject {
 
 	private float controllerradius_off ;
 	public float offsetY_seat_player = -0.45f ;
@@ -203,7 +203,7 @@ public class DB_SeatOnMyOwnUnicorn: MonoBehaviour {
 
 
 	
-	public void OffSeat() {
+	public override void OffSeat() {
 		if( seatBusy) { 
 			SendNetworkLastUnicornState() ;
 			MakeThePlayerFree() ;
