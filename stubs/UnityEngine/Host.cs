@@ -56,6 +56,7 @@ namespace UnityEngine
 			foreach (var b in World.Running()) Messages.Call(b, "Update");
 			Coroutines.Resume(Coroutines.Phase.Update);
 			foreach (var b in World.Running()) Messages.Call(b, "LateUpdate");
+			Visibility.Step();
 			foreach (var b in World.Running()) if (Messages.Has(b, "OnGUI")) GUI.Run(b);
 			guiClick = null;
 			Coroutines.Resume(Coroutines.Phase.End);

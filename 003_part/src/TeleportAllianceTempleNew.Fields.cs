@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public partial class TeleportAllianceTempleNew
+{
+	public Transform destination;
+
+	private GameObject cam;
+}
