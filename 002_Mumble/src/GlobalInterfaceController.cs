@@ -40,7 +40,7 @@ public class GlobalInterfaceController : MonoBehaviour {
 	// Update is called once per frame
 	void Update () {
 		// Activation désactivation de l'interface 
-		if(Event.current.modifiers == (EventModifiers.Control | EventModifiers.Alt))
+		if(Input.GetKey(KeyCode.LeftControl) && Input.GetKey(KeyCode.LeftAlt) && (Input.GetKeyDown(KeyCode.LeftControl) || Input.GetKeyDown(KeyCode.LeftAlt)))
 		{
 			if(Current_panel.activeSelf)	Current_panel.SetActive(false);
 			else							Current_panel.SetActive(true);
