@@ -2,6 +2,7 @@
 using System;
 using System.Collections.Generic;
 using System.Globalization;
+using System.Linq;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
@@ -56,6 +57,8 @@ static class Example
 
     static GameObject Find(string name)
     {
-        return GameObject.Find(name) ?? throw new ArgumentException("no active object named '" + name + "'");
+        // else a menu button, by its label
+        return GameObject.Find(name) ?? UnityEngine.Object.FindObjectsOfType<Button>().FirstOrDefault(b => b.GetComponentInChildren<Text>()?.text == name)?.gameObject
+            ?? throw new ArgumentException("no active object or button named '" + name + "'");
     }
 }

@@ -100,6 +100,7 @@ public class DB_DefineLocalPlayer_02 : MonoBehaviour {
                 StaticSwitches.levelCode = levCode;
 
                 if (!created) {
+                    x = transform.position.x; y = transform.position.y; z = transform.position.z;
                     CreateLocalPlayer(db_avG, av_typ);
                     created = true;
                 }

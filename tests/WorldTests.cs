@@ -1,0 +1,166 @@
+using System;
+using System.Linq;
+using Sfs2X;
+using Sfs2X.Entities.Data;
+using Sfs2X.Requests;
+using Sfs2X.Util;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+using Xunit;
+
+[Collection("engine")]
+public class WorldTests : IDisposable
+{
+    readonly GameServer.Server server = new GameServer.Server("127.0.0.1", 9933, 0);
+    GameObject player;
+
+    public WorldTests()
+    {
+        Host.Reset();
+        Host.Echo = false;
+        StaticSwitches.multiscene_on = false;
+        AudioListener.volume = 1f;
+        server.Start();
+        SFS_Login.serverIP = "127.0.0.1";
+        Scenes.Register();
+        SceneManager.LoadScene("login");
+        Host.Frame();
+        Host.Frame();
+    }
+
+    public void Dispose() { server.Stop(); }
+
+    // The login as a person makes it: the first frames of scene_multi_00 follow.
+    void LogIn()
+    {
+        Host.Type(GameObject.Find("usernameField"), "Alice");
+        Host.Click(GameObject.Find("avatarM_B"));
+        Until(() => Loaded("scene_multi_00"));
+        player = GameObject.Find("LocalPlayer");
+    }
+
+    // Until the scene is there and its loading panel closed.
+    static void Enter(string scene)
+    {
+        Until(() => SceneManager.GetActiveScene().name == scene && !Panel().activeSelf);
+    }
+
+    // Frames until the condition holds (at most 20 s), and one more for the load to end.
+    static void Until(Func<bool> done)
+    {
+        for (int i = 0; i < 1000 && !done(); i++) Host.Frame();
+        Assert.True(done());
+        Host.Frame();
+    }
+
+    static bool Loaded(string scene) { return Host.Log.Contains("LoadScene " + scene); }
+
+    string RoomOf(string name) { return server.Rooms.FirstOrDefault(r => r.UserList.Any(u => u.Name.Trim() == name))?.Name; }
+
+    static GameObject Panel() { return GameObject.Find("CanvasLoadingImage").GetComponent<PanelLoading>().Panel_loading; }
+
+    static void ClickLabel(string label)
+    {
+        Host.Click(UnityEngine.Object.FindObjectsOfType<Button>().First(b => b.GetComponentInChildren<Text>()?.text == label).gameObject);
+    }
+
+    static bool Near(Vector3 a, Vector3 b) { return Vector3.Distance(a, b) < 0.01f; }
+
+    [Fact]
+    public void FirstSceneLoadsBehindLoadingPanelAndJoinsItsRoom()
+    {
+        LogIn();
+        Assert.True(Panel().activeSelf);
+        Assert.Equal("loading_garden", Panel().GetComponent<Image>().sprite.name);
+        Host.Run(0.3f);
+        Assert.StartsWith("Loading .", GameObject.Find("TextLoading").GetComponent<Text>().text);
+        Assert.Contains(server.Rooms, r => r.Name == "garden");
+        Host.Run(4f);
+        Assert.Equal(0f, AudioListener.volume);
+        Until(() => Loaded("garden"));
+        Assert.Equal("garden", SceneManager.GetActiveScene().name);
+        Assert.Same(player, GameObject.Find("LocalPlayer"));
+        Assert.Equal("garden", RoomOf("Alice"));
+    }
+
+    [Fact]
+    public void RoomJoinSpawnsPlayerBuildsAvatarAndClosesPanel()
+    {
+        var bob = new SmartFox();
+        bob.Connect(new ConfigData { Zone = server.Zone });
+        server.AddAccount(" Bob  ", "Bob", "F", "C");
+        bob.Send(new LoginRequest(" Bob  ", "Bob"));
+        bob.Send(new JoinRoomRequest("garden"));
+        var ship = new SFSObject();
+        ship.PutUtfString("shipID", "Ship_01");
+        ship.PutInt("nb_seats", 2);
+        bob.Send(new ExtensionRequest("LaPo", ship));
+        LogIn();
+        Until(() => Loaded("garden"));
+        Host.Run(4.8f);
+        Assert.True(Panel().activeSelf);
+        Assert.Equal(0f, AudioListener.volume);
+        Host.Run(0.4f);
+        var spheres = GameObject.Find("SpawnPointGroup_RaceBlanche").GetComponentsInChildren<Transform>().Where(t => t.name == "Sphere");
+        Assert.Contains(spheres, s => Near(s.position, player.transform.position));
+        var avatar = player.transform.Find("RaceBlancheM(Clone)");
+        Assert.NotNull(avatar);
+        Assert.True(Near(avatar.position, player.transform.position));
+        Assert.NotNull(GameObject.Find("remote_" + bob.MySelf.Id));
+        Assert.NotNull(GameObject.Find("Ship_01"));
+        Assert.Equal("Sky_Day", RenderSettings.skybox.name);
+        Assert.False(Panel().activeSelf);
+        Assert.Equal(1f, AudioListener.volume);
+    }
+
+    [Fact]
+    public void PortalAndSceneMenuChangeScene()
+    {
+        LogIn();
+        Enter("garden");
+        Host.Click(GameObject.Find("Portal_temple"));
+        Host.Run(1f);
+        GameObject.Find("NetworkController").GetComponent<MultiSceneControler>().teleport_to_scene("Garden");
+        Enter("temple");
+        Assert.Equal("temple", RoomOf("Alice"));
+        Assert.Equal(1, Host.Log.Count(l => l == "LoadScene garden"));
+        ClickLabel("Scenes");
+        ClickLabel("Garden");
+        Enter("garden");
+        Assert.Equal(2, Host.Log.Count(l => l == "LoadScene garden"));
+        Assert.Equal("garden", RoomOf("Alice"));
+        Host.Axis("Vertical", 1f);
+        Until(() => Host.Log.Count(l => l == "LoadScene temple") == 2);
+        Host.Axis("Vertical", 0f);
+        Enter("temple");
+        Assert.Equal("temple", RoomOf("Alice"));
+    }
+
+    [Fact]
+    public void LostConnectionReturnsToLoginWithoutKeptObjects()
+    {
+        LogIn();
+        Enter("garden");
+        var network = GameObject.Find("NetworkController");
+        server.Cut("Alice");
+        Host.Run(0.2f);
+        Assert.Equal("login", SceneManager.GetActiveScene().name);
+        Assert.False(network);
+        Assert.False(player);
+        Assert.Null(GameObject.Find("Interface"));
+        Assert.True(GameObject.Find("LoginMenu").activeSelf);
+    }
+
+    [Fact]
+    public void DontDestroyAtLoadKeepsRootsAcrossLoads()
+    {
+        LogIn();
+        var kept = new[] { "NetworkController", "Interface", "CanvasLoadingImage", "Main Camera", "FPS" }.Select(GameObject.Find).ToArray();
+        var init = GameObject.Find("InitLoadScene");
+        Enter("garden");
+        Assert.False(init);
+        foreach (var go in kept) Assert.Same(go, GameObject.Find(go.name));
+        Assert.NotNull(GameObject.Find("InterfaceController"));
+    }
+}
