@@ -77,7 +77,7 @@ public static class Scenes
 
     // Inspector values a scene holds: each empty public object field gets a placeholder child (a button template
     // gets a Button, a label and a ButtonMenuController), each empty array an empty one.
-    static void Fill(Component c, bool objects = true)
+    public static void Fill(Component c, bool objects = true)
     {
         foreach (var f in c.GetType().GetFields(BindingFlags.Public | BindingFlags.Instance))
         {

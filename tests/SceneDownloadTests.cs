@@ -1,6 +1,5 @@
 using System;
 using System.IO;
-using System.Reflection;
 using System.Threading;
 using Sfs2X;
 using Sfs2X.Requests;
@@ -36,57 +35,32 @@ public class SceneDownloadTests : IDisposable
 
     public void Dispose() { server.Stop(); Directory.Delete(folder, true); }
 
-    static GameObject Make(string name, GameObject parent = null, params Type[] types)
-    {
-        var go = new GameObject(name, types);
-        if (parent != null) go.transform.SetParent(parent.transform, false);
-        return go;
-    }
-
-    // Inspector fields of the interface: a placeholder per object field, a button template for each "Button_Template_".
-    static void Fill(Component c, bool objects = true)
-    {
-        foreach (var f in c.GetType().GetFields(BindingFlags.Public | BindingFlags.Instance))
-        {
-            if (f.GetValue(c) != null) continue;
-            if (f.FieldType.IsArray) f.SetValue(c, Array.CreateInstance(f.FieldType.GetElementType(), 0));
-            else if (!objects) continue;
-            else if (f.FieldType == typeof(GameObject))
-            {
-                var go = Make(f.Name, c.gameObject);
-                if (f.Name.StartsWith("Button_Template")) { go.AddComponent<Button>(); Make("Text", go, typeof(Text)); go.AddComponent<ButtonMenuController>(); }
-                f.SetValue(c, go);
-            }
-            else if (f.FieldType.Namespace == "UnityEngine.UI") f.SetValue(c, Make(f.Name, c.gameObject).AddComponent(f.FieldType));
-        }
-    }
-
     static SceneObject Entry(string scene) => new SceneObject { nom_scene_UNITY = scene, nom_scene_AFFICHEENGAME = scene, options_scene = new SceneInterfaceProperties { telechargement_scene_assetbundle = true } };
 
     void World()
     {
-        var player = Make("LocalPlayer", null, typeof(DB_PersonalSpells_03), typeof(MAv_UniversalMove_01));
+        var player = Scenes.Make("LocalPlayer", null, typeof(DB_PersonalSpells_03), typeof(MAv_UniversalMove_01));
         player.tag = "Player";
         player.GetComponent<MAv_UniversalMove_01>().enabled = false; // only holds the fly flag here; moving needs the full player
-        Fill(player.GetComponent<DB_PersonalSpells_03>(), false);
-        var network = Make("NetworkController", null, typeof(VesselController), typeof(DontDestroyAtLoad));
+        Scenes.Fill(player.GetComponent<DB_PersonalSpells_03>(), false);
+        var network = Scenes.Make("NetworkController", null, typeof(VesselController), typeof(DontDestroyAtLoad));
         network.tag = "ntwkCtrl";
         msc = network.AddComponent<MultiSceneControler>();
         msc.liste_scenes = new[] { Entry("scene_multi_01"), Entry("scene_multi_02") };
         msc.url_assetbundle_1 = "http://127.0.0.1:8080/assetbundles/";
-        var canvas = Make("CanvasLoadingImage", null, typeof(DontDestroyAtLoad));
+        var canvas = Scenes.Make("CanvasLoadingImage", null, typeof(DontDestroyAtLoad));
         loading = canvas.AddComponent<PanelLoading>();
-        loading.Panel_loading = Make("PanelLoading", canvas, typeof(Image));
+        loading.Panel_loading = Scenes.Make("PanelLoading", canvas, typeof(Image));
         loading.Panel_loading.SetActive(false);
-        loading.Text_loading_progress = Make("Text_loading_progress", loading.Panel_loading, typeof(Text)).GetComponent<Text>();
-        loading.Text_Error = Make("Text_Error", loading.Panel_loading, typeof(Text)).GetComponent<Text>();
-        var ic = Make("InterfaceController");
+        loading.Text_loading_progress = Scenes.Make("Text_loading_progress", loading.Panel_loading, typeof(Text)).GetComponent<Text>();
+        loading.Text_Error = Scenes.Make("Text_Error", loading.Panel_loading, typeof(Text)).GetComponent<Text>();
+        var ic = Scenes.Make("InterfaceController");
         ic.tag = "InterfaceController";
         var menu = ic.AddComponent<InterfaceMenuController>();
         menu.local_player = player;
-        menu.main_camera = Make("Main Camera", null, typeof(SkyboxSwitch));
+        menu.main_camera = Scenes.Make("Main Camera", null, typeof(SkyboxSwitch));
         menu.network_controller = network;
-        Fill(menu);
+        Scenes.Fill(menu);
     }
 
     void WaitFor(Func<bool> done)
