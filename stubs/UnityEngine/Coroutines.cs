@@ -125,13 +125,11 @@ namespace UnityEngine
 		public static float time { get; internal set; }
 		public static float deltaTime { get; internal set; } = 0.02f;
 		public static float unscaledDeltaTime { get { return deltaTime; } }
-		public static float smoothDeltaTime { get { return deltaTime; } }
 		public static float fixedDeltaTime { get; set; } = 0.02f;
 		public static float fixedTime { get { return time; } }
 		public static float timeScale { get; set; } = 1f;
 		public static int frameCount { get; internal set; }
 		public static float realtimeSinceStartup { get { return time; } }
 		public static float unscaledTime { get { return time; } }
-		public static float timeSinceLevelLoad { get { return time - SceneManagement.SceneManager.loadedAt; } }
 	}
 }

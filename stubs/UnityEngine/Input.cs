@@ -69,8 +69,6 @@ namespace UnityEngine
 		public static bool GetKey(KeyCode k) { return held.Contains(Norm(k)); }
 		public static bool GetKeyDown(KeyCode k) { return down.Contains(Norm(k)); }
 		public static bool GetKeyUp(KeyCode k) { return up.Contains(Norm(k)); }
-		public static bool anyKey { get { return held.Count > 0 || mouseNow.Any(b => b); } }
-		public static bool anyKeyDown { get { return down.Count > 0; } }
 		public static bool GetMouseButton(int b) { return mouseNow[b]; }
 		public static bool GetMouseButtonDown(int b) { return mouseNow[b] && !mouseWas[b]; }
 		public static bool GetMouseButtonUp(int b) { return !mouseNow[b] && mouseWas[b]; }
@@ -107,10 +105,7 @@ namespace UnityEngine
 		public static bool runInBackground { get; set; }
 		public static int targetFrameRate { get; set; } = -1;
 		public static bool isPlaying { get { return true; } }
-		public static bool isMobilePlatform { get { return false; } }
 		public static RuntimePlatform platform { get { return RuntimePlatform.LinuxPlayer; } }
-		public static string dataPath { get { return Environment.CurrentDirectory; } }
-		public static string persistentDataPath { get { return Environment.CurrentDirectory; } }
 		public static bool quitRequested { get; private set; }
 		public static void OpenURL(string url) { Host.Write("OpenURL " + url); }
 		public static void Quit()
@@ -138,9 +133,7 @@ namespace UnityEngine.SceneManagement
 	{
 		static Scene active = new Scene { name = "", buildIndex = -1 };
 		static readonly List<string> order = new List<string>();
-		internal static float loadedAt;
 		public static event Action<Scene, LoadSceneMode> sceneLoaded;
-		public static int sceneCount { get { return 1; } }
 
 		internal static void Clear() { active = new Scene { name = "", buildIndex = -1 }; sceneLoaded = null; order.Clear(); }
 		public static Scene GetActiveScene() { return active; }
@@ -163,7 +156,6 @@ namespace UnityEngine.SceneManagement
 		{
 			if (!order.Contains(name)) order.Add(name);
 			active = new Scene { name = name, buildIndex = order.IndexOf(name) };
-			loadedAt = Time.time;
 		}
 		internal static void Loaded(string name) { sceneLoaded?.Invoke(active, LoadSceneMode.Single); }
 	}
