@@ -9,64 +9,8 @@ using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 
-[Collection("engine")]
-public class WorldTests : IDisposable
+public class WorldTests : InWorld
 {
-    readonly GameServer.Server server = new GameServer.Server("127.0.0.1", 9933, 0);
-    GameObject player;
-
-    public WorldTests()
-    {
-        Host.Reset();
-        Host.Echo = false;
-        StaticSwitches.multiscene_on = false;
-        AudioListener.volume = 1f;
-        server.Start();
-        SFS_Login.serverIP = "127.0.0.1";
-        Scenes.Register();
-        SceneManager.LoadScene("login");
-        Host.Frame();
-        Host.Frame();
-    }
-
-    public void Dispose() { server.Stop(); }
-
-    // The login as a person makes it: the first frames of scene_multi_00 follow.
-    void LogIn()
-    {
-        Host.Type(GameObject.Find("usernameField"), "Alice");
-        Host.Click(GameObject.Find("avatarM_B"));
-        Until(() => Loaded("scene_multi_00"));
-        player = GameObject.Find("LocalPlayer");
-    }
-
-    // Until the scene is there and its loading panel closed.
-    static void Enter(string scene)
-    {
-        Until(() => SceneManager.GetActiveScene().name == scene && !Panel().activeSelf);
-    }
-
-    // Frames until the condition holds (at most 20 s), and one more for the load to end.
-    static void Until(Func<bool> done)
-    {
-        for (int i = 0; i < 1000 && !done(); i++) Host.Frame();
-        Assert.True(done());
-        Host.Frame();
-    }
-
-    static bool Loaded(string scene) { return Host.Log.Contains("LoadScene " + scene); }
-
-    string RoomOf(string name) { return server.Rooms.FirstOrDefault(r => r.UserList.Any(u => u.Name.Trim() == name))?.Name; }
-
-    static GameObject Panel() { return GameObject.Find("CanvasLoadingImage").GetComponent<PanelLoading>().Panel_loading; }
-
-    static void ClickLabel(string label)
-    {
-        Host.Click(UnityEngine.Object.FindObjectsOfType<Button>().First(b => b.GetComponentInChildren<Text>()?.text == label).gameObject);
-    }
-
-    static bool Near(Vector3 a, Vector3 b) { return Vector3.Distance(a, b) < 0.01f; }
-
     [Fact]
     public void FirstSceneLoadsBehindLoadingPanelAndJoinsItsRoom()
     {
