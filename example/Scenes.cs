@@ -101,10 +101,16 @@ public static class Scenes
         }
     }
 
-    static SceneObject SceneEntry(string scene, string shown) => new SceneObject
+    // The first world scene allows every menu entry; the others forbid the mounts, out of body and wings.
+    static SceneObject SceneEntry(string scene, string shown, bool all) => new SceneObject
     {
         nom_scene_UNITY = scene, nom_scene_AFFICHEENGAME = shown, image_chargement_scene_PC_WebGL = Picture("loading_" + scene),
-        options_scene = new SceneInterfaceProperties { Menu_SceneTeleport_actif = true }
+        options_scene = new SceneInterfaceProperties
+        {
+            Menu_SceneTeleport_actif = true, Menu_Anims_actif = true, Menu_Effects_actif = true, Menu_Aura_actif = true, Menu_Spells_actif = true,
+            Menu_OBE_actif = all, Menu_Wings_actif = all, Menu_Mounts_actif = all, Menu_Vessel_actif = all, Menu_Robot_actif = all,
+            Menu_Shuttle_actif = all, Menu_Unicorn_actif = all
+        }
     };
 
     static GameObject Avatar(string name, bool local)
@@ -151,7 +157,7 @@ public static class Scenes
         var msc = network.AddComponent<MultiSceneControler>();
         msc.image_chargement_defaut_PC_WebGL = Picture("loading_default");
         msc.liste_scenes = new SceneObject[WorldScenes.GetLength(0)];
-        for (int i = 0; i < msc.liste_scenes.Length; i++) msc.liste_scenes[i] = SceneEntry(WorldScenes[i, 0], WorldScenes[i, 1]);
+        for (int i = 0; i < msc.liste_scenes.Length; i++) msc.liste_scenes[i] = SceneEntry(WorldScenes[i, 0], WorldScenes[i, 1], i == 0);
         msc.url_assetbundle_1 = msc.url_assetbundle_2 = msc.url_assetbundle_3 = "http://127.0.0.1:8080/assetbundles/";
         var spawn = network.AddComponent<DB_PlayerSpawnController_02>();
         spawn.localPlayerObject = player.transform;
