@@ -62,7 +62,6 @@ namespace UnityEngine
 
 		internal static void Run(MonoBehaviour b)
 		{
-			Drawn.Clear();
 			var saved = skin;
 			Event.current = new Event { type = EventType.Repaint };
 			try { Messages.Call(b, "OnGUI"); }
