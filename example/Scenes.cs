@@ -180,6 +180,7 @@ public static class Scenes
         chat.panel_chat = menu.Panel_Chat;
         chat.main_camera = camera;
         Fill(chat);
+        OtherPlayers(menu);
         var profile = ic.AddComponent<ProfileController>();
         profile.image_profil = Make("image_profil", ic, typeof(Image));
 
@@ -215,5 +216,12 @@ public static class Scenes
         portal.GetComponent<BoxCollider>().size = new Vector3(30f, 4f, 1f);
         portal.GetComponent<BoxCollider>().isTrigger = true;
         portal.AddComponent<Loading_Scene>().nom_scene_UNITY = next;
+    }
+
+    // The menu's Chat and Centralize entries (Centralize for the admin levels), and the summoning part on the local player.
+    static void OtherPlayers(InterfaceMenuController menu)
+    {
+        menu.Menu_Chat_actif = menu.Menu_Centralize_actif = true;
+        menu.local_player.AddComponent<DB_Centralize>();
     }
 }

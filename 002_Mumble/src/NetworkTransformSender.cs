@@ -4,6 +4,8 @@
  * number An, which the server relays with the sender's id. Sends nothing until StartSending; then
  * at most every sendingPeriod seconds and only when the pose or the animation changed.
  * ForceSendTransform sends at once, changed or not. Stops while the component is disabled.
+ * The clips that SimpleMove06_Anims plays on this object go to the room as "an" {anim, no} once
+ * StartSendingAnim was called, each time the clip changes.
  */
 using Sfs2X;
 using Sfs2X.Entities.Data;
@@ -17,6 +19,8 @@ public class NetworkTransformSender : MonoBehaviour
     private bool sendMode;
     private float timeLastSending;
     private NetworkTransform lastState;
+    private bool sendAnim;
+    private string lastAnim;
 
     private AvatarAnimController avatarAnim;
     private RobotAnimController robotAnim;
@@ -60,6 +64,26 @@ public class NetworkTransformSender : MonoBehaviour
             lastState.UpdateIfDifferent(0);
             SendTransform();
         }
+    }
+
+    public void StartSendingAnim()
+    {
+        sendAnim = true;
+    }
+
+    public void PlayAnimation(string anim)
+    {
+        SmartFox smartFox = SFS2X_Connection.Connection;
+        if (!sendAnim || anim == lastAnim || smartFox == null || smartFox.LastJoinedRoom == null)
+        {
+            return;
+        }
+        lastAnim = anim;
+        ISFSObject data = new SFSObject();
+        data.PutUtfString("cmd", "an");
+        data.PutUtfString("anim", anim);
+        data.PutFloat("no", 0f);
+        smartFox.Send(new ExtensionRequest("an", data, smartFox.LastJoinedRoom));
     }
 
     void Update()
