@@ -35,7 +35,9 @@ public class OtherPlayersTests : InWorld
         Assert.NotNull(RemoteOf(carol));
         Assert.Equal(new[] { "05" }, removed);
         bob.Sfs.ProcessEvents();
-        Assert.Contains(bob.Messages, m => m.GetUtfString("_cmd") == "f");
+        carol.Sfs.ProcessEvents();
+        Assert.Equal("f", bob.Messages.Single().GetUtfString("_cmd"));
+        Assert.Single(carol.Messages);
         SendPose(bob, player.transform.position + new Vector3(0f, 0f, 4f), 2);
         Host.Run(0.5f);
         Assert.Contains("Bob", GUI.Drawn);
@@ -62,11 +64,13 @@ public class OtherPlayersTests : InWorld
         var bob = new Remote(server, "Bob", "garden");
         LogInToGarden();
         int before = bob.Received("tr").Count;
+        var start = player.transform.position;
         Host.Axis("Vertical", 1f);
         Host.Run(0.5f);
         Host.Axis("Vertical", 0f);
         Host.Run(0.5f);
         var sent = bob.Received("tr").Skip(before).ToList();
+        Assert.True(sent.Count > 2 && Vector3.Distance(start, player.transform.position) > 1f);
         Assert.All(sent, t => Assert.Equal(SFS2X_Connection.Connection.MySelf.Id, t.GetInt("sid")));
         Assert.True(Near(PoseOf(sent.Last()), player.transform.position));
 
