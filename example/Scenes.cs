@@ -193,6 +193,7 @@ public static class Scenes
         text.panel_image_chargement = panel.Panel_loading;
 
         Make("InitLoadScene").AddComponent<InitLoadScene>().nom_scene_UNITY = WorldScenes[0, 0];
+        AiPanels(menu, camera);
     }
 
     // A world scene: the ground, the spawn points (SpawnPoint_101 and one group per race, each with "Sphere" children)
@@ -215,5 +216,60 @@ public static class Scenes
         portal.GetComponent<BoxCollider>().size = new Vector3(30f, 4f, 1f);
         portal.GetComponent<BoxCollider>().isTrigger = true;
         portal.AddComponent<Loading_Scene>().nom_scene_UNITY = next;
+        if (next == WorldScenes[1, 0]) AiZoneAndTour(spawn);
+    }
+
+    // The AI panel (IA_question, IA_ok, IA_reponse, IA_exit), the daily message (IAMessage_button shows IAMessage_text),
+    // and the camera's fade clip played when a tour brings the player on board.
+    static void AiPanels(InterfaceMenuController menu, GameObject camera)
+    {
+        var ia = menu.Panel_IA.AddComponent<IAController>();
+        ia.question_field = Add<InputField>("IA_question", menu.Panel_IA);
+        ia.reponse_text = Add<Text>("IA_reponse", menu.Panel_IA);
+        ia.bt_ok = Button("IA_ok", menu.Panel_IA, ia.lancer_requete_IA);
+        Button("IA_exit", menu.Panel_IA, ia.exit_pannel);
+        var group = Make("IAMessage", menu.Panel_IAMessage.transform.parent.gameObject);
+        menu.Panel_IAMessage.transform.SetParent(group.transform, false);
+        var daily = group.AddComponent<IAMessageController>();
+        daily.pannel_IAMessage = menu.Panel_IAMessage;
+        daily.text_IAmessage = Add<Text>("IAMessage_text", menu.Panel_IAMessage);
+        daily.image_bouton_1 = Picture("IAMessage_1");
+        daily.image_bouton_2 = Picture("IAMessage_2");
+        daily.bouton_IAMessage = Button("IAMessage_button", group, menu.panel_IAMessage_OnOff);
+        daily.bouton_IAMessage.gameObject.AddComponent<Image>().sprite = daily.image_bouton_1;
+        var fade = camera.GetComponent<Animation>() ?? camera.AddComponent<Animation>();
+        fade.playAutomatically = false;
+        if (fade.clip == null) fade.AddClip(fade.clip = new AnimationClip("fade"), "fade");
+    }
+
+    // Behind the spawn points (walk backwards) the AI zone; to the right the tour's terminal (Borne_visite), which brings
+    // the player on board the tour vehicle (Navette_visite) to ride along three waypoints.
+    static void AiZoneAndTour(Vector3 spawn)
+    {
+        var zone = Make("Zone_IA", null, typeof(BoxCollider), typeof(declencheurIA));
+        zone.transform.position = spawn + new Vector3(0f, 0f, -8f);
+        zone.GetComponent<BoxCollider>().size = new Vector3(30f, 4f, 4f);
+        zone.GetComponent<BoxCollider>().isTrigger = true;
+
+        var vehicle = Make("Navette_visite", null, typeof(CharacterController), typeof(BoxCollider));
+        vehicle.transform.position = spawn + new Vector3(25f, 0f, 0f);
+        vehicle.GetComponent<BoxCollider>().size = new Vector3(4f, 4f, 6f);
+        vehicle.GetComponent<BoxCollider>().isTrigger = true;
+        var tour = vehicle.AddComponent<VisiteGuidee>();
+        tour.vehicule = vehicle;
+        tour.activer_gestion_collisions = tour.activer_trajet_waypoints = tour.revenir_a_rotation_originale_a_la_fin = true;
+        tour.point_arrivee_players = Make("Arrivee_visite", vehicle);
+        tour.point_arrivee_players.transform.localPosition = new Vector3(0f, 2f, 0f);
+        var path = Make("Waypoints_visite");
+        var points = new[] { new Vector3(25f, 0f, 12f), new Vector3(35f, 0f, 24f), new Vector3(45f, 0f, 24f) };
+        tour.Liste_waypoints = new GameObject[points.Length];
+        for (int i = 0; i < points.Length; i++)
+        {
+            tour.Liste_waypoints[i] = Make("Waypoint_" + i, path, typeof(waypoints));
+            tour.Liste_waypoints[i].transform.position = spawn + points[i];
+        }
+        var terminal = Make("Borne_visite", null, typeof(BoxCollider));
+        terminal.transform.position = spawn + new Vector3(20f, 0f, -3f);
+        terminal.AddComponent<VisiteGuideeDeclencheur>().objet_visite_guidee = vehicle;
     }
 }

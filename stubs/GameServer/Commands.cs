@@ -1,4 +1,5 @@
 // Stand-in for the game's server extension: the extension commands of the client scripts, answered from the server's state.
+using System;
 using System.Collections.Generic;
 using System.Linq;
 using Sfs2X.Entities.Data;
@@ -235,10 +236,28 @@ namespace GameServer
                     return;
                 }
 
+                // AI panels (IAController, IAMessageController): no AI here, the answers are made from what was sent
+                case "IARqst":
+                    Send(s, "IAResp", O("reponse", "Server stand-in, no AI: you asked \"" + p.GetUtfString("question") + "\" (" + p.GetInt("nb_rep") + " answers wanted)."));
+                    return;
+                case "IAMessage":
+                {
+                    DailyTexts.TryGetValue(p.GetUtfString("langue") ?? "", out var texts);
+                    Send(s, "IAMessage", O("message", texts == null ? "" : texts[DateTime.Today.DayOfYear % texts.Length]));
+                    return;
+                }
+
                 case "WGL": return; // keep-alive
                 default: Write("unknown extension command '" + cmd + "' from '" + name + "': " + p); return;
             }
         }
+
+        // The daily message (IAMessage "AmiDeChaqueJour") by language, one text a day in turn.
+        static readonly Dictionary<string, string[]> DailyTexts = new Dictionary<string, string[]>
+        {
+            ["Français"] = new[] { "Bonjour ! Prenez le temps de visiter le jardin aujourd'hui.", "Bonjour ! Un ami vous attend au temple." },
+            ["English"] = new[] { "Hello! Take the time to visit the garden today.", "Hello! A friend is waiting for you at the temple." }
+        };
 
         // One SpLi per kept spell of `owner`, sent to `to` (keys as the client reads them: linked, X..W, last_rb_anim).
         void SpellList(Session to, Session owner)
