@@ -271,5 +271,44 @@ public static class Scenes
         var terminal = Make("Borne_visite", null, typeof(BoxCollider));
         terminal.transform.position = spawn + new Vector3(20f, 0f, -3f);
         terminal.AddComponent<VisiteGuideeDeclencheur>().objet_visite_guidee = vehicle;
+        VesselTour(spawn);
+    }
+
+    // To the left a vessel (Vessel_visite: pilot seat chair00, chair01) whose terminal (Borne_vessel, click or walk in)
+    // asks for a seat; the pilot's next click starts the vessel's tour along its three waypoints.
+    static void VesselTour(Vector3 spawn)
+    {
+        var vessel = Make("Vessel_visite");
+        vessel.tag = DB_FlyShipCentralCommand.tag_vessel_libre;
+        vessel.transform.position = spawn + new Vector3(-25f, 0f, 10f);
+        for (int i = 0; i < 2; i++)
+        {
+            var seat = Make("chair0" + i, vessel).AddComponent<DB_VesselSeatsManagement_02>();
+            seat.transform.localPosition = new Vector3(i, 0.7f, 2f - i);
+            seat.vessel = vessel;
+            seat.isPilotSeat = i == 0;
+        }
+        var command = vessel.AddComponent<DB_FlyShipCentralCommand>();
+        command.vessel = vessel;
+        command.NB_Seats = 2;
+        var tour = vessel.AddComponent<VisiteGuidee>();
+        tour.vehicule = vessel;
+        tour.activer_trajet_waypoints = true;
+        tour.point_arrivee_players = Make("Arrivee_vessel", vessel);
+        tour.Liste_waypoints = new GameObject[0];
+        var terminal = Make("Borne_vessel", vessel, typeof(BoxCollider));
+        terminal.transform.localPosition = new Vector3(0f, 0f, -4f);
+        terminal.GetComponent<BoxCollider>().size = new Vector3(2f, 2f, 2f);
+        terminal.GetComponent<BoxCollider>().isTrigger = true;
+        var trigger = terminal.AddComponent<VisiteGuideeVesselDeclencheur>();
+        trigger.placement_onboard = trigger.lancer_visite_guidee = true;
+        var path = Make("Waypoints_vessel");
+        var points = new[] { new Vector3(-25f, 0f, 25f), new Vector3(-35f, 0f, 35f), new Vector3(-45f, 0f, 35f) };
+        trigger.Liste_waypoints = new GameObject[points.Length];
+        for (int i = 0; i < points.Length; i++)
+        {
+            trigger.Liste_waypoints[i] = Make("Waypoint_vessel_" + i, path, typeof(waypoints));
+            trigger.Liste_waypoints[i].transform.position = spawn + points[i];
+        }
     }
 }

@@ -73,7 +73,7 @@ public class AiTourTests : InWorld
     public void TourBringsPlayerOnBoardAndFollowsWaypoints()
     {
         LogInToGarden();
-        Assert.Equal(3 + 4, Object.FindObjectsOfType<waypoints>().Length);
+        Assert.Equal(3 + 4, GameObject.Find("Waypoints_visite").transform.childCount);
         var vehicle = GameObject.Find("Navette_visite");
         var turn = vehicle.transform.rotation;
         var end = GameObject.Find("Waypoint_2").transform.position;
@@ -126,5 +126,23 @@ public class AiTourTests : InWorld
         bob.Send("ChildV", "nom_v", "Navette_visite", "on", false);
         Until(() => remote.transform.parent == null);
         Assert.True(remote.GetComponent<NetworkTransformReceiver>().enabled);
+    }
+
+    [Fact]
+    public void VesselTourSeatsThePilotWhoDrivesAlongWaypoints()
+    {
+        LogInToGarden("CYNOREL", "avatarCynorel_A");
+        var vessel = GameObject.Find("Vessel_visite");
+        var end = GameObject.Find("Waypoint_vessel_2").transform.position;
+        var terminal = GameObject.Find("Borne_vessel");
+        Host.Click(terminal);
+        Until(() => vessel.transform.parent == player.transform);
+        var seated = player.transform.position;
+        Host.Run(1.5f);
+        Assert.Equal(seated, player.transform.position);
+        // the pilot's check comes 1 s after the request, before the seat (after the camera's 1 s fade): the pilot clicks again
+        Host.Click(terminal);
+        Until(() => Near(player.transform.position, end, 0.3f));
+        Assert.Equal(player.transform, vessel.transform.parent);
     }
 }
