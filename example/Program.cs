@@ -42,6 +42,7 @@ static class Example
             case "hold": Host.Hold(arg, true); Host.Frame(); break;
             case "release": Host.Hold(arg, false); Host.Frame(); break;
             case "axis": Host.Axis(arg, float.Parse(w[2], CultureInfo.InvariantCulture)); break;
+            case "file": SimpleFileBrowser.FileBrowser.HostAnswer = w.Length > 1 ? string.Join(" ", w.Skip(1)) : null; break;
             case "wait": Host.Run(float.Parse(arg, CultureInfo.InvariantCulture)); break;
             default: Console.WriteLine("commands: type <object> <text>, click <object>, key <key>, hold <key>, release <key>, wait <seconds>, quit"); break;
         }

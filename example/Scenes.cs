@@ -1,5 +1,6 @@
 // The scene builders: each makes the objects, components and public fields its scene's scripts use; art is left out (blank placeholders).
 using System;
+using System.Linq;
 using System.Reflection;
 using UnityEngine;
 using UnityEngine.Events;
@@ -194,6 +195,7 @@ public static class Scenes
 
         Make("InitLoadScene").AddComponent<InitLoadScene>().nom_scene_UNITY = WorldScenes[0, 0];
         AiPanels(menu, camera);
+        ProfileVoiceWardrobe(menu);
     }
 
     // A world scene: the ground, the spawn points (SpawnPoint_101 and one group per race, each with "Sphere" children)
@@ -217,6 +219,7 @@ public static class Scenes
         portal.GetComponent<BoxCollider>().isTrigger = true;
         portal.AddComponent<Loading_Scene>().nom_scene_UNITY = next;
         if (next == WorldScenes[1, 0]) AiZoneAndTour(spawn);
+        if (next == WorldScenes[1, 0]) VoiceZone(spawn);
     }
 
     // The AI panel (IA_question, IA_ok, IA_reponse, IA_exit), the daily message (IAMessage_button shows IAMessage_text),
@@ -310,5 +313,94 @@ public static class Scenes
             trigger.Liste_waypoints[i] = Make("Waypoint_vessel_" + i, path, typeof(waypoints));
             trigger.Liste_waypoints[i].transform.position = spawn + points[i];
         }
+    }
+
+    static Material Mat(string name) => new Material((Shader)null) { name = name };
+
+    // The default profile pictures, the profile panel (PanelPlayerProfil), Profile_load in the Options' profile panel, the
+    // players' list entries (PlayerPhoto, PlayerName); voice (Mumble_component, off until Panel_MenuOptions_mumble_toogle);
+    // the wardrobe "Imperieux" (Vestiaire_open, Vestiaire_costume_next/_prev, Vestiaire_<type>_next/_prev,
+    // Vestiaire_cape_modele_next, Vestiaire_bracelets_next, Vestiaire_close) and clothes on every avatar.
+    static void ProfileVoiceWardrobe(InterfaceMenuController menu)
+    {
+        var ic = menu.gameObject;
+        var profile = ic.GetComponent<ProfileController>();
+        foreach (var f in typeof(ProfileController).GetFields())
+            if (f.FieldType == typeof(Sprite)) f.SetValue(profile, Picture(f.Name));
+        var panel = Make("PanelPlayerProfil", Make("Profils", ic.transform.parent.gameObject));
+        var pictures = panel.AddComponent<PicturePlayersController>();
+        pictures.image_profil = Make("image_profil_joueur", panel, typeof(Image));
+        pictures.txt_player_name = Add<Text>("txt_player_name", panel);
+        Button("Profile_load", menu.Panel_profile, profile.load_photo);
+        menu.Panel_profile.SetActive(false);
+        foreach (var label in new[] { menu.TXT_Button_MenuOptions_profile, menu.TXT_Button_MenuOptions_List_vessels, menu.TXT_Button_Allphotoplayer })
+            if (!label.GetComponent<Text>()) label.AddComponent<Text>();
+        if (!menu.local_player.GetComponent<DB_Centralize>()) menu.local_player.AddComponent<DB_Centralize>();
+        var entry = menu.Panel_profile_player_Template;
+        if (!entry.transform.Find("PlayerPhoto"))
+        {
+            entry.transform.SetParent(menu.Panel_List_Allphotoplayer.transform, false);
+            Make("PlayerPhoto", entry, typeof(Image));
+            Add<Text>("PlayerName", entry);
+        }
+
+        var chat = menu.controler_chat;
+        chat.Mumble_component.AddComponent<MumbleComponent>();
+        chat.Mumble_component.SetActive(false);
+        chat.Panel_MenuOptions_mumble_toogle.onValueChanged.AddListener(on => chat.Mumble_on_off());
+
+        var wardrobe = Make("Vestiaire", menu.Panel_Vestiaire).AddComponent<Vestiaire_controller>();
+        var types = new[] { "capes", "sceptres", "couronnes", "braceletG", "braceletD" };
+        var genres = new[] { "M", "F" };
+        var accessories = new System.Collections.Generic.List<Accessoires_vestiaire>();
+        foreach (var type in types)
+        {
+            var prefabs = new GameObject[] { null, Host.Prefab(type + "_or"), Host.Prefab(type + "_argent") };
+            for (int i = 1; i < prefabs.Length; i++)
+            {
+                prefabs[i].tag = "Avatar_accessoire";
+                prefabs[i].AddComponent<MeshRenderer>();
+                prefabs[i].AddComponent<Accessoire_Material_Controller>().modeles = new[] { Mat(prefabs[i].name + "_1"), Mat(prefabs[i].name + "_2") };
+            }
+            foreach (var g in genres)
+                foreach (var h in new[] { "A", "B", "C", "D", "E" })
+                    accessories.Add(new Accessoires_vestiaire { type_prefab = type, genre = g, hierarchie = h, prefabs = prefabs });
+        }
+        wardrobe.vestiaires = new[] { new Vestiaire { nom_vestiaire = "Imperieux", collection_Accessoires = accessories.ToArray(),
+            collection_Costumes = new[] { "Tunique", "Toge" }.Select(c => new Costume_vestiaire { nom_costume = c,
+                costumes_avatars = genres.Select(g => new Costume_avatar { genre = g, costume_lower_mat = Mat(c + "_bas_" + g), costume_upper_mat = Mat(c + "_haut_" + g) }).ToArray() }).ToArray() } };
+        Button("Vestiaire_open", ic, menu.ouvrir_pannel_Vestiaire);
+        Button("Vestiaire_costume_next", menu.Panel_Vestiaire, wardrobe.porter_costume_next);
+        Button("Vestiaire_costume_prev", menu.Panel_Vestiaire, wardrobe.porter_costume_prev);
+        foreach (var type in new[] { "capes", "sceptres", "couronnes" })
+        {
+            Button("Vestiaire_" + type + "_next", menu.Panel_Vestiaire, () => wardrobe.porter_type_prefab_next(type));
+            Button("Vestiaire_" + type + "_prev", menu.Panel_Vestiaire, () => wardrobe.porter_type_prefab_prev(type));
+        }
+        Button("Vestiaire_cape_modele_next", menu.Panel_Vestiaire, () => wardrobe.porter_modele_prefab_next("capes"));
+        Button("Vestiaire_bracelets_next", menu.Panel_Vestiaire, wardrobe.porter_bracelet_next);
+        Button("Vestiaire_bracelets_prev", menu.Panel_Vestiaire, wardrobe.porter_bracelet_prev);
+        Button("Vestiaire_close", menu.Panel_Vestiaire, menu.fermer_panel_Vestiaire);
+
+        var spawn = menu.network_controller.GetComponent<DB_PlayerSpawnController_02>();
+        foreach (var holder in new object[] { menu.local_player.GetComponent<DB_DefineLocalPlayer_02>(), spawn })
+            foreach (var f in holder.GetType().GetFields().Where(f => f.FieldType == typeof(Transform)))
+                if (f.GetValue(holder) is Transform t && t && t.GetComponent<AvatarAnimController>() && !t.GetComponent<AvatarClothesController>())
+                {
+                    var clothes = t.gameObject.AddComponent<AvatarClothesController>();
+                    clothes.corps_lower = Make("corps_lower", t.gameObject, typeof(SkinnedMeshRenderer)).GetComponent<Renderer>();
+                    clothes.corps_upper = Make("corps_upper", t.gameObject, typeof(SkinnedMeshRenderer)).GetComponent<Renderer>();
+                    foreach (var slot in types) typeof(AvatarClothesController).GetField("emplacement_" + slot).SetValue(clothes, Make("emplacement_" + slot, t.gameObject));
+                }
+    }
+
+    // In front of the spawn points, on the way to the portal: a voice zone with its own channel.
+    static void VoiceZone(Vector3 spawn)
+    {
+        var zone = Make("Zone_voix", null, typeof(BoxCollider));
+        zone.transform.position = spawn + new Vector3(0f, 0f, 7f);
+        zone.GetComponent<BoxCollider>().size = new Vector3(30f, 4f, 2f);
+        zone.GetComponent<BoxCollider>().isTrigger = true;
+        zone.AddComponent<MumbleSaloon>().nom_salon_mumble = "Salon_jardin";
     }
 }

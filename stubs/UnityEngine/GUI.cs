@@ -57,12 +57,11 @@ namespace UnityEngine
 		public static Color contentColor { get; set; } = Color.white;
 		public static Color backgroundColor { get; set; } = Color.white;
 		public static bool enabled { get; set; } = true;
-		// The boxes and labels drawn in the last OnGUI pass, for whoever looks at the screen.
+		// The boxes and labels drawn by every OnGUI in the last frame, for whoever looks at the screen.
 		public static readonly List<string> Drawn = new List<string>();
 
 		internal static void Run(MonoBehaviour b)
 		{
-			Drawn.Clear();
 			var saved = skin;
 			Event.current = new Event { type = EventType.Repaint };
 			try { Messages.Call(b, "OnGUI"); }
