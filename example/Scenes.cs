@@ -1,5 +1,6 @@
 // The scene builders: each makes the objects, components and public fields its scene's scripts use; art is left out (blank placeholders).
 using System;
+using System.Linq;
 using System.Reflection;
 using UnityEngine;
 using UnityEngine.Events;
@@ -194,6 +195,8 @@ public static class Scenes
         text.panel_image_chargement = panel.Panel_loading;
 
         Make("InitLoadScene").AddComponent<InitLoadScene>().nom_scene_UNITY = WorldScenes[0, 0];
+        AiPanels(menu, camera);
+        ProfileVoiceWardrobe(menu);
     }
 
     // A world scene: the ground, the spawn points (SpawnPoint_101 and one group per race, each with "Sphere" children)
@@ -216,6 +219,190 @@ public static class Scenes
         portal.GetComponent<BoxCollider>().size = new Vector3(30f, 4f, 1f);
         portal.GetComponent<BoxCollider>().isTrigger = true;
         portal.AddComponent<Loading_Scene>().nom_scene_UNITY = next;
+        if (next == WorldScenes[1, 0]) AiZoneAndTour(spawn);
+        if (next == WorldScenes[1, 0]) VoiceZone(spawn);
+    }
+
+    // The AI panel (IA_question, IA_ok, IA_reponse, IA_exit), the daily message (IAMessage_button shows IAMessage_text),
+    // and the camera's fade clip played when a tour brings the player on board.
+    static void AiPanels(InterfaceMenuController menu, GameObject camera)
+    {
+        var ia = menu.Panel_IA.AddComponent<IAController>();
+        ia.question_field = Add<InputField>("IA_question", menu.Panel_IA);
+        ia.reponse_text = Add<Text>("IA_reponse", menu.Panel_IA);
+        ia.bt_ok = Button("IA_ok", menu.Panel_IA, ia.lancer_requete_IA);
+        Button("IA_exit", menu.Panel_IA, ia.exit_pannel);
+        var group = Make("IAMessage", menu.Panel_IAMessage.transform.parent.gameObject);
+        menu.Panel_IAMessage.transform.SetParent(group.transform, false);
+        var daily = group.AddComponent<IAMessageController>();
+        daily.pannel_IAMessage = menu.Panel_IAMessage;
+        daily.text_IAmessage = Add<Text>("IAMessage_text", menu.Panel_IAMessage);
+        daily.image_bouton_1 = Picture("IAMessage_1");
+        daily.image_bouton_2 = Picture("IAMessage_2");
+        daily.bouton_IAMessage = Button("IAMessage_button", group, menu.panel_IAMessage_OnOff);
+        daily.bouton_IAMessage.gameObject.AddComponent<Image>().sprite = daily.image_bouton_1;
+        var fade = camera.GetComponent<Animation>() ?? camera.AddComponent<Animation>();
+        fade.playAutomatically = false;
+        if (fade.clip == null) fade.AddClip(fade.clip = new AnimationClip("fade"), "fade");
+    }
+
+    // Behind the spawn points (walk backwards) the AI zone; to the right the tour's terminal (Borne_visite), which brings
+    // the player on board the tour vehicle (Navette_visite) to ride along three waypoints.
+    static void AiZoneAndTour(Vector3 spawn)
+    {
+        var zone = Make("Zone_IA", null, typeof(BoxCollider), typeof(declencheurIA));
+        zone.transform.position = spawn + new Vector3(0f, 0f, -8f);
+        zone.GetComponent<BoxCollider>().size = new Vector3(30f, 4f, 4f);
+        zone.GetComponent<BoxCollider>().isTrigger = true;
+
+        var vehicle = Make("Navette_visite", null, typeof(CharacterController), typeof(BoxCollider));
+        vehicle.transform.position = spawn + new Vector3(25f, 0f, 0f);
+        vehicle.GetComponent<BoxCollider>().size = new Vector3(4f, 4f, 6f);
+        vehicle.GetComponent<BoxCollider>().isTrigger = true;
+        var tour = vehicle.AddComponent<VisiteGuidee>();
+        tour.vehicule = vehicle;
+        tour.activer_gestion_collisions = tour.activer_trajet_waypoints = tour.revenir_a_rotation_originale_a_la_fin = true;
+        tour.point_arrivee_players = Make("Arrivee_visite", vehicle);
+        tour.point_arrivee_players.transform.localPosition = new Vector3(0f, 2f, 0f);
+        var path = Make("Waypoints_visite");
+        var points = new[] { new Vector3(25f, 0f, 12f), new Vector3(35f, 0f, 24f), new Vector3(45f, 0f, 24f) };
+        tour.Liste_waypoints = new GameObject[points.Length];
+        for (int i = 0; i < points.Length; i++)
+        {
+            tour.Liste_waypoints[i] = Make("Waypoint_" + i, path, typeof(waypoints));
+            tour.Liste_waypoints[i].transform.position = spawn + points[i];
+        }
+        var terminal = Make("Borne_visite", null, typeof(BoxCollider));
+        terminal.transform.position = spawn + new Vector3(20f, 0f, -3f);
+        terminal.AddComponent<VisiteGuideeDeclencheur>().objet_visite_guidee = vehicle;
+        VesselTour(spawn);
+    }
+
+    // To the left a vessel (Vessel_visite: pilot seat chair00, chair01) whose terminal (Borne_vessel, click or walk in)
+    // asks for a seat; the pilot's next click starts the vessel's tour along its three waypoints.
+    static void VesselTour(Vector3 spawn)
+    {
+        var vessel = Make("Vessel_visite");
+        vessel.tag = DB_FlyShipCentralCommand.tag_vessel_libre;
+        vessel.transform.position = spawn + new Vector3(-25f, 0f, 10f);
+        for (int i = 0; i < 2; i++)
+        {
+            var seat = Make("chair0" + i, vessel).AddComponent<DB_VesselSeatsManagement_02>();
+            seat.transform.localPosition = new Vector3(i, 0.7f, 2f - i);
+            seat.vessel = vessel;
+            seat.isPilotSeat = i == 0;
+        }
+        var command = vessel.AddComponent<DB_FlyShipCentralCommand>();
+        command.vessel = vessel;
+        command.NB_Seats = 2;
+        var tour = vessel.AddComponent<VisiteGuidee>();
+        tour.vehicule = vessel;
+        tour.activer_trajet_waypoints = true;
+        tour.point_arrivee_players = Make("Arrivee_vessel", vessel);
+        tour.Liste_waypoints = new GameObject[0];
+        var terminal = Make("Borne_vessel", vessel, typeof(BoxCollider));
+        terminal.transform.localPosition = new Vector3(0f, 0f, -4f);
+        terminal.GetComponent<BoxCollider>().size = new Vector3(2f, 2f, 2f);
+        terminal.GetComponent<BoxCollider>().isTrigger = true;
+        var trigger = terminal.AddComponent<VisiteGuideeVesselDeclencheur>();
+        trigger.placement_onboard = trigger.lancer_visite_guidee = true;
+        var path = Make("Waypoints_vessel");
+        var points = new[] { new Vector3(-25f, 0f, 25f), new Vector3(-35f, 0f, 35f), new Vector3(-45f, 0f, 35f) };
+        trigger.Liste_waypoints = new GameObject[points.Length];
+        for (int i = 0; i < points.Length; i++)
+        {
+            trigger.Liste_waypoints[i] = Make("Waypoint_vessel_" + i, path, typeof(waypoints));
+            trigger.Liste_waypoints[i].transform.position = spawn + points[i];
+        }
+    }
+
+    static Material Mat(string name) => new Material((Shader)null) { name = name };
+
+    // The default profile pictures, the profile panel (PanelPlayerProfil), Profile_load in the Options' profile panel, the
+    // players' list entries (PlayerPhoto, PlayerName); voice (Mumble_component, off until Panel_MenuOptions_mumble_toogle);
+    // the wardrobe "Imperieux" (Vestiaire_open, Vestiaire_costume_next/_prev, Vestiaire_<type>_next/_prev,
+    // Vestiaire_cape_modele_next, Vestiaire_bracelets_next, Vestiaire_close) and clothes on every avatar.
+    static void ProfileVoiceWardrobe(InterfaceMenuController menu)
+    {
+        var ic = menu.gameObject;
+        var profile = ic.GetComponent<ProfileController>();
+        foreach (var f in typeof(ProfileController).GetFields())
+            if (f.FieldType == typeof(Sprite)) f.SetValue(profile, Picture(f.Name));
+        var panel = Make("PanelPlayerProfil", Make("Profils", ic.transform.parent.gameObject));
+        var pictures = panel.AddComponent<PicturePlayersController>();
+        pictures.image_profil = Make("image_profil_joueur", panel, typeof(Image));
+        pictures.txt_player_name = Add<Text>("txt_player_name", panel);
+        Button("Profile_load", menu.Panel_profile, profile.load_photo);
+        menu.Panel_profile.SetActive(false);
+        foreach (var label in new[] { menu.TXT_Button_MenuOptions_profile, menu.TXT_Button_MenuOptions_List_vessels, menu.TXT_Button_Allphotoplayer })
+            if (!label.GetComponent<Text>()) label.AddComponent<Text>();
+        if (!menu.local_player.GetComponent<DB_Centralize>()) menu.local_player.AddComponent<DB_Centralize>();
+        var entry = menu.Panel_profile_player_Template;
+        if (!entry.transform.Find("PlayerPhoto"))
+        {
+            entry.transform.SetParent(menu.Panel_List_Allphotoplayer.transform, false);
+            Make("PlayerPhoto", entry, typeof(Image));
+            Add<Text>("PlayerName", entry);
+        }
+
+        var chat = menu.controler_chat;
+        chat.Mumble_component.AddComponent<MumbleComponent>();
+        chat.Mumble_component.SetActive(false);
+        chat.Panel_MenuOptions_mumble_toogle.onValueChanged.AddListener(on => chat.Mumble_on_off());
+
+        var wardrobe = Make("Vestiaire", menu.Panel_Vestiaire).AddComponent<Vestiaire_controller>();
+        var types = new[] { "capes", "sceptres", "couronnes", "braceletG", "braceletD" };
+        var genres = new[] { "M", "F" };
+        var accessories = new System.Collections.Generic.List<Accessoires_vestiaire>();
+        foreach (var type in types)
+        {
+            var prefabs = new GameObject[] { null, Host.Prefab(type + "_or"), Host.Prefab(type + "_argent") };
+            for (int i = 1; i < prefabs.Length; i++)
+            {
+                prefabs[i].tag = "Avatar_accessoire";
+                prefabs[i].AddComponent<MeshRenderer>();
+                prefabs[i].AddComponent<Accessoire_Material_Controller>().modeles = new[] { Mat(prefabs[i].name + "_1"), Mat(prefabs[i].name + "_2") };
+            }
+            foreach (var g in genres)
+                foreach (var h in new[] { "A", "B", "C", "D", "E" })
+                    accessories.Add(new Accessoires_vestiaire { type_prefab = type, genre = g, hierarchie = h, prefabs = prefabs });
+        }
+        wardrobe.vestiaires = new[] { new Vestiaire { nom_vestiaire = "Imperieux", collection_Accessoires = accessories.ToArray(),
+            collection_Costumes = new[] { "Tunique", "Toge" }.Select(c => new Costume_vestiaire { nom_costume = c,
+                costumes_avatars = genres.Select(g => new Costume_avatar { genre = g, costume_lower_mat = Mat(c + "_bas_" + g), costume_upper_mat = Mat(c + "_haut_" + g) }).ToArray() }).ToArray() } };
+        Button("Vestiaire_open", ic, menu.ouvrir_pannel_Vestiaire);
+        Button("Vestiaire_costume_next", menu.Panel_Vestiaire, wardrobe.porter_costume_next);
+        Button("Vestiaire_costume_prev", menu.Panel_Vestiaire, wardrobe.porter_costume_prev);
+        foreach (var type in new[] { "capes", "sceptres", "couronnes" })
+        {
+            Button("Vestiaire_" + type + "_next", menu.Panel_Vestiaire, () => wardrobe.porter_type_prefab_next(type));
+            Button("Vestiaire_" + type + "_prev", menu.Panel_Vestiaire, () => wardrobe.porter_type_prefab_prev(type));
+        }
+        Button("Vestiaire_cape_modele_next", menu.Panel_Vestiaire, () => wardrobe.porter_modele_prefab_next("capes"));
+        Button("Vestiaire_bracelets_next", menu.Panel_Vestiaire, wardrobe.porter_bracelet_next);
+        Button("Vestiaire_bracelets_prev", menu.Panel_Vestiaire, wardrobe.porter_bracelet_prev);
+        Button("Vestiaire_close", menu.Panel_Vestiaire, menu.fermer_panel_Vestiaire);
+
+        var spawn = menu.network_controller.GetComponent<DB_PlayerSpawnController_02>();
+        foreach (var holder in new object[] { menu.local_player.GetComponent<DB_DefineLocalPlayer_02>(), spawn })
+            foreach (var f in holder.GetType().GetFields().Where(f => f.FieldType == typeof(Transform)))
+                if (f.GetValue(holder) is Transform t && t && t.GetComponent<AvatarAnimController>() && !t.GetComponent<AvatarClothesController>())
+                {
+                    var clothes = t.gameObject.AddComponent<AvatarClothesController>();
+                    clothes.corps_lower = Make("corps_lower", t.gameObject, typeof(SkinnedMeshRenderer)).GetComponent<Renderer>();
+                    clothes.corps_upper = Make("corps_upper", t.gameObject, typeof(SkinnedMeshRenderer)).GetComponent<Renderer>();
+                    foreach (var slot in types) typeof(AvatarClothesController).GetField("emplacement_" + slot).SetValue(clothes, Make("emplacement_" + slot, t.gameObject));
+                }
+    }
+
+    // In front of the spawn points, on the way to the portal: a voice zone with its own channel.
+    static void VoiceZone(Vector3 spawn)
+    {
+        var zone = Make("Zone_voix", null, typeof(BoxCollider));
+        zone.transform.position = spawn + new Vector3(0f, 0f, 7f);
+        zone.GetComponent<BoxCollider>().size = new Vector3(30f, 4f, 2f);
+        zone.GetComponent<BoxCollider>().isTrigger = true;
+        zone.AddComponent<MumbleSaloon>().nom_salon_mumble = "Salon_jardin";
     }
 
     // The menu's Chat and Centralize entries (Centralize for the admin levels), and the summoning part on the local player.
