@@ -13,6 +13,7 @@ static class Example
     {
         var server = new GameServer.Server("127.0.0.1", 9933, 8080);
         server.Start();
+        Scenes.Bundles(server.Folder);
         SFS_Login.serverIP = "127.0.0.1";
         Scenes.Register();
         SceneManager.LoadScene("login");

@@ -13,10 +13,11 @@ public static class Scenes
         Host.Scene("scene_multi_00", MultiScene);
         Host.Scene("garden", () => World(new Vector3(0f, 1f, 0f), "temple"));
         Host.Scene("temple", () => World(new Vector3(200f, 1f, 50f), "garden"));
+        MenuScenes();
     }
 
     // The world scenes the server names: scene name, name in the menu.
-    public static readonly string[,] WorldScenes = { { "garden", "Garden" }, { "temple", "Temple" } };
+    public static readonly string[,] WorldScenes = { { "garden", "Garden" }, { "temple", "Temple" }, { "sanctuary", "Sanctuary" }, { "loft_blue", "Blue Loft" }, { "island", "Island" } };
 
     public static GameObject Make(string name, GameObject parent = null, params Type[] types)
     {
@@ -182,6 +183,7 @@ public static class Scenes
         Fill(chat);
         var profile = ic.AddComponent<ProfileController>();
         profile.image_profil = Make("image_profil", ic, typeof(Image));
+        Menus(global);
 
         var loading = Make("CanvasLoadingImage", null, typeof(DontDestroyAtLoad));
         var panel = loading.AddComponent<PanelLoading>();
@@ -215,5 +217,130 @@ public static class Scenes
         portal.GetComponent<BoxCollider>().size = new Vector3(30f, 4f, 1f);
         portal.GetComponent<BoxCollider>().isTrigger = true;
         portal.AddComponent<Loading_Scene>().nom_scene_UNITY = next;
+        HomePoints(spawn);
+    }
+
+    // The scenes the menu adds: "sanctuary" asks a password ("lotus"), "loft_blue" is a loft, "island" comes as an asset bundle.
+    static void MenuScenes()
+    {
+        Host.Scene("sanctuary", () => World(new Vector3(400f, 1f, 0f), "garden"));
+        Host.Scene("loft_blue", () => World(new Vector3(0f, 1f, 400f), "garden"));
+        Host.Scene("island", () => World(new Vector3(-400f, 1f, 0f), "garden"));
+    }
+
+    // The bundle of "island" in the server's HTTP folder, where MultiSceneControler downloads it.
+    public static void Bundles(string folder)
+    {
+        var dir = System.IO.Path.Combine(folder, "assetbundles", Application.productName, "PC");
+        System.IO.Directory.CreateDirectory(dir);
+        System.IO.File.WriteAllText(System.IO.Path.Combine(dir, "island"), "Assets/Scenes/island.unity\n");
+    }
+
+    // The points PierreDeFoyer sends the player home to, by the spawn.
+    static void HomePoints(Vector3 spawn)
+    {
+        Make("ArriveeHomeLamda").transform.position = spawn + new Vector3(-5f, 0f, -5f);
+        Make("ArriveeGM").transform.position = spawn + new Vector3(5f, 0f, -5f);
+    }
+
+    // The menu as the scene sets it: every entry allowed (the player's rights still decide the admin ones), the
+    // player's menu scripts, the templates under their lists, the options' buttons wired to their methods, the
+    // password panel, the AI panels; the scenes' password, loft and bundle flags.
+    static void Menus(GlobalInterfaceController global)
+    {
+        var menu = global.contr_PC;
+        foreach (var f in typeof(InterfaceMenuController).GetFields())
+            if (f.FieldType == typeof(bool) && f.Name.StartsWith("Menu_")) f.SetValue(menu, true);
+        foreach (var t in new[] { typeof(InterfaceAnimsController), typeof(PierreDeFoyer), typeof(DB_Centralize) })
+            if (!menu.local_player.GetComponent(t)) menu.local_player.AddComponent(t);
+        if (!menu.main_camera.GetComponent<Animation>()) menu.main_camera.AddComponent<Animation>();
+        foreach (var s in menu.network_controller.GetComponent<MultiSceneControler>().liste_scenes)
+        {
+            s.options_scene.mot_de_passe = s.nom_scene_UNITY == "sanctuary";
+            s.options_scene.est_un_loft = s.nom_scene_UNITY.StartsWith("loft_");
+            s.options_scene.telechargement_scene_assetbundle = s.nom_scene_UNITY == "island";
+        }
+        menu.Button_Template_MenuConfirm.transform.SetParent(menu.Panel_Confirm.transform, false);
+        menu.Button_Template_MenuInitPosVessel.transform.SetParent(menu.Panel_List_vessels.transform, false);
+        menu.Button_Template_MenuCentralize.transform.SetParent(menu.panel_centralize_list.transform, false);
+        menu.panel_centralize_list.transform.SetParent(menu.Panel_MenuCentralize.transform, false);
+
+        var options = menu.Panel_MenuOptions;
+        Option(menu.Panel_MenuOptions_Time, options, "Time", menu.launch_time, null);
+        Option(menu.Panel_MenuOptions_profile, options, "Profile", menu.edit_profile, menu.TXT_Button_MenuOptions_profile);
+        Option(menu.Panel_MenuOptions_Allphotoplayer, options, "Players Profiles", menu.Display_List_PlayersProfiles, menu.TXT_Button_Allphotoplayer);
+        Option(menu.Panel_MenuOptions_init_vessels, options, "Vessels", menu.init_vessels_position, menu.TXT_Button_MenuOptions_List_vessels);
+        Option(menu.Panel_MenuOptions_spellkeys, options, "Spell keys", menu.activer_spellkeys, menu.TXT_Button_MenuOptions_spellkeys);
+        menu.TXT_Button_MenuOptions_spellkeys.GetComponent<Text>().text = "Off";
+        menu.Panel_MenuOptions_photoplayer.transform.SetParent(options.transform, false);
+        menu.Panel_MenuOptions_photoplayer_toogle.transform.SetParent(menu.Panel_MenuOptions_photoplayer.transform, false);
+        menu.Panel_MenuOptions_photoplayer_toogle.onValueChanged.AddListener(on => menu.picture_players_on_off());
+        var list = menu.Panel_List_Allphotoplayer;
+        menu.Panel_List_Allphotoplayer_toogle_modegame.transform.SetParent(list.transform, false);
+        menu.Panel_List_Allphotoplayer_toogle_modegame.onValueChanged.AddListener(on => menu.change_mode_profiles());
+        menu.Titre_Panel_Allphotoplayer.transform.SetParent(list.transform, false);
+        UnityEngine.Object.DestroyImmediate(menu.Panel_profile_player_Template);
+        menu.Panel_profile_player_Template = Make("Panel_profile_player_Template", list);
+        Make("PlayerPhoto", menu.Panel_profile_player_Template, typeof(Image));
+        Add<Text>("PlayerName", menu.Panel_profile_player_Template);
+
+        var access = menu.Panel_AccessScene.AddComponent<AccessSceneController>();
+        Fill(access);
+        access.scenes_protegees = new[] { "sanctuary" };
+        access.mots_de_passe = new[] { "lotus" };
+
+        if (!menu.Panel_IA.GetComponent<IAController>()) Fill(menu.Panel_IA.AddComponent<IAController>());
+        var message = menu.Panel_IAMessage.transform.parent.gameObject;
+        if (!message.GetComponent<IAMessageController>())
+        {
+            message = Make("IAMessage", message);
+            menu.Panel_IAMessage.transform.SetParent(message.transform, false);
+            var iam = message.AddComponent<IAMessageController>();
+            iam.pannel_IAMessage = menu.Panel_IAMessage;
+            iam.bouton_IAMessage = Button("AI Message", message, menu.panel_IAMessage_OnOff);
+            iam.bouton_IAMessage.gameObject.AddComponent<Image>();
+            Add<Text>("Text", iam.bouton_IAMessage.gameObject).text = "AI Message";
+            Fill(iam);
+        }
+        AndroidMenu(global);
+    }
+
+    // The menu of the Android panel (it runs when that panel is the active one): the menu button, the one-panel menu
+    // with its button template, the joystick button and panel.
+    static void AndroidMenu(GlobalInterfaceController global)
+    {
+        var go = Make("InterfaceController_Android", global.Panel_interface_Android, typeof(InterfaceGlobalController));
+        var menu = global.contr_Android = go.AddComponent<InterfaceMenuController_Android>();
+        foreach (var f in typeof(InterfaceMenuController_Android).GetFields())
+            if (f.FieldType == typeof(bool) && f.Name.StartsWith("Menu_")) f.SetValue(menu, true);
+        menu.local_player = global.contr_PC.local_player;
+        menu.main_camera = global.contr_PC.main_camera;
+        menu.network_controller = global.contr_PC.network_controller;
+        menu.PanelMenu = Make("PanelMenu", go);
+        menu.MenuPanelAnim = menu.PanelMenu.AddComponent<Animator>();
+        menu.menu_title = Add<Text>("menu_title", menu.PanelMenu);
+        menu.MenuFrame = Make("MenuFrame", menu.PanelMenu, typeof(LayoutElement));
+        menu.Scrollview = Make("Scrollview", menu.MenuFrame, typeof(RectTransform), typeof(ScrollRect));
+        menu.Button_Template = Make("Button_Template", menu.Scrollview, typeof(RectTransform), typeof(Button));
+        Add<Text>("Text", menu.Button_Template);
+        menu.Button_Template.AddComponent<ButtonMenuController_Android>();
+        menu.bt_main_menu = Button("bt_main_menu", go, menu.Menu_Button_Click).gameObject;
+        menu.bt_joystick = Button("bt_joystick", go, menu.Jojstick_Button_Click).gameObject;
+        foreach (var b in new[] { menu.bt_main_menu, menu.bt_joystick })
+        {
+            b.AddComponent<Image>();
+            Add<Text>("Text", b).text = b == menu.bt_main_menu ? "Menu" : "Joystick";
+        }
+        Fill(menu);
+    }
+
+    // An option of the options panel: its button (named and labelled `label`, its text `text` if the menu has one) calls `click`.
+    static void Option(GameObject panel, GameObject options, string label, UnityAction click, GameObject text)
+    {
+        panel.transform.SetParent(options.transform, false);
+        var b = Button(label, panel, click);
+        text = text ?? Make("Text", b.gameObject);
+        text.transform.SetParent(b.transform, false);
+        (text.GetComponent<Text>() ?? text.AddComponent<Text>()).text = label;
     }
 }

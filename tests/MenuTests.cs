@@ -1,0 +1,137 @@
+using System.Linq;
+using Sfs2X.Entities.Data;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+// The interface menus from clicks on their drawn buttons, logged in with the example's scenes.
+public class MenuTests : InWorld
+{
+    public MenuTests()
+    {
+        StaticSwitches.LinkedToRobot = StaticSwitches.LinkedToUnicorn = StaticSwitches.LinkedToVessel = false;
+        // the spells' prefabs are placeholders named by their codes where the scene has none
+        Host.Scene("scene_multi_00", () =>
+        {
+            Scenes.MultiScene();
+            var s = GameObject.Find("LocalPlayer").GetComponent<DB_PersonalSpells_03>();
+            s.spell01 = s.spell01 ?? Host.Prefab("141");
+            s.spell02 = s.spell02 ?? Host.Prefab("150");
+            s.spell03 = s.spell03 ?? Host.Prefab("151");
+            s.spell04 = s.spell04 ?? Host.Prefab("152");
+            s.UnicornHommes = s.UnicornHommes ?? Host.Prefab("153");
+            if (s.NomsSpells_RaceBlancheM.Length == 0)
+            {
+                s.NomsSpells_RaceBlancheM = new[] { "Fire", "Rain" };
+                s.ListeSpells_RaceBlancheM = new[] { Host.Prefab("201"), Host.Prefab("202") };
+            }
+        });
+    }
+
+    static InterfaceMenuController Menu => GameObject.FindWithTag("InterfaceController").GetComponent<InterfaceMenuController>();
+
+    static string[] Labels(GameObject panel) => panel.GetComponentsInChildren<ButtonMenuController>().Select(b => b.ButtonText.text).ToArray();
+
+    static void Click(params string[] labels) { foreach (var l in labels) ClickLabel(l); }
+
+    static string[] Effects(Remote r, string cmd) => r.Received(cmd).Select(o => o.GetUtfString("effect")).ToArray();
+
+    [Fact]
+    public void MainMenuFollowsRightsAndEachButtonTogglesItsPanel()
+    {
+        LogInToGarden();
+        var m = Menu;
+        Assert.Equal(new[] { "Chat", "Options", "Scenes", "Player Anims", "Effects", "Mounts", "Home", "Quit" }, Labels(m.Panel_MenuMain));
+        Click("Effects");
+        Assert.True(m.Panel_MenuEffects.activeSelf);
+        Click("Mounts");
+        Assert.True(m.Panel_MenuMounts.activeSelf);
+        Assert.False(m.Panel_MenuEffects.activeSelf);
+        Click("Mounts");
+        Assert.False(m.Panel_MenuMounts.activeSelf);
+    }
+
+    [Fact]
+    public void AdminSeesAdminEntries()
+    {
+        LogInToGarden("CYNOREL", "avatarCynorel_A");
+        var m = Menu;
+        Assert.Contains("Centralize", Labels(m.Panel_MenuMain));
+        Click("Effects");
+        Assert.Equal(new[] { "OBE On", "Aura On", "Wings On", "Ray On", "Spells" }, Labels(m.Panel_MenuEffects));
+        Click("Mounts");
+        Assert.Equal(new[] { "Vessel On", "Robot On", "Shuttle On", "Unicorn On" }, Labels(m.Panel_MenuMounts));
+        Click("Options");
+        Assert.True(m.Panel_MenuOptions_spellkeys.activeSelf && m.Panel_MenuOptions_init_vessels.activeSelf && m.Panel_MenuOptions_Allphotoplayer.activeSelf);
+    }
+
+    [Fact]
+    public void ChatToggleShowsPanelAndSendsPendingText()
+    {
+        var bob = new Remote(server, "Bob", "garden");
+        LogInToGarden();
+        var m = Menu;
+        Click("Chat");
+        Assert.True(m.Panel_Chat.activeSelf);
+        Host.Key("return");
+        Host.Type(m.controler_chat.msgField.gameObject, "hello");
+        Click("Chat");
+        Assert.False(m.Panel_Chat.activeSelf);
+        Until(() => bob.Received("").Count == 0 && bob.Chat.Any(c => c.EndsWith(": hello")));
+    }
+
+    [Fact]
+    public void CentralizeListsPlayersAndSummonsOne()
+    {
+        var bob = new Remote(server, "Bob", "garden");
+        LogInToGarden("CYNOREL", "avatarCynorel_A");
+        var m = Menu;
+        Click("Centralize");
+        Assert.True(m.Panel_MenuCentralize.activeSelf);
+        Assert.False(m.main_camera.GetComponent<WowCamera_003>().enabled);
+        Until(() => Labels(m.Panel_MenuCentralize).Contains("Bob"));
+        Click("Bob");
+        Until(() => bob.Received("Rctr").Count == 1);
+        Assert.Equal(bob.Id, bob.Received("Rctr")[0].GetInt("pl_s"));
+        Click("Centralize");
+        Assert.False(m.Panel_MenuCentralize.activeSelf);
+        Assert.True(m.main_camera.GetComponent<WowCamera_003>().enabled);
+    }
+
+    [Fact]
+    public void ScenesListOtherScenesAndLoftsAndLoadOne()
+    {
+        LogInToGarden();
+        var m = Menu;
+        Click("Scenes");
+        Assert.Equal(new[] { "Temple", "Sanctuary", "Island", "Lofts" }, Labels(m.Panel_MenuSceneTeleport));
+        Click("Lofts");
+        Assert.Equal(new[] { "Blue Loft" }, Labels(m.Panel_MenuSceneTeleport));
+        Click("Blue Loft");
+        Enter("loft_blue");
+        Assert.Equal("loft_blue", RoomOf("Alice"));
+    }
+
+    [Fact]
+    public void PasswordSceneAsksItsPassword()
+    {
+        LogInToGarden();
+        var m = Menu;
+        var access = m.Panel_AccessScene.GetComponent<AccessSceneController>();
+        Click("Scenes", "Sanctuary");
+        Assert.True(m.Panel_AccessScene.activeSelf);
+        Assert.Equal("Sanctuary", access.titre_scene.text);
+        Click("Cancel");
+        Assert.False(m.Panel_AccessScene.activeSelf);
+        Click("Scenes", "Sanctuary");
+        Host.Type(access.champ_mot_de_passe.gameObject, "rose");
+        Click("Ok");
+        Assert.Equal("Wrong password", access.message.text);
+        Host.Run(1f);
+        Assert.Equal("garden", RoomOf("Alice"));
+        Host.Type(access.champ_mot_de_passe.gameObject, "lotus");
+        Click("Ok");
+        Enter("sanctuary");
+        Assert.False(m.Panel_AccessScene.activeSelf);
+    }
+}
