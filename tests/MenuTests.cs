@@ -20,6 +20,7 @@ public class MenuTests : InWorld
             s.spell03 = s.spell03 ?? Host.Prefab("151");
             s.spell04 = s.spell04 ?? Host.Prefab("152");
             s.UnicornHommes = s.UnicornHommes ?? Host.Prefab("153");
+            s.NombreDePersoSpells = System.Math.Max(s.NombreDePersoSpells, 8);
             if (s.NomsSpells_RaceBlancheM.Length == 0)
             {
                 s.NomsSpells_RaceBlancheM = new[] { "Fire", "Rain" };
@@ -133,5 +134,138 @@ public class MenuTests : InWorld
         Click("Ok");
         Enter("sanctuary");
         Assert.False(m.Panel_AccessScene.activeSelf);
+    }
+
+    [Fact]
+    public void PlayerAnimsListFollowsGenderAndMount()
+    {
+        Host.Click(GameObject.Find("isFemale_0"));
+        LogInToGarden("Alice", "avatarF_B");
+        var m = Menu;
+        Click("Player Anims");
+        Assert.Equal("Player Anims", m.MenuAnims_title.text);
+        Assert.Equal(new[] { "Dance", "Blow Kiss", "Head No", "Head Yes", "Idle Question", "Kneel", "Wave", "Lotus Medit", "Turn", "Circle" }, Labels(m.Panel_MenuAnims));
+        Click("Dance");
+        Assert.Equal("Sexy", Labels(m.Panel_MenuAnims)[0]);
+        Click("Player Anims");
+        // seated on the unicorn, as its seat script tells the interface
+        StaticSwitches.LinkedToUnicorn = true;
+        GameObject.FindWithTag("GlobalInterfaceController").GetComponent<GlobalInterfaceController>().MAJ_Seat_Unicorn();
+        Host.Frame();
+        Assert.Contains("Unicorn Anims", Labels(m.Panel_MenuMain));
+        Click("Unicorn Anims");
+        Assert.Equal("Unicorn Anims", m.MenuAnims_title.text);
+        Assert.Equal(new[] { "Rear Up", "Rear Up 2", "Reverence", "Reverence 2" }, Labels(m.Panel_MenuAnims));
+    }
+
+    [Fact]
+    public void EffectsSwitchOnAndOffAndOneSpellAtATime()
+    {
+        var bob = new Remote(server, "Bob", "garden");
+        LogInToGarden();
+        var m = Menu;
+        Click("Effects", "Wings On");
+        Assert.Contains("Wings Off", Labels(m.Panel_MenuEffects));
+        Until(() => Effects(bob, "Sp").Contains("142"));
+        Click("Wings Off");
+        Until(() => Effects(bob, "DSp").Contains("142"));
+        Click("Aura On");
+        Until(() => Effects(bob, "Sp").Contains("141"));
+        Click("Spells");
+        Assert.Equal(new[] { "Fire On", "Rain On" }, Labels(m.Panel_MenuEffects));
+        Click("Fire On");
+        Until(() => Effects(bob, "Sp").Contains("201"));
+        Click("Rain On");
+        Assert.Equal(new[] { "Fire On", "Rain Off" }, Labels(m.Panel_MenuEffects));
+        Until(() => Effects(bob, "Sp").Contains("202"));
+    }
+
+    [Fact]
+    public void MountsSwitchOnAndSeatButtonTakesPlayerOff()
+    {
+        var bob = new Remote(server, "Bob", "garden");
+        LogInToGarden("CYNOREL", "avatarCynorel_A");
+        var m = Menu;
+        Click("Mounts", "Vessel On");
+        Until(() => bob.Received("AdVessel").Count == 1);
+        Click("Shuttle On");
+        Until(() => Effects(bob, "Sp").Contains("151"));
+        Assert.Equal(new[] { "Vessel Off", "Robot On", "Shuttle Off", "Unicorn On" }, Labels(m.Panel_MenuMounts));
+        // seated on the shuttle, as its seat script tells the interface
+        GameObject.FindWithTag("GlobalInterfaceController").GetComponent<GlobalInterfaceController>().MAJ_Seat_Shuttle();
+        Host.Frame();
+        Assert.Contains("Seat Off", Labels(m.Panel_MenuMain));
+        Assert.DoesNotContain("Player Anims", Labels(m.Panel_MenuMain));
+        Click("Seat Off");
+        Assert.DoesNotContain("Seat Off", Labels(m.Panel_MenuMain));
+        Assert.Contains("Player Anims", Labels(m.Panel_MenuMain));
+    }
+
+    [Fact]
+    public void HomeTakesPlayerHomeAndQuitAsksFirst()
+    {
+        LogInToGarden();
+        var m = Menu;
+        Click("Home");
+        Host.Run(1.2f);
+        Assert.True(Near(GameObject.Find("ArriveeHomeLamda").transform.position, player.transform.position, 0.5f));
+        Click("Quit");
+        Assert.True(m.Panel_Confirm.activeSelf);
+        Assert.Equal(new[] { "Cancel", "Confirm" }, Labels(m.Panel_Confirm));
+        Click("Cancel");
+        Assert.False(m.Panel_Confirm.activeSelf);
+        Assert.DoesNotContain("Application.Quit", Host.Log);
+        Click("Quit", "Confirm");
+        Assert.Contains("Application.Quit", Host.Log);
+    }
+
+    [Fact]
+    public void OptionsTimeProfilePicturesAndAdminLists()
+    {
+        var bob = new Remote(server, "Bob", "garden");
+        LogInToGarden("CYNOREL", "avatarCynorel_A");
+        var m = Menu;
+        Click("Options");
+        var sky = RenderSettings.skybox;
+        Click("Time");
+        Assert.NotEqual(sky, RenderSettings.skybox);
+        Click("Profile");
+        Assert.True(m.Panel_profile.activeSelf);
+        Host.Click(m.Panel_MenuOptions_photoplayer_toogle.gameObject);
+        Assert.True(m.Panel_photoplayer.activeSelf);
+        Click("Players Profiles");
+        Until(() => m.Titre_Panel_Allphotoplayer.text.EndsWith("( 1 players in the scene)"));
+        Assert.Equal("Bob", m.Panel_List_Allphotoplayer.GetComponentsInChildren<Text>().Single(t => t.name == "PlayerName" && t.transform.parent.CompareTag("ProfilePlayer")).text);
+        Host.Click(m.Panel_List_Allphotoplayer_toogle_modegame.gameObject);
+        Until(() => m.Titre_Panel_Allphotoplayer.text.EndsWith("( 1 players in the game)"));
+        Host.Click(GameObject.Find("Spell keys"));
+        Assert.False(DB_MA_FugaceItems_02.spells__actifs);
+        Assert.Equal("On", m.TXT_Button_MenuOptions_spellkeys.GetComponent<Text>().text);
+        Host.Click(GameObject.Find("Spell keys"));
+        Assert.True(DB_MA_FugaceItems_02.spells__actifs);
+        Click("Vessels");
+        Assert.True(m.Panel_List_vessels.activeSelf);
+        Click("Options");
+        Assert.False(m.Panel_MenuOptions.activeSelf);
+        Assert.False(m.Panel_List_vessels.activeSelf);
+    }
+
+    [Fact]
+    public void SceneOptionsHideWhatTheSceneForbidsAndSwitchItOff()
+    {
+        var bob = new Remote(server, "Bob", "garden");
+        LogInToGarden();
+        var m = Menu;
+        Click("Effects", "Wings On");
+        Click("AI Message");
+        Assert.True(m.Panel_IAMessage.activeSelf);
+        Click("Scenes");
+        Assert.False(m.Panel_IAMessage.activeSelf);
+        Click("Temple");
+        Enter("temple");
+        Until(() => Effects(bob, "DSp").Contains("142"));
+        Assert.DoesNotContain("Mounts", Labels(m.Panel_MenuMain));
+        Click("Effects");
+        Assert.Equal(new[] { "Aura On", "Spells" }, Labels(m.Panel_MenuEffects));
     }
 }
