@@ -31,6 +31,8 @@ public class MenuTests : InWorld
 
     static InterfaceMenuController Menu => GameObject.FindWithTag("InterfaceController").GetComponent<InterfaceMenuController>();
 
+    static GlobalInterfaceController Global => GameObject.FindWithTag("GlobalInterfaceController").GetComponent<GlobalInterfaceController>();
+
     static string[] Labels(GameObject panel) => panel.GetComponentsInChildren<ButtonMenuController>().Select(b => b.ButtonText.text).ToArray();
 
     static void Click(params string[] labels) { foreach (var l in labels) ClickLabel(l); }
@@ -267,5 +269,62 @@ public class MenuTests : InWorld
         Assert.DoesNotContain("Mounts", Labels(m.Panel_MenuMain));
         Click("Effects");
         Assert.Equal(new[] { "Aura On", "Spells" }, Labels(m.Panel_MenuEffects));
+    }
+
+    [Fact]
+    public void AnimsGoToTheAvatarOrTheRobotOrTheUnicorn()
+    {
+        LogInToGarden("CYNOREL", "avatarCynorel_A");
+        var avatar = player.GetComponentInChildren<AvatarAnimController>().GetComponent<Animator>();
+        Click("Player Anims", "Wave");
+        Assert.Equal(7f, avatar.GetFloat("NoPAnim"));
+        Click("Dance", "Rumba");
+        Assert.Equal(4f, avatar.GetFloat("NoDanse"));
+        // the player rides the robot, then the unicorn, as their seat scripts make it
+        var robot = new GameObject("Robot", typeof(Animation), typeof(RobotAnimController)) { tag = "myRobot" };
+        robot.AddComponent<MAv_UniversalMove_01>().enabled = false;
+        player.transform.SetParent(robot.transform);
+        StaticSwitches.LinkedToRobot = true;
+        Global.MAJ_Seat_Robot();
+        Click("Robot Anims", "Robot Anims", "Cercle");
+        Assert.True(robot.GetComponent<Animation>().IsPlaying("cercle"));
+        var unicorn = new GameObject("Unicorn", typeof(Animator), typeof(UnicornAnimController)) { tag = "myUnicorn" };
+        player.transform.SetParent(unicorn.transform);
+        StaticSwitches.LinkedToRobot = false;
+        StaticSwitches.LinkedToUnicorn = true;
+        Global.MAJ_Seat_Unicorn();
+        Click("Unicorn Anims", "Unicorn Anims", "Reverence");
+        Assert.Equal(3f, unicorn.GetComponent<Animator>().GetFloat("NoUAnim"));
+    }
+
+    [Fact]
+    public void AndroidMenuOpensItsListsAndCloses()
+    {
+        LogInToGarden("CYNOREL", "avatarCynorel_A");
+        // the device shows the Android panel
+        Global.Panel_interface_PC_WebGL.SetActive(false);
+        Global.Panel_interface_Android.SetActive(true);
+        Host.Frame();
+        var a = Global.contr_Android;
+        var camera = a.main_camera.GetComponent<WowCamera_003>();
+        string[] labels() => a.PanelMenu.GetComponentsInChildren<ButtonMenuController_Android>().Select(b => b.ButtonText.text).ToArray();
+        Assert.True(a.PanelJoystick.activeSelf);
+        Host.Click(a.bt_joystick);
+        Assert.False(a.PanelJoystick.activeSelf);
+        Assert.False(Global.GetComponent<InputInterfaceManager>().enabled);
+        Host.Click(a.bt_main_menu);
+        Assert.True(a.PanelMenu.activeSelf && a.MenuPanelAnim.GetBool("menuOpen"));
+        Assert.False(camera.enabled);
+        Assert.Equal(new[] { "Time", "Centralize", "Scenes", "Player Anims", "Effects", "Mounts", "Home", "Quit Game" }, labels());
+        var sky = RenderSettings.skybox;
+        Click("Time");
+        Assert.NotEqual(sky, RenderSettings.skybox);
+        Click("Effects");
+        Assert.Equal(new[] { "OBE On", "Aura On", "Wings On", "Ray On", "Spells", "Main Menu" }, labels());
+        Click("Main Menu", "Quit Game");
+        Assert.Equal(new[] { "Cancel", "Confirm" }, labels());
+        Click("Cancel");
+        Assert.False(a.PanelMenu.activeSelf || a.MenuPanelAnim.GetBool("menuOpen"));
+        Assert.True(camera.enabled);
     }
 }
