@@ -57,11 +57,15 @@ public class MenuTests : InWorld
     [Fact]
     public void AdminSeesAdminEntries()
     {
+        var bob = new Remote(server, "Bob", "garden");
         LogInToGarden("CYNOREL", "avatarCynorel_A");
         var m = Menu;
         Assert.Contains("Centralize", Labels(m.Panel_MenuMain));
         Click("Effects");
         Assert.Equal(new[] { "OBE On", "Aura On", "Wings On", "Ray On", "Spells" }, Labels(m.Panel_MenuEffects));
+        Click("Ray On");
+        Assert.Contains("Ray Off", Labels(m.Panel_MenuEffects));
+        Until(() => Effects(bob, "Sp").Contains("150"));
         Click("Mounts");
         Assert.Equal(new[] { "Vessel On", "Robot On", "Shuttle On", "Unicorn On" }, Labels(m.Panel_MenuMounts));
         Click("Options");
