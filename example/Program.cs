@@ -13,6 +13,7 @@ static class Example
     {
         var server = new GameServer.Server("127.0.0.1", 9933, 8080);
         server.Start();
+        Scenes.Bundles(server.Folder);
         SFS_Login.serverIP = "127.0.0.1";
         Scenes.Register();
         SceneManager.LoadScene("login");
@@ -37,7 +38,7 @@ static class Example
         switch (w[0])
         {
             case "type": Host.Type(Find(arg), w.Length > 2 ? w[2] : ""); break;
-            case "click": Host.Click(Find(arg)); break;
+            case "click": Host.Click(Find(string.Join(" ", w.Skip(1)))); break;
             case "key": Host.Key(arg); break;
             case "hold": Host.Hold(arg, true); Host.Frame(); break;
             case "release": Host.Hold(arg, false); Host.Frame(); break;

@@ -211,7 +211,7 @@ public class OtherPlayersTests : InWorld
         Assert.Equal(new[] { "Alice : Hello" }, bob.Chat);
         Assert.EndsWith("You : </color></b> Hello\n", chat.chat_text.text);
 
-        var button = Object.FindObjectsOfType<Button>().Select(b => b.GetComponentInChildren<Text>()).First(t => t.text == "Chat");
+        var button = Object.FindObjectsOfType<Button>().Select(b => b.GetComponentInChildren<Text>()).First(t => t?.text == "Chat");
         var normal = button.color;
         bob.Say("Hi");
         Host.Frame();
