@@ -104,9 +104,9 @@ public class Remote
     public void Join(string room) { Sfs.Send(new JoinRoomRequest(room)); }
 
     // An extension request with key/value pairs, each put with its own type.
-    public void Send(string cmd, params object[] kv) { Sfs.Send(new ExtensionRequest(cmd, Obj(kv))); }
+    public void Send(string cmd, params object[] kv) { Sfs.Send(new ExtensionRequest(cmd, GameServer.Server.O(kv))); }
 
-    public void SendObject(params object[] kv) { Sfs.Send(new ObjectMessageRequest(Obj(kv), null, null)); }
+    public void SendObject(params object[] kv) { Sfs.Send(new ObjectMessageRequest(GameServer.Server.O(kv), null, null)); }
 
     public void Say(string text) { Sfs.Send(new PublicMessageRequest(text)); }
 
@@ -115,22 +115,5 @@ public class Remote
     {
         Sfs.ProcessEvents();
         return got.Where(g => g.Cmd == cmd).Select(g => g.Params).ToList();
-    }
-
-    public static SFSObject Obj(params object[] kv)
-    {
-        var o = new SFSObject();
-        for (int i = 0; i < kv.Length; i += 2)
-        {
-            var k = (string)kv[i];
-            switch (kv[i + 1])
-            {
-                case int n: o.PutInt(k, n); break;
-                case float f: o.PutFloat(k, f); break;
-                case bool b: o.PutBool(k, b); break;
-                case var v: o.PutUtfString(k, v as string ?? ""); break;
-            }
-        }
-        return o;
     }
 }

@@ -251,7 +251,7 @@ namespace GameServer
         }
 
         // An SFSObject from key/value pairs, each put with its own type (string, int, float, bool).
-        static SFSObject O(params object[] kv)
+        public static SFSObject O(params object[] kv)
         {
             var o = new SFSObject();
             for (int i = 0; i < kv.Length; i += 2)
