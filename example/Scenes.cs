@@ -163,6 +163,7 @@ public static class Scenes
         spawn.localPlayerObject = player.transform;
         Avatars(spawn, false);
         network.GetComponent<VesselController>().FlyShipPrefab = Host.Prefab("FlyShipPrefab");
+        GreatVessel(network.GetComponent<VesselController>().FlyShipPrefab, camera);
 
         var ui = Make("Interface", null, typeof(CanvasScaler), typeof(InputInterfaceManager), typeof(DontDestroyAtLoad));
         ui.tag = "GlobalInterfaceController";
@@ -215,5 +216,33 @@ public static class Scenes
         portal.GetComponent<BoxCollider>().size = new Vector3(30f, 4f, 1f);
         portal.GetComponent<BoxCollider>().isTrigger = true;
         portal.AddComponent<Loading_Scene>().nom_scene_UNITY = next;
+        VesselArrival(spawn);
+    }
+
+    // The great vessel (tag Vessel): the pilot seat chair00 and passenger seats chair01..chair03, each clickable with
+    // DB_VesselSeatsManagement_02; the camera's fade played when a seat is given automatically.
+    static void GreatVessel(GameObject ship, GameObject camera)
+    {
+        ship.tag = DB_FlyShipCentralCommand.tag_vessel_libre;
+        var command = ship.AddComponent<DB_FlyShipCentralCommand>();
+        command.vessel = ship;
+        command.NB_Seats = 4;
+        for (int i = 0; i < command.NB_Seats; i++)
+        {
+            var chair = Make("chair0" + i, ship, typeof(BoxCollider));
+            chair.transform.localPosition = i == 0 ? new Vector3(0f, 1f, 3f) : new Vector3(i * 1.5f - 3f, 1f, 0f);
+            var seat = chair.AddComponent<DB_VesselSeatsManagement_02>();
+            seat.vessel = ship;
+            seat.seat = chair;
+            seat.isPilotSeat = i == 0;
+            seat.controllerCenter = new Vector3(0f, 1.5f, 0f);
+        }
+        camera.AddComponent<Animation>().clip = new AnimationClip("CameraFade");
+    }
+
+    // Where a vessel arriving from another scene is put with its pilot.
+    static void VesselArrival(Vector3 spawn)
+    {
+        Make("ArriveeVessel").transform.position = spawn + new Vector3(-10f, 4f, 0f);
     }
 }

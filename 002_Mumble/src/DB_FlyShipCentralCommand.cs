@@ -112,15 +112,15 @@ public class DB_FlyShipCentralCommand : MonoBehaviour {
         } else {
             smartFox = new SmartFox();
         }
+        SubscribeEvents();
+        init_seats();
+        liste_id_passagers = new List<int>();
     }
 
     /// <summary>
     /// Start this instance.
     /// </summary>
     private void Start() {
-        SubscribeEvents();
-        init_seats();
-        liste_id_passagers = new List<int>();
         localPlayer = GameObject.FindWithTag("Player");
         GameObject seatPilot = vessel.transform.Find("chair00").gameObject;
         if (seatPilot != null) {
@@ -130,7 +130,7 @@ public class DB_FlyShipCentralCommand : MonoBehaviour {
         // Si dans la scene il y a deja un vaisseau en translation (quitte par un navigateur) alors detruire le vaisseau
         // courant et redemander le vaisseau en translation
         GameObject vess0 = GameObject.FindGameObjectWithTag(tag_vessel_in_translation);
-        if (vess0 != null) {
+        if (vess0 != null && vess0 != vessel) {
             if (vess0.name.Equals(vessel.name)) {
                 Destroy(this.gameObject);
             }

@@ -79,6 +79,12 @@ public class DB_VesselSeatsManagement_02 : MonoBehaviour {
 	private void 			Awake() 
 	{
 		if (SFS2X_Connection.IsInitialized) 		smartFox = SFS2X_Connection.Connection ;
+		SubscribeEvents();
+	}
+
+	private void 			OnDestroy() 
+	{
+		UnSubscribeEvents();
 	}
 
 

@@ -36,7 +36,6 @@ namespace GameServer
         public Room Room;
         public int Seats;
         public float[] Pose, Initial;
-        public SortedDictionary<int, int> Seated = new SortedDictionary<int, int>(); // seat -> user id
     }
 
     public partial class Server : ILocalServer
@@ -190,8 +189,8 @@ namespace GameServer
         {
             Leave(s, false);
             if (s.Formal != null) Send(In(s.FormalRoom), "usrleave", O("sid", s.User.Id));
-            foreach (var v in vessels.Values)
-                foreach (var seat in v.Seated.Where(kv => kv.Value == s.User.Id).Select(kv => kv.Key).ToList()) v.Seated.Remove(seat);
+            foreach (var taken in seats.Values)
+                foreach (var seat in taken.Where(kv => kv.Value == s.User.Id).Select(kv => kv.Key).ToList()) taken.Remove(seat);
             s.Formal = null; s.FormalRoom = null; s.Spells.Clear();
             s.User = null; s.Account = null;
         }
