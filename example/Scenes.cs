@@ -164,6 +164,7 @@ public static class Scenes
         Avatars(spawn, false);
         network.GetComponent<VesselController>().FlyShipPrefab = Host.Prefab("FlyShipPrefab");
         GreatVessel(network.GetComponent<VesselController>().FlyShipPrefab, camera);
+        RemoteShuttles(player);
 
         var ui = Make("Interface", null, typeof(CanvasScaler), typeof(InputInterfaceManager), typeof(DontDestroyAtLoad));
         ui.tag = "GlobalInterfaceController";
@@ -217,6 +218,7 @@ public static class Scenes
         portal.GetComponent<BoxCollider>().isTrigger = true;
         portal.AddComponent<Loading_Scene>().nom_scene_UNITY = next;
         VesselArrival(spawn);
+        ShuttleAndRemovables(spawn);
     }
 
     // The great vessel (tag Vessel): the pilot seat chair00 and passenger seats chair01..chair03, each clickable with
@@ -244,5 +246,34 @@ public static class Scenes
     static void VesselArrival(Vector3 spawn)
     {
         Make("ArriveeVessel").transform.position = spawn + new Vector3(-10f, 4f, 0f);
+    }
+
+    // Other players' shuttles: the shuttle shown on a player who took a parked one (tag RemoteShuttle, MA_ShuttleOwner).
+    static void RemoteShuttles(GameObject player)
+    {
+        var remote = player.AddComponent<DB_RemoteShuttle>();
+        remote.remoteShuttle = Host.Prefab("RemoteShuttle");
+        remote.remoteShuttle.tag = "RemoteShuttle";
+        remote.remoteShuttle.AddComponent<MA_ShuttleOwner>();
+        remote.hideShuttleTime = 5f;
+    }
+
+    // The first world scene: a parked shuttle (tag vehicle_01, its cockpit clicked to take it), the record of the
+    // parking places, and ten removable objects Removable_01..Removable_10 for the keypad keys.
+    static void ShuttleAndRemovables(Vector3 spawn)
+    {
+        if (UnityEngine.SceneManagement.SceneManager.GetActiveScene().name != WorldScenes[0, 0]) return;
+        var shuttle = Make("Shuttle_01");
+        shuttle.tag = "vehicle_01";
+        shuttle.transform.position = spawn + new Vector3(8f, 0f, 6f);
+        Make("Cockpit", shuttle, typeof(BoxCollider), typeof(DB_TakeAShuttle));
+        Make("ShuttlesParkingPositions", null, typeof(ShuttlesParkingPositions));
+        var removables = Make("Removables").AddComponent<DB_Removables>();
+        removables.removables = new GameObject[10];
+        for (int i = 0; i < 10; i++)
+        {
+            removables.removables[i] = Make("Removable_" + (i + 1).ToString("00"), null, typeof(BoxCollider));
+            removables.removables[i].transform.position = spawn + new Vector3(-6f + i * 1.5f, 0f, 10f);
+        }
     }
 }

@@ -40,6 +40,7 @@ public class DB_RemoteShuttle : MonoBehaviour
     void Awake()
     {
         smartFox = SFS2X_Connection.Connection;
+        SubscribeEvents();
     }
 
 // ---- 
@@ -181,8 +182,6 @@ public class DB_RemoteShuttle : MonoBehaviour
 // ------ !!!
     void OnUserLeaveRoom(BaseEvent evt)
     {
-        string cmd = (string)evt.Params["cmd"];
-        ISFSObject param = (SFSObject)evt.Params["params"];
         User user = (SFSUser)evt.Params["user"];
         
         string userId = user.Id.ToString();

@@ -50,7 +50,7 @@ namespace GameServer
                     else Write("formal_sc: '" + name + "' has no formal body");
                     return;
 
-                // players already in the room, with their spells and formal bodies (DB_PlayerSpawnController_02)
+                // players already in the room, with their spells, formal bodies and shuttles (DB_PlayerSpawnController_02)
                 case "ListRmPlSpObe":
                 case "RmPl":
                 {
@@ -59,6 +59,7 @@ namespace GameServer
                         Send(s, "RmPl", O("USERNAME", o.User.Name, "AV_TYP", o.Account?.AvatarType ?? "", "GENDER", o.Account?.Gender ?? "", "SFS_ID", o.User.Id, "Nb_RmPl", others.Count));
                     if (cmd == "RmPl") return;
                     foreach (var o in others) SpellList(s, o);
+                    foreach (var o in others.Where(o => o.Shuttle != null)) Send(s, "ShLi", O("shuttle", o.Shuttle, "sid", o.User.Id, "snme", o.User.Name));
                     foreach (var o in sessions.Values.Where(o => o != s && o.Formal != null && o.FormalRoom == s.Room)) Send(s, "oba", o.Formal);
                     return;
                 }
@@ -218,7 +219,10 @@ namespace GameServer
 
                 // shuttles (DB_TakeAShuttle)
                 case "AdSh":
-                case "DlSh": Send(room, cmd == "AdSh" ? "Sh" : "DSh", O("shuttle", p.GetUtfString("shuttle"), "sid", sid, "snme", name)); return;
+                case "DlSh":
+                    s.Shuttle = cmd == "AdSh" ? p.GetUtfString("shuttle") : null;
+                    Send(room, cmd == "AdSh" ? "Sh" : "DSh", O("shuttle", p.GetUtfString("shuttle"), "sid", sid, "snme", name));
+                    return;
 
                 // removables of the room (DB_Removables)
                 case "SupR":

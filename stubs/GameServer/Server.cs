@@ -25,6 +25,7 @@ namespace GameServer
         public Room Room;
         public SFSObject Formal;   // formal body left behind while out of body (ObSa), with its room
         public Room FormalRoom;
+        public string Shuttle;     // the parked shuttle taken (AdSh), shown to those who arrive
         public Dictionary<string, Spell> Spells = new Dictionary<string, Spell>();
     }
 
@@ -191,7 +192,7 @@ namespace GameServer
             if (s.Formal != null) Send(In(s.FormalRoom), "usrleave", O("sid", s.User.Id));
             foreach (var taken in seats.Values)
                 foreach (var seat in taken.Where(kv => kv.Value == s.User.Id).Select(kv => kv.Key).ToList()) taken.Remove(seat);
-            s.Formal = null; s.FormalRoom = null; s.Spells.Clear();
+            s.Formal = null; s.FormalRoom = null; s.Shuttle = null; s.Spells.Clear();
             s.User = null; s.Account = null;
         }
 
