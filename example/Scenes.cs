@@ -165,6 +165,8 @@ public static class Scenes
         spawn.localPlayerObject = player.transform;
         Avatars(spawn, false);
         network.GetComponent<VesselController>().FlyShipPrefab = Host.Prefab("FlyShipPrefab");
+        GreatVessel(network.GetComponent<VesselController>().FlyShipPrefab);
+        RemoteShuttles(player);
 
         var ui = Make("Interface", null, typeof(CanvasScaler), typeof(InputInterfaceManager), typeof(DontDestroyAtLoad));
         ui.tag = "GlobalInterfaceController";
@@ -223,6 +225,8 @@ public static class Scenes
         if (next == WorldScenes[1, 0]) AiZoneAndTour(spawn);
         if (next == WorldScenes[1, 0]) VoiceZone(spawn);
         HomePoints(spawn);
+        VesselArrival(spawn);
+        ShuttleAndRemovables(spawn);
     }
 
     // The AI panel (IA_question, IA_ok, IA_reponse, IA_exit), the daily message (IAMessage_button shows IAMessage_text),
@@ -244,9 +248,9 @@ public static class Scenes
         daily.bouton_IAMessage = Button("IAMessage_button", group, menu.panel_IAMessage_OnOff);
         daily.bouton_IAMessage.gameObject.AddComponent<Image>().sprite = daily.image_bouton_1;
         Add<Text>("Text", daily.bouton_IAMessage.gameObject).text = "AI Message";
-        var fade = camera.GetComponent<Animation>() ?? camera.AddComponent<Animation>();
+        var fade = camera.AddComponent<Animation>();
         fade.playAutomatically = false;
-        if (fade.clip == null) fade.AddClip(fade.clip = new AnimationClip("fade"), "fade");
+        fade.AddClip(fade.clip = new AnimationClip("CameraFade"), "CameraFade");
     }
 
     // Behind the spawn points (walk backwards) the AI zone; to the right the tour's terminal (Borne_visite), which brings
@@ -431,7 +435,6 @@ public static class Scenes
             if (f.FieldType == typeof(bool) && f.Name.StartsWith("Menu_")) f.SetValue(menu, true);
         foreach (var t in new[] { typeof(InterfaceAnimsController), typeof(PierreDeFoyer), typeof(DB_Centralize) })
             if (!menu.local_player.GetComponent(t)) menu.local_player.AddComponent(t);
-        if (!menu.main_camera.GetComponent<Animation>()) menu.main_camera.AddComponent<Animation>();
         foreach (var s in menu.network_controller.GetComponent<MultiSceneControler>().liste_scenes)
         {
             s.options_scene.mot_de_passe = s.nom_scene_UNITY == "sanctuary";
@@ -506,5 +509,60 @@ public static class Scenes
         text = text ?? Make("Text", b.gameObject);
         text.transform.SetParent(b.transform, false);
         (text.GetComponent<Text>() ?? text.AddComponent<Text>()).text = label;
+    }
+
+    // The great vessel (tag Vessel): the pilot seat chair00 and passenger seats chair01..chair03, each clickable with
+    // DB_VesselSeatsManagement_02.
+    static void GreatVessel(GameObject ship)
+    {
+        ship.tag = DB_FlyShipCentralCommand.tag_vessel_libre;
+        var command = ship.AddComponent<DB_FlyShipCentralCommand>();
+        command.vessel = ship;
+        command.NB_Seats = 4;
+        for (int i = 0; i < command.NB_Seats; i++)
+        {
+            var chair = Make("chair0" + i, ship, typeof(BoxCollider));
+            chair.transform.localPosition = i == 0 ? new Vector3(0f, 1f, 3f) : new Vector3(i * 1.5f - 3f, 1f, 0f);
+            var seat = chair.AddComponent<DB_VesselSeatsManagement_02>();
+            seat.vessel = ship;
+            seat.seat = chair;
+            seat.isPilotSeat = i == 0;
+            seat.controllerCenter = new Vector3(0f, 1.5f, 0f);
+        }
+    }
+
+    // Where a vessel arriving from another scene is put with its pilot.
+    static void VesselArrival(Vector3 spawn)
+    {
+        Make("ArriveeVessel").transform.position = spawn + new Vector3(-10f, 4f, 0f);
+    }
+
+    // Other players' shuttles: the shuttle shown on a player who took a parked one (tag RemoteShuttle, MA_ShuttleOwner).
+    static void RemoteShuttles(GameObject player)
+    {
+        var remote = player.AddComponent<DB_RemoteShuttle>();
+        remote.remoteShuttle = Host.Prefab("RemoteShuttle");
+        remote.remoteShuttle.tag = "RemoteShuttle";
+        remote.remoteShuttle.AddComponent<MA_ShuttleOwner>();
+        remote.hideShuttleTime = 5f;
+    }
+
+    // The first world scene: a parked shuttle (tag vehicle_01, its cockpit clicked to take it), the record of the
+    // parking places, and ten removable objects Removable_01..Removable_10 for the keypad keys.
+    static void ShuttleAndRemovables(Vector3 spawn)
+    {
+        if (UnityEngine.SceneManagement.SceneManager.GetActiveScene().name != WorldScenes[0, 0]) return;
+        var shuttle = Make("Shuttle_01");
+        shuttle.tag = "vehicle_01";
+        shuttle.transform.position = spawn + new Vector3(8f, 0f, 6f);
+        Make("Cockpit", shuttle, typeof(BoxCollider), typeof(DB_TakeAShuttle));
+        Make("ShuttlesParkingPositions", null, typeof(ShuttlesParkingPositions));
+        var removables = Make("Removables").AddComponent<DB_Removables>();
+        removables.removables = new GameObject[10];
+        for (int i = 0; i < 10; i++)
+        {
+            removables.removables[i] = Make("Removable_" + (i + 1).ToString("00"), null, typeof(BoxCollider));
+            removables.removables[i].transform.position = spawn + new Vector3(-6f + i * 1.5f, 0f, 10f);
+        }
     }
 }

@@ -79,7 +79,7 @@ public class AiTourTests : InWorld
         var end = GameObject.Find("Waypoint_2").transform.position;
         var terminal = GameObject.Find("Borne_visite");
         Host.Click(terminal);
-        Assert.True(GameObject.Find("Main Camera").GetComponent<Animation>().IsPlaying("fade"));
+        Assert.True(GameObject.Find("Main Camera").GetComponent<Animation>().IsPlaying("CameraFade"));
         Host.Run(1.2f);
         Assert.Equal(vehicle.transform, player.transform.parent);
         Host.Run(2f);
