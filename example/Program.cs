@@ -37,7 +37,7 @@ static class Example
         switch (w[0])
         {
             case "type": Host.Type(Find(arg), w.Length > 2 ? w[2] : ""); break;
-            case "click": Host.Click(Find(arg)); break;
+            case "click": Host.Click(Find(w.Length > 2 ? arg + " " + w[2] : arg)); break;
             case "key": Host.Key(arg); break;
             case "hold": Host.Hold(arg, true); Host.Frame(); break;
             case "release": Host.Hold(arg, false); Host.Frame(); break;

@@ -1,5 +1,6 @@
 // The scene builders: each makes the objects, components and public fields its scene's scripts use; art is left out (blank placeholders).
 using System;
+using System.Linq;
 using System.Reflection;
 using UnityEngine;
 using UnityEngine.Events;
@@ -193,6 +194,7 @@ public static class Scenes
         text.panel_image_chargement = panel.Panel_loading;
 
         Make("InitLoadScene").AddComponent<InitLoadScene>().nom_scene_UNITY = WorldScenes[0, 0];
+        PersonalSpells(player, network);
     }
 
     // A world scene: the ground, the spawn points (SpawnPoint_101 and one group per race, each with "Sphere" children)
@@ -215,5 +217,99 @@ public static class Scenes
         portal.GetComponent<BoxCollider>().size = new Vector3(30f, 4f, 1f);
         portal.GetComponent<BoxCollider>().isTrigger = true;
         portal.AddComponent<Loading_Scene>().nom_scene_UNITY = next;
+    }
+
+    static GameObject Spell(string name, string tag)
+    {
+        var p = Host.Prefab(name);
+        p.tag = tag;
+        p.AddComponent<MA_SpellOwner>();
+        return p;
+    }
+
+    // A personal mount: a robot, shuttle or unicorn root with its seat (clicked to mount) and what drives it when mounted.
+    static GameObject Mount(string name, string tag, string seatTag, Type seat, string seatPath, params Type[] types)
+    {
+        var p = Spell(name, tag);
+        foreach (var t in types) p.AddComponent(t);
+        var parent = p;
+        foreach (var bone in seatPath.Split('/')) parent = Make(bone, parent);
+        parent.transform.localPosition = new Vector3(0f, 1f, 0f);
+        var s = parent.name == "PilotSeat" && seat != typeof(DB_SeatOnMyOwnUnicorn) ? parent : Make("Body", p);
+        s.tag = seatTag;
+        s.AddComponent<BoxCollider>().size = new Vector3(1.5f, 1.5f, 1.5f);
+        s.AddComponent(seat);
+        if (p.GetComponent<CharacterController>()) p.GetComponent<CharacterController>().enabled = false;
+        return p;
+    }
+
+    // DB_PersonalSpells_03's prefabs: aura "141", ray "150", shuttles "151"/"151_1" (with DynamicOwnerLabel), robots
+    // "152"/"152_1", unicorns "153"/"154", the vessel, the particles and two spells per race (the second transient);
+    // wings "FaeAiles" on every avatar, and remote avatars clickable (HittedByMouse).
+    public static void PersonalSpells(GameObject player, GameObject network)
+    {
+        var ps = player.GetComponent<DB_PersonalSpells_03>();
+        ps.NombreDePersoSpells = 8;
+        ps.spell01 = Spell("141", "AvSpell");
+        ps.spell01Y_Offset = 1f;
+        ps.spell02 = Spell("150", "AvSpell");
+        ps.spell02Z_Offset = 0.5f;
+        foreach (var n in new[] { "151", "151_1" })
+        {
+            var shuttle = Mount(n, "myShuttle", "pilotSeat", typeof(DB_SeatOnMyOwnShuttle), "PilotSeat");
+            Make("OwnerLabel", shuttle, typeof(TextMesh)).AddComponent<DynamicOwnerLabel>().parentObject = shuttle.transform;
+            if (n == "151") ps.spell03 = shuttle; else ps.spell03_1 = shuttle;
+        }
+        var robot = "Bip01/Bip01 Pelvis/Bip01 Spine/Bip01 Spine1/Bip01 Spine2/Bip01 Spine3/Bip01 Neck/Bip01 Head/PilotSeat";
+        Type[] bot = { typeof(Animation), typeof(RobotAnimController), typeof(CharacterController), typeof(MAv_UniversalMove_01), typeof(NetworkTransformSender), typeof(NetworkTransformReceiverRobot) };
+        ps.spell04 = Mount("152", "myRobot", "robotSeat", typeof(DB_SeatOnMyOwnRobot), robot, bot);
+        ps.spell04_1 = Mount("152_1", "myRobot", "robotSeat", typeof(DB_SeatOnMyOwnRobot), robot, bot);
+        Type[] horse = { typeof(Animator), typeof(AudioSource), typeof(AudioUnicorn), typeof(UnicornAnimController), typeof(CharacterController),
+            typeof(MAv_UniversalMove_01), typeof(NetworkTransformSender), typeof(NetworkTransformReceiverUnicorn) };
+        ps.UnicornFemmes = Mount("153", "myUnicorn", "Unicorn", typeof(DB_SeatOnMyOwnUnicorn), "PilotSeat", horse);
+        ps.UnicornHommes = Mount("154", "myUnicorn", "Unicorn", typeof(DB_SeatOnMyOwnUnicorn), "PilotSeat", horse);
+        foreach (var u in new[] { ps.UnicornFemmes, ps.UnicornHommes }) u.GetComponentInChildren<DB_SeatOnMyOwnUnicorn>(true).spell_05_Code = u.name;
+        ps.shuttleParticles = Host.Prefab("ShuttleParticles");
+        ps.botParticles = Host.Prefab("BotParticles");
+        ps.unicornParticles = Host.Prefab("UnicornParticles");
+        ps.vesselParticles = Host.Prefab("VesselParticles");
+        ps.spell03Z_Offset = ps.spell04Z_Offset = ps.spell05Z_Offset = 2f;
+        ps.spell03X_Offset = ps.spell04X_Offset = ps.spell05X_Offset = ps.spell07X_Offset = 3f;
+
+        var vessel = ps.spell07 = Host.Prefab("Vessel");
+        vessel.tag = DB_FlyShipCentralCommand.tag_vessel_libre;
+        var command = vessel.AddComponent<DB_FlyShipCentralCommand>();
+        command.vessel = vessel;
+        command.NB_Seats = 2;
+        command.automatic_record_position = false;
+        command.Liste_seats = new GameObject[2];
+        for (int i = 0; i < 2; i++)
+        {
+            var chair = command.Liste_seats[i] = Make("chair0" + i, vessel, typeof(BoxCollider));
+            chair.AddComponent<DB_VesselSeatsManagement_02>().vessel = vessel;
+        }
+
+        foreach (var f in typeof(DB_PersonalSpells_03).GetFields().Where(f => f.Name.StartsWith("ListeSpells_")))
+        {
+            string race = f.Name.Substring(12);
+            var spells = new GameObject[2];
+            for (int i = 0; i < 2; i++) spells[i] = Spell("Spell_" + race + "_" + (i + 1), "AvSpell");
+            spells[1].AddComponent<SpellPersoFugace>().duree = 3f;
+            f.SetValue(ps, spells);
+            typeof(DB_PersonalSpells_03).GetField("NomsSpells_" + race).SetValue(ps, new[] { race + " 1", race + " 2" });
+        }
+
+        foreach (Component owner in new Component[] { player.GetComponent<DB_DefineLocalPlayer_02>(), network.GetComponent<DB_PlayerSpawnController_02>() })
+            foreach (var f in owner.GetType().GetFields().Where(f => f.FieldType == typeof(Transform)))
+            {
+                var avatar = (f.GetValue(owner) as Transform)?.gameObject;
+                if (avatar == null || avatar == player) continue;
+                Make("FaeAiles", avatar).SetActive(false);
+                if (owner is DB_PlayerSpawnController_02)
+                {
+                    avatar.AddComponent<BoxCollider>().size = new Vector3(1f, 2f, 1f);
+                    avatar.AddComponent<HittedByMouse>();
+                }
+            }
     }
 }

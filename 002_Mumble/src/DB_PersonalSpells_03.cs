@@ -777,7 +777,7 @@ public class DB_PersonalSpells_03 : MonoBehaviour {
 				
 			if (specificSpell2 != null)
 			{
-				delete_remote_spellperso(spellOwnerId2, specificSpell2.name);
+				delete_remote_spellperso(spellOwnerId2, specificSpell2.name + "(Clone)");
 			}
 			else
 			{
