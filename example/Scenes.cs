@@ -195,6 +195,7 @@ public static class Scenes
 
         Make("InitLoadScene").AddComponent<InitLoadScene>().nom_scene_UNITY = WorldScenes[0, 0];
         PersonalSpells(player, network);
+        EtherBodies(player, camera);
     }
 
     // A world scene: the ground, the spawn points (SpawnPoint_101 and one group per race, each with "Sphere" children)
@@ -311,5 +312,24 @@ public static class Scenes
                     avatar.AddComponent<HittedByMouse>();
                 }
             }
+    }
+
+    // obe's ether bodies, local ("LocalEther") and remote, for each avatar type and gender, each with its wings; the
+    // flash it toggles and the camera's Effet_OBE, off until the body is left.
+    public static void EtherBodies(GameObject player, GameObject camera)
+    {
+        var o = player.GetComponent<obe>();
+        o.etherOffset = new Vector3(0f, 2f, 0f);
+        o.flashPrefab = Make("Flash", player);
+        o.flashPrefab.SetActive(false);
+        camera.AddComponent<Effet_OBE>().enabled = false;
+        foreach (var f in typeof(obe).GetFields().Where(f => f.Name.StartsWith("etheric_")))
+        {
+            bool local = f.Name.Contains("_Loc_");
+            var ether = Avatar(f.Name, local);
+            if (local) ether.tag = "LocalEther";
+            Make("FaeAiles", ether).SetActive(false);
+            f.SetValue(o, ether);
+        }
     }
 }
