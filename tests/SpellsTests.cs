@@ -82,6 +82,11 @@ public class SpellsTests : InWorld
         Host.Run(0.2f);
         Assert.False(Wings(avatar));
         Assert.False(Wings(Of(bob)));
+        Menu("Effects", "OBE");
+        Menu("Effects", "Wings");
+        Host.Run(0.2f);
+        Assert.True(Wings(GameObject.FindWithTag("LocalEther")));
+        Assert.False(Wings(avatar));
     }
 
     // The menu has no Ray button yet: launch_ray is what its click calls.
@@ -256,18 +261,24 @@ public class SpellsTests : InWorld
         bob.Send("AdTSp", "effect", "141", "destinary", "", "fugace", false);
         bob.Send("AdTSp", "effect", "151", "destinary", "", "fugace", false);
         bob.Send("SpSt", "spellCode", "151", "x", 4f, "y", 1f, "z", 6f, "w", 1f, "link", 2);
+        bob.Send("AdTSp", "effect", "153", "destinary", "", "fugace", false);
+        bob.Send("onSt", "onOf", 1, "spellCode", "153");
         LogInToGarden("CYNOREL", "avatarCynorel_A");
         Spells.launch_shuttle(); // not from the menu: the temple would dismiss a mount switched on there
         Host.Run(2.5f);
         var bobs = GameObject.Find("151(Clone)");
         Assert.True(Near(bobs.transform.position, new Vector3(4f, 1f, 6f)));
         Assert.NotNull(Of(bob).transform.Find("141(Clone)"));
+        Assert.Equal("153(Clone)", Of(bob).transform.root.name);
+        bob.Received("OnSt");
+        Assert.Contains(bob.Messages, m => m.GetUtfString("_cmd") == "u");
         var parked = GameObject.Find("151_1(Clone)").transform.position;
 
         bob.Join("temple");
         Host.Run(0.2f);
         Assert.False(bobs);
         Assert.False(GameObject.Find("141(Clone)"));
+        Assert.False(GameObject.Find("153(Clone)"));
 
         ClickLabel("Scenes");
         ClickLabel("Temple");

@@ -77,7 +77,10 @@ namespace GameServer
                 // relays: the sender's id added as "sid"
                 case "an":
                 case "tr": Send(room.Where(o => o != s), cmd, With(p, "sid", sid)); return;
-                case "onSt": Send(room, "OnSt", With(p, "sid", sid)); return;
+                case "onSt":
+                    if (p.GetInt("onOf") == 1 && s.Spells.TryGetValue(p.GetUtfString("spellCode") ?? "", out var ridden)) ridden.Linked = 1; // the owner rides it
+                    Send(room, "OnSt", With(p, "sid", sid));
+                    return;
                 case "ChildV": Send(room, "ChildV", With(p, "sid", sid)); return;
                 case "SetCost":
                 {
