@@ -228,7 +228,7 @@ public static class Scenes
         return p;
     }
 
-    // A personal mount: a robot, shuttle or unicorn root with its seat (clicked to mount) and what drives it when mounted.
+    // A personal mount: a robot, shuttle or unicorn root with its seat (clicked to mount) and what drives it when ridden.
     static GameObject Mount(string name, string tag, string seatTag, Type seat, string seatPath, params Type[] types)
     {
         var p = Spell(name, tag);
@@ -236,11 +236,13 @@ public static class Scenes
         var parent = p;
         foreach (var bone in seatPath.Split('/')) parent = Make(bone, parent);
         parent.transform.localPosition = new Vector3(0f, 1f, 0f);
-        var s = parent.name == "PilotSeat" && seat != typeof(DB_SeatOnMyOwnUnicorn) ? parent : Make("Body", p);
+        var s = seat == typeof(DB_SeatOnMyOwnUnicorn) ? Make("Body", p) : parent;
         s.tag = seatTag;
         s.AddComponent<BoxCollider>().size = new Vector3(1.5f, 1.5f, 1.5f);
         s.AddComponent(seat);
-        if (p.GetComponent<CharacterController>()) p.GetComponent<CharacterController>().enabled = false;
+        if (p.GetComponent<CharacterController>()) p.GetComponent<CharacterController>().enabled = false; // these three on only while ridden
+        foreach (var driver in new[] { typeof(MAv_UniversalMove_01), typeof(NetworkTransformSender) })
+            if (p.GetComponent(driver) is Behaviour b) b.enabled = false;
         return p;
     }
 

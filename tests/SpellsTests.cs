@@ -156,6 +156,11 @@ public class SpellsTests : InWorld
         Assert.Same(robot.transform, player.transform.root);
         Assert.False(move.enabled);
         Assert.True(robot.GetComponent<MAv_UniversalMove_01>().enabled);
+        var from = robot.transform.position;
+        Host.Axis("Vertical", 1f);
+        Host.Run(0.5f);
+        Host.Axis("Vertical", 0f);
+        Assert.True(Vector3.Distance(from, robot.transform.position) > 0.5f);
         Seat("Robot seat");
         Assert.False(StaticSwitches.LinkedToRobot);
         Assert.Null(player.transform.parent);
