@@ -306,6 +306,7 @@ public class SpellsTests : InWorld
         Host.Click(GameObject.Find("isFemale_0"));
         var bob = WithBob("Rita", "avatarF_C");
         Assert.Equal(level, StaticSwitches.levelCode);
+        Assert.Equal(new[] { "RaceJauneF 1", "RaceJauneF 2" }, Spells.get_liste_noms_spells_perso_localplayer());
         typeof(DB_PersonalSpells_03).GetMethod("launch_" + (denied ?? "ray")).Invoke(Spells, null);
         typeof(DB_PersonalSpells_03).GetMethod("launch_" + allowed).Invoke(Spells, null);
         Host.Run(2.5f);
