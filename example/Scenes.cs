@@ -200,6 +200,8 @@ public static class Scenes
         Make("InitLoadScene").AddComponent<InitLoadScene>().nom_scene_UNITY = WorldScenes[0, 0];
         AiPanels(menu, camera);
         ProfileVoiceWardrobe(menu);
+        PersonalSpells(player, network);
+        EtherBodies(player, camera);
     }
 
     // A world scene: the ground, the spawn points (SpawnPoint_101 and one group per race, each with "Sphere" children)
@@ -563,6 +565,110 @@ public static class Scenes
         {
             removables.removables[i] = Make("Removable_" + (i + 1).ToString("00"), null, typeof(BoxCollider));
             removables.removables[i].transform.position = spawn + new Vector3(-6f + i * 1.5f, 0f, 10f);
+        }
+    }
+
+    static GameObject Spell(string name, string tag)
+    {
+        var p = Host.Prefab(name);
+        p.tag = tag;
+        p.AddComponent<MA_SpellOwner>();
+        return p;
+    }
+
+    // A personal mount: a robot, shuttle or unicorn root with its seat (clicked to mount) and what drives it when ridden.
+    static GameObject Mount(string name, string tag, string seatTag, Type seat, string seatPath, params Type[] types)
+    {
+        var p = Spell(name, tag);
+        foreach (var t in types) p.AddComponent(t);
+        var parent = p;
+        foreach (var bone in seatPath.Split('/')) parent = Make(bone, parent);
+        parent.transform.localPosition = new Vector3(0f, 1f, 0f);
+        var s = seat == typeof(DB_SeatOnMyOwnUnicorn) ? Make("Body", p) : parent;
+        s.tag = seatTag;
+        s.AddComponent<BoxCollider>().size = new Vector3(1.5f, 1.5f, 1.5f);
+        s.AddComponent(seat);
+        if (p.GetComponent<CharacterController>()) p.GetComponent<CharacterController>().enabled = false; // these three on only while ridden
+        foreach (var driver in new[] { typeof(MAv_UniversalMove_01), typeof(NetworkTransformSender) })
+            if (p.GetComponent(driver) is Behaviour b) b.enabled = false;
+        return p;
+    }
+
+    // DB_PersonalSpells_03's prefabs: aura "141", ray "150", shuttles "151"/"151_1" (with DynamicOwnerLabel), robots
+    // "152"/"152_1", unicorns "153"/"154", the great vessel, the particles and two spells per race (the second transient);
+    // wings "FaeAiles" on every avatar, and remote avatars clickable (HittedByMouse).
+    public static void PersonalSpells(GameObject player, GameObject network)
+    {
+        var ps = player.GetComponent<DB_PersonalSpells_03>();
+        ps.NombreDePersoSpells = 8;
+        ps.spell01 = Spell("141", "AvSpell");
+        ps.spell01Y_Offset = 1f;
+        ps.spell02 = Spell("150", "AvSpell");
+        ps.spell02Z_Offset = 0.5f;
+        foreach (var n in new[] { "151", "151_1" })
+        {
+            var shuttle = Mount(n, "myShuttle", "pilotSeat", typeof(DB_SeatOnMyOwnShuttle), "PilotSeat");
+            Make("OwnerLabel", shuttle, typeof(TextMesh)).AddComponent<DynamicOwnerLabel>().parentObject = shuttle.transform;
+            if (n == "151") ps.spell03 = shuttle; else ps.spell03_1 = shuttle;
+        }
+        var robot = "Bip01/Bip01 Pelvis/Bip01 Spine/Bip01 Spine1/Bip01 Spine2/Bip01 Spine3/Bip01 Neck/Bip01 Head/PilotSeat";
+        Type[] bot = { typeof(Animation), typeof(RobotAnimController), typeof(CharacterController), typeof(MAv_UniversalMove_01), typeof(NetworkTransformSender), typeof(NetworkTransformReceiverRobot) };
+        ps.spell04 = Mount("152", "myRobot", "robotSeat", typeof(DB_SeatOnMyOwnRobot), robot, bot);
+        ps.spell04_1 = Mount("152_1", "myRobot", "robotSeat", typeof(DB_SeatOnMyOwnRobot), robot, bot);
+        Type[] horse = { typeof(Animator), typeof(AudioSource), typeof(AudioUnicorn), typeof(UnicornAnimController), typeof(CharacterController),
+            typeof(MAv_UniversalMove_01), typeof(NetworkTransformSender), typeof(NetworkTransformReceiverUnicorn) };
+        ps.UnicornFemmes = Mount("153", "myUnicorn", "Unicorn", typeof(DB_SeatOnMyOwnUnicorn), "PilotSeat", horse);
+        ps.UnicornHommes = Mount("154", "myUnicorn", "Unicorn", typeof(DB_SeatOnMyOwnUnicorn), "PilotSeat", horse);
+        foreach (var u in new[] { ps.UnicornFemmes, ps.UnicornHommes }) u.GetComponentInChildren<DB_SeatOnMyOwnUnicorn>(true).spell_05_Code = u.name;
+        ps.shuttleParticles = Host.Prefab("ShuttleParticles");
+        ps.botParticles = Host.Prefab("BotParticles");
+        ps.unicornParticles = Host.Prefab("UnicornParticles");
+        ps.vesselParticles = Host.Prefab("VesselParticles");
+        ps.spell03Z_Offset = ps.spell04Z_Offset = ps.spell05Z_Offset = 2f;
+        ps.spell03X_Offset = ps.spell04X_Offset = ps.spell05X_Offset = ps.spell07X_Offset = 3f;
+
+        ps.spell07 = network.GetComponent<VesselController>().FlyShipPrefab;
+
+        foreach (var f in typeof(DB_PersonalSpells_03).GetFields().Where(f => f.Name.StartsWith("ListeSpells_")))
+        {
+            string race = f.Name.Substring(12);
+            var spells = new GameObject[2];
+            for (int i = 0; i < 2; i++) spells[i] = Spell("Spell_" + race + "_" + (i + 1), "AvSpell");
+            spells[1].AddComponent<SpellPersoFugace>().duree = 3f;
+            f.SetValue(ps, spells);
+            typeof(DB_PersonalSpells_03).GetField("NomsSpells_" + race).SetValue(ps, new[] { race + " 1", race + " 2" });
+        }
+
+        foreach (Component owner in new Component[] { player.GetComponent<DB_DefineLocalPlayer_02>(), network.GetComponent<DB_PlayerSpawnController_02>() })
+            foreach (var f in owner.GetType().GetFields().Where(f => f.FieldType == typeof(Transform)))
+            {
+                var avatar = (f.GetValue(owner) as Transform)?.gameObject;
+                if (avatar == null || avatar == player) continue;
+                Make("FaeAiles", avatar).SetActive(false);
+                if (owner is DB_PlayerSpawnController_02)
+                {
+                    avatar.AddComponent<BoxCollider>().size = new Vector3(1f, 2f, 1f);
+                    avatar.AddComponent<HittedByMouse>();
+                }
+            }
+    }
+
+    // obe's ether bodies, local ("LocalEther") and remote, for each avatar type and gender, each with its wings; the
+    // flash it toggles and the camera's Effet_OBE, off until the body is left.
+    public static void EtherBodies(GameObject player, GameObject camera)
+    {
+        var o = player.GetComponent<obe>();
+        o.etherOffset = new Vector3(0f, 2f, 0f);
+        o.flashPrefab = Make("Flash", player);
+        o.flashPrefab.SetActive(false);
+        camera.AddComponent<Effet_OBE>().enabled = false;
+        foreach (var f in typeof(obe).GetFields().Where(f => f.Name.StartsWith("etheric_")))
+        {
+            bool local = f.Name.Contains("_Loc_");
+            var ether = Avatar(f.Name, local);
+            if (local) ether.tag = "LocalEther";
+            Make("FaeAiles", ether).SetActive(false);
+            f.SetValue(o, ether);
         }
     }
 }

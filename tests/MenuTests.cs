@@ -10,23 +10,6 @@ public class MenuTests : InWorld
     public MenuTests()
     {
         StaticSwitches.LinkedToRobot = StaticSwitches.LinkedToUnicorn = StaticSwitches.LinkedToVessel = false;
-        // the spells' prefabs are placeholders named by their codes where the scene has none
-        Host.Scene("scene_multi_00", () =>
-        {
-            Scenes.MultiScene();
-            var s = GameObject.Find("LocalPlayer").GetComponent<DB_PersonalSpells_03>();
-            s.spell01 = s.spell01 ?? Host.Prefab("141");
-            s.spell02 = s.spell02 ?? Host.Prefab("150");
-            s.spell03 = s.spell03 ?? Host.Prefab("151");
-            s.spell04 = s.spell04 ?? Host.Prefab("152");
-            s.UnicornHommes = s.UnicornHommes ?? Host.Prefab("153");
-            s.NombreDePersoSpells = System.Math.Max(s.NombreDePersoSpells, 8);
-            if (s.NomsSpells_RaceBlancheM.Length == 0)
-            {
-                s.NomsSpells_RaceBlancheM = new[] { "Fire", "Rain" };
-                s.ListeSpells_RaceBlancheM = new[] { Host.Prefab("201"), Host.Prefab("202") };
-            }
-        });
     }
 
     static InterfaceMenuController Menu => GameObject.FindWithTag("InterfaceController").GetComponent<InterfaceMenuController>();
@@ -178,12 +161,12 @@ public class MenuTests : InWorld
         Click("Aura On");
         Until(() => Effects(bob, "Sp").Contains("141"));
         Click("Spells");
-        Assert.Equal(new[] { "Fire On", "Rain On" }, Labels(m.Panel_MenuEffects));
-        Click("Fire On");
-        Until(() => Effects(bob, "Sp").Contains("201"));
-        Click("Rain On");
-        Assert.Equal(new[] { "Fire On", "Rain Off" }, Labels(m.Panel_MenuEffects));
-        Until(() => Effects(bob, "Sp").Contains("202"));
+        Assert.Equal(new[] { "RaceBlancheM 1 On", "RaceBlancheM 2 On" }, Labels(m.Panel_MenuEffects));
+        Click("RaceBlancheM 1 On");
+        Until(() => Effects(bob, "Sp").Contains("Spell_RaceBlancheM_1"));
+        Click("RaceBlancheM 2 On");
+        Assert.Equal(new[] { "RaceBlancheM 1 On", "RaceBlancheM 2 Off" }, Labels(m.Panel_MenuEffects));
+        Until(() => Effects(bob, "Sp").Contains("Spell_RaceBlancheM_2"));
     }
 
     [Fact]
