@@ -42,6 +42,8 @@ static class Example
             case "hold": Host.Hold(arg, true); Host.Frame(); break;
             case "release": Host.Hold(arg, false); Host.Frame(); break;
             case "wait": Host.Run(float.Parse(arg, CultureInfo.InvariantCulture)); break;
+            case "drag": Host.Drag(0, float.Parse(arg, CultureInfo.InvariantCulture), float.Parse(w.Length > 2 ? w[2] : "0", CultureInfo.InvariantCulture)); break;
+            case "wheel": Host.Wheel(float.Parse(arg, CultureInfo.InvariantCulture)); break;
             default: Console.WriteLine("commands: type <object> <text>, click <object>, key <key>, hold <key>, release <key>, wait <seconds>, quit"); break;
         }
     }

@@ -193,6 +193,7 @@ public static class Scenes
         text.panel_image_chargement = panel.Panel_loading;
 
         Make("InitLoadScene").AddComponent<InitLoadScene>().nom_scene_UNITY = WorldScenes[0, 0];
+        Moving(player, camera);
     }
 
     // A world scene: the ground, the spawn points (SpawnPoint_101 and one group per race, each with "Sphere" children)
@@ -200,7 +201,7 @@ public static class Scenes
     public static void World(Vector3 spawn, string next)
     {
         var ground = Make("Ground", null, typeof(BoxCollider));
-        ground.transform.position = spawn - new Vector3(0f, 1.5f, 0f);
+        ground.transform.position = spawn - new Vector3(0f, 0.5f, 0f);
         ground.GetComponent<BoxCollider>().size = new Vector3(100f, 1f, 100f);
         var groups = Make("SpawnPointsGroups_monoScene");
         var names = new[] { "SpawnPoint_101", "SpawnPointGroup_RaceBlanche", "SpawnPointGroup_RaceJaune", "SpawnPointGroup_RaceNoire", "SpawnPointGroup_RaceRouge" };
@@ -215,5 +216,64 @@ public static class Scenes
         portal.GetComponent<BoxCollider>().size = new Vector3(30f, 4f, 1f);
         portal.GetComponent<BoxCollider>().isTrigger = true;
         portal.AddComponent<Loading_Scene>().nom_scene_UNITY = next;
+        Zones(spawn);
+    }
+
+    // The local player's feet at its position (the ground test casts 0.25 down from there), the speed gears, the home
+    // stone, a footstep sound trigger at the feet, the avatars' animator controllers, the camera's fade, and the
+    // menu's Home and Chat buttons.
+    static void Moving(GameObject player, GameObject camera)
+    {
+        player.GetComponent<CharacterController>().center = new Vector3(0f, 1f, 0f);
+        var gears = player.GetComponent<Vitesse>();
+        gears.facteur_vitesse_f2 = gears.facteur_rotate_f2 = gears.facteur_verticMagnitude_f2 = 2f;
+        gears.facteur_vitesse_f3 = gears.facteur_rotate_f3 = gears.facteur_verticMagnitude_f3 = 3f;
+        gears.facteur_vitesse_f4 = gears.facteur_rotate_f4 = gears.facteur_verticMagnitude_f4 = 5f;
+        gears.facteur_vitesse_f5 = gears.facteur_rotate_f5 = gears.facteur_verticMagnitude_f5 = 10f;
+        player.AddComponent<PierreDeFoyer>();
+        var feet = Make("Feet", player, typeof(AudioSource), typeof(InstantSoundTrigger));
+        var c = feet.AddComponent<BoxCollider>();
+        c.isTrigger = true;
+        c.size = new Vector3(0.4f, 0.2f, 0.4f);
+        feet.GetComponent<AudioSource>().clip = new AudioClip("footstep");
+        var define = player.GetComponent<DB_DefineLocalPlayer_02>();
+        foreach (var f in define.GetType().GetFields())
+            if (f.GetValue(define) is Transform t && t.GetComponent<Animator>())
+                t.GetComponent<Animator>().runtimeAnimatorController = new RuntimeAnimatorController { clipFor = AvatarClip };
+        camera.AddComponent<Animation>().clip = new AnimationClip("fade");
+        var menu = UnityEngine.Object.FindObjectOfType<InterfaceMenuController>();
+        menu.Menu_Home_actif = menu.Menu_Chat_actif = true;
+    }
+
+    // The avatar controller's states: the gesture state, lotus, sitting, flying, and walking by speed.
+    static string AvatarClip(Animator a)
+    {
+        float speed = a.GetFloat("Speed");
+        if (a.GetFloat("NoPAnim") > 0f) return null;
+        if (a.GetBool("Lotus")) return "lotus";
+        if (a.GetBool("SitOnSeat")) return "sit";
+        if (!a.GetBool("Grounded")) return speed < 0.5f ? "flyidle" : "fly";
+        return speed < 0f ? "walkB" : speed < 0.1f ? "idle" : speed < 0.4f ? "walk" : speed < 0.7f ? "jog" : "run";
+    }
+
+    // The home arrival points (ArriveeGM for the admin level, ArriveeHomeLamda for the others), a teleport zone at
+    // chest height (Teleport_zone, to Teleport_arrival) and a sound zone (SoundZone, a floor that sounds under the feet).
+    static void Zones(Vector3 spawn)
+    {
+        Make("ArriveeGM").transform.position = spawn + new Vector3(-10f, 0f, -20f);
+        Make("ArriveeHomeLamda").transform.position = spawn + new Vector3(10f, 0f, -20f);
+        var zone = Make("Teleport_zone", null, typeof(BoxCollider));
+        zone.transform.position = spawn + new Vector3(-20f, 2.5f, 0f);
+        zone.GetComponent<BoxCollider>().size = new Vector3(4f, 3f, 4f);
+        zone.GetComponent<BoxCollider>().isTrigger = true;
+        var arrival = Make("Teleport_arrival");
+        arrival.transform.position = spawn + new Vector3(-20f, 0f, 30f);
+        zone.AddComponent<TeleportTrigger>().Destination = arrival;
+        var sound = Make("SoundZone", null, typeof(BoxCollider), typeof(Rigidbody));
+        sound.tag = "groundPlane";
+        sound.transform.position = spawn + new Vector3(20f, 0f, 0f);
+        sound.GetComponent<BoxCollider>().size = new Vector3(4f, 0.2f, 4f);
+        sound.GetComponent<BoxCollider>().isTrigger = true;
+        sound.GetComponent<Rigidbody>().isKinematic = true;
     }
 }

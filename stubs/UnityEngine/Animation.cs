@@ -76,7 +76,8 @@ namespace UnityEngine
 		}
 	}
 
-	public partial class RuntimeAnimatorController : Object { }
+	// The controller asset's state machine (there are no assets: a scene builder gives it): the clip that plays for the animator's state and parameters, null for the state itself.
+	public partial class RuntimeAnimatorController : Object { public System.Func<Animator, string> clipFor { get; set; } }
 	public struct AnimatorClipInfo
 	{
 		public AnimationClip clip { get; internal set; }
@@ -114,7 +115,7 @@ namespace UnityEngine
 		public void CrossFade(string state, float d, int layer) { Play(state); }
 		public void CrossFadeInFixedTime(string state, float d) { Play(state); }
 		public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layer) { return new AnimatorStateInfo { state = current, normalizedTime = Time.time - since }; }
-		public AnimatorClipInfo[] GetCurrentAnimatorClipInfo(int layer) { return new[] { new AnimatorClipInfo { clip = new AnimationClip(current), weight = 1f } }; }
+		public AnimatorClipInfo[] GetCurrentAnimatorClipInfo(int layer) { return new[] { new AnimatorClipInfo { clip = new AnimationClip(runtimeAnimatorController?.clipFor?.Invoke(this) ?? current), weight = 1f } }; }
 	}
 
 	public partial class AudioClip : Object

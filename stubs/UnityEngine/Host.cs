@@ -109,6 +109,18 @@ namespace UnityEngine
 		public static void Key(string key) { keyPresses.Add(key); Frame(); }
 		public static void Hold(string key, bool down) { Input.Hold(key, down); }
 		public static void Axis(string name, float value) { Input.axes[name] = value; }
+		// A drag: the mouse button pressed and the mouse moved by (dx, dy) pixels in one frame (what the axes "Mouse X"/"Mouse Y" read), released the next.
+		public static void Drag(int button, float dx, float dy)
+		{
+			Input.mouse[button] = true;
+			Input.mouseMove = new Vector2(dx, dy);
+			Frame();
+			Input.mouseMove = Vector2.zero;
+			Input.mouse[button] = false;
+			Frame();
+		}
+		// The mouse wheel turned by some notches (forward: positive) for one frame.
+		public static void Wheel(float notches) { Input.wheel = notches; Frame(); Input.wheel = 0f; }
 		public static void GuiClick(string label) { guiClick = label; Frame(); }
 		// Types into an InputField (or a Text) as a person would.
 		public static void Type(GameObject go, string text) { UIInput.Type(go, text); Frame(); }

@@ -23,6 +23,8 @@ namespace UnityEngine
 		internal static readonly bool[] mouse = new bool[3];
 		static readonly bool[] mouseWas = new bool[3], mouseNow = new bool[3];
 		internal static readonly Dictionary<string, float> axes = new Dictionary<string, float>();
+		internal static Vector2 mouseMove;
+		internal static float wheel;
 		public static Vector3 mousePosition { get; set; }
 		public static DeviceOrientation deviceOrientation { get { return DeviceOrientation.Unknown; } }
 
@@ -48,7 +50,7 @@ namespace UnityEngine
 		{
 			held.Clear(); down.Clear(); up.Clear(); holding.Clear(); lastFrame.Clear(); axes.Clear();
 			Array.Clear(mouse, 0, 3); Array.Clear(mouseWas, 0, 3); Array.Clear(mouseNow, 0, 3);
-			mousePosition = Vector3.zero;
+			mousePosition = Vector3.zero; mouseMove = Vector2.zero; wheel = 0f;
 		}
 		internal static void Hold(string key, bool on) { if (on) holding.Add(Norm(key)); else holding.Remove(Norm(key)); }
 		internal static void NextFrame(IEnumerable<string> pressed)
@@ -60,7 +62,7 @@ namespace UnityEngine
 			foreach (var k in lastFrame) if (!now.Contains(k)) up.Add(k);
 			held.Clear(); held.UnionWith(now);
 			lastFrame.Clear(); lastFrame.UnionWith(now);
-			for (int i = 0; i < 3; i++) { mouseWas[i] = mouseNow[i]; mouseNow[i] = mouse[i]; }
+			for (int i = 0; i < 3; i++) { mouseWas[i] = mouseNow[i]; mouseNow[i] = mouse[i] || now.Contains("mouse" + i); }
 		}
 
 		public static bool GetKey(string k) { return held.Contains(Norm(k)); }
@@ -72,7 +74,24 @@ namespace UnityEngine
 		public static bool GetMouseButton(int b) { return mouseNow[b]; }
 		public static bool GetMouseButtonDown(int b) { return mouseNow[b] && !mouseWas[b]; }
 		public static bool GetMouseButtonUp(int b) { return !mouseNow[b] && mouseWas[b]; }
-		public static float GetAxis(string name) { return axes.TryGetValue(name, out var v) ? v : 0f; }
+		// An axis the host set, else as the engine's default input settings make it from the devices.
+		public static float GetAxis(string name) { return axes.TryGetValue(name, out var v) && v != 0f ? v : Device(name); }
+		static float Device(string name)
+		{
+			switch (name)
+			{
+				case "Vertical": return Pair("w", "uparrow", "s", "downarrow");
+				case "Horizontal": return Pair("d", "rightarrow", "a", "leftarrow");
+				case "Mouse X": return mouseMove.x * 0.1f;
+				case "Mouse Y": return mouseMove.y * 0.1f;
+				case "Mouse ScrollWheel": return wheel * 0.1f;
+				default: return 0f;
+			}
+		}
+		static float Pair(string plus, string altPlus, string minus, string altMinus)
+		{
+			return (held.Contains(plus) || held.Contains(altPlus) ? 1f : 0f) - (held.Contains(minus) || held.Contains(altMinus) ? 1f : 0f);
+		}
 		public static float GetAxisRaw(string name) { return GetAxis(name); }
 		public static bool GetButton(string name) { return GetAxis(name) != 0f || GetKey(name); }
 		public static bool GetButtonDown(string name) { return GetKeyDown(name); }

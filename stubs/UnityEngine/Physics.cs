@@ -157,6 +157,7 @@ namespace UnityEngine
 			foreach (var c in All())
 			{
 				if ((mask & (1 << c.gameObject.layer)) == 0) continue;
+				if (Inside(c.bounds, o)) continue; // as the engine: no hit on a collider the ray starts in
 				if (c.bounds.IntersectRay(new Ray(o, d), out float dist) && dist <= best)
 				{
 					best = dist;
@@ -164,6 +165,11 @@ namespace UnityEngine
 				}
 			}
 			return hit.collider != null;
+		}
+		static bool Inside(Bounds b, Vector3 p)
+		{
+			for (int i = 0; i < 3; i++) if (p[i] <= b.min[i] || p[i] >= b.max[i]) return false;
+			return true;
 		}
 		public static bool Linecast(Vector3 a, Vector3 b) { return Linecast(a, b, out _); }
 		public static bool Linecast(Vector3 a, Vector3 b, out RaycastHit hit) { return Raycast(a, b - a, out hit, Vector3.Distance(a, b)); }
