@@ -193,4 +193,162 @@ public class MovementTests : InWorld
         Assert.True(feet.isPlaying);
         Assert.Contains("I play Foot-Sound", Host.Log);
     }
+
+    // An object with a collider at x, z beside the start (a trigger unless solid).
+    GameObject Thing(string name, float x, float z, bool trigger = true, float size = 2f)
+    {
+        var g = new GameObject(name);
+        g.transform.position = new Vector3(x, Pos.y + 1f, z);
+        var c = g.AddComponent<BoxCollider>();
+        c.size = Vector3.one * size;
+        c.isTrigger = trigger;
+        return g;
+    }
+
+    GameObject Spot(string name, float x, float z) { var g = new GameObject(name); g.transform.position = new Vector3(x, 1f, z); return g; }
+
+    bool Fading => Camera.main.GetComponent<Animation>().IsPlaying("fade");
+
+    [Fact]
+    public void TempleTeleport_PlayerEntering_FadeThenDestination_PassengerOnlyFades()
+    {
+        LogInToGarden();
+        GameObject zone = null, dest = null;
+        Host.Build(() => { dest = Spot("dest", 30f, 30f); zone = Thing("temple", Pos.x, Pos.z + 3f); zone.AddComponent<TeleportAllianceTemple>().destination = dest.transform; });
+        HoldFor("w", 0.5f);
+        Assert.True(Fading);
+        Host.Run(1.1f);
+        Assert.True(Near(Pos, dest.transform.position));
+        player.tag = "passenger";
+        Camera.main.GetComponent<Animation>().Stop();
+        zone.transform.position = Pos + Vector3.forward * 3f;
+        HoldFor("w", 0.5f);
+        Assert.True(Fading);
+        Host.Run(1.1f);
+        Assert.False(Near(Pos, dest.transform.position, 1f));
+    }
+
+    [Fact]
+    public void MouseTeleport_ByClickOrZone_MovesThePlayer_PassengersGetTheFade()
+    {
+        LogInToGarden();
+        GameObject stone = null, zone = null, dest = null;
+        Host.Build(() =>
+        {
+            dest = Spot("dest", 30f, 30f);
+            stone = Thing("stone", Pos.x, Pos.z + 6f, false);
+            var t = stone.AddComponent<OnMouseTeleport>(); t.EnterWithMouse = true; t.destination = dest.transform;
+            zone = Thing("zone", 30f, 33f);
+            zone.AddComponent<OnMouseTeleport>().destination = Spot("back", 0f, 20f).transform;
+        });
+        Host.Click(stone);
+        Assert.True(Fading);
+        Host.Run(1.1f);
+        Assert.True(Near(Pos, dest.transform.position));
+        HoldFor("w", 0.5f);
+        Host.Run(1.1f);
+        Assert.True(Near(Pos, new Vector3(0f, 1f, 20f)));
+        var passenger = Spot("passenger", 0f, 0f);
+        passenger.tag = "passenger";
+        Camera.main.GetComponent<Animation>().Stop();
+        Host.Click(stone);
+        Host.Run(1.1f);
+        Assert.True(Fading);
+    }
+
+    [Fact]
+    public void UrlZonesAndClicks_OpenTheirAddress_AfterTheFadeWhenTheyTeleport()
+    {
+        LogInToGarden();
+        GameObject link = null, door = null;
+        Host.Build(() =>
+        {
+            link = Thing("link", Pos.x + 3f, Pos.z + 6f, false);
+            var u = link.AddComponent<OnMouseURL>(); u.EnterWithMouse = true; u.URL_ToOpen = "http://a.example";
+            Thing("urlZone", Pos.x, Pos.z + 3f).AddComponent<OnMouseURL>().URL_ToOpen = "http://b.example";
+            door = Thing("door", Pos.x - 3f, Pos.z + 6f, false);
+            var o = door.AddComponent<OpenURL_ByMouseOrTrigger>(); o.EnterWithMouse = true; o.URL_ToOpen = "http://c.example";
+            var z = Thing("doorZone", Pos.x, Pos.z + 8f).AddComponent<OpenURL_ByMouseOrTrigger>();
+            z.URL_ToOpen = "http://d.example"; z.destination = Spot("far", 30f, 30f).transform;
+        });
+        Host.Click(link);
+        Assert.Contains("OpenURL http://a.example", Host.Log);
+        HoldFor("w", 0.5f);
+        Assert.Contains("OpenURL http://b.example", Host.Log);
+        Host.Click(door);
+        Assert.DoesNotContain("OpenURL http://c.example", Host.Log);
+        Host.Run(1.1f);
+        Assert.Contains("OpenURL http://c.example", Host.Log);
+        Host.Hold("w", true);
+        Until(() => Fading);
+        Host.Hold("w", false);
+        Host.Run(1.1f);
+        Assert.Contains("OpenURL http://d.example", Host.Log);
+        Assert.True(Near(Pos, new Vector3(30f, 1f, 30f)));
+    }
+
+    [Fact]
+    public void Base_CarriesThePlayerWhileInside()
+    {
+        LogInToGarden();
+        GameObject disk = null;
+        Host.Build(() => { disk = Thing("disk", Pos.x, Pos.z + 3f, true, 3f); disk.AddComponent<AttachPlayersOnBase>().onDiskPositionOffset = Vector3.up * 0.5f; });
+        HoldFor("w", 0.3f);
+        Assert.Same(disk.transform, player.transform.parent);
+        float y = Pos.y;
+        disk.transform.position += new Vector3(2f, 0f, 0f);
+        Assert.Equal(y, Pos.y, 2);
+        HoldFor("w", 2f);
+        Assert.Null(player.transform.parent);
+    }
+
+    [Fact]
+    public void AttachTrigger_ShowsLockToThePilot_LocksTheElementToTheVessel()
+    {
+        LogInToGarden();
+        GameObject vessel = null, cargo = null; AttachTrigger dock = null;
+        Host.Build(() =>
+        {
+            vessel = new GameObject("Ship_01") { tag = "VesselInTranslation" };
+            vessel.transform.SetParent(player.transform, false);
+            cargo = Spot("cargo", 0f, 10f);
+            dock = Thing("dock", Pos.x, Pos.z + 3f).AddComponent<AttachTrigger>();
+            dock.elementToAttach = cargo.transform;
+        });
+        Host.Frame();
+        Assert.False(dock.okForAttach);
+        HoldFor("w", 0.5f);
+        Assert.True(dock.okForAttach);
+        Host.GuiClick("LOCK");
+        Host.Frame();
+        Assert.Same(vessel.transform, cargo.transform.parent);
+        Host.GuiClick("UN\nLOCK");
+        Assert.Null(cargo.transform.parent);
+    }
+
+    [Fact]
+    public void Transport_CarriesThePlayerAlongItsWaypoints_CameraZoomedOut_ThenGivesControlBack()
+    {
+        LogInToGarden();
+        var wow = Camera.main.GetComponent<WowCamera_003>();
+        GameObject end = null;
+        Host.Build(() =>
+        {
+            var t = Thing("conveyor", Pos.x, Pos.z + 3f).AddComponent<TransportTrigger>();
+            end = Spot("wp2", Pos.x + 10f, Pos.z + 13f);
+            t.Liste_waypoints = new[] { Spot("wp1", Pos.x, Pos.z + 13f), end };
+            t.zoom_max_during_transport = true;
+        });
+        HoldFor("w", 0.5f);
+        Assert.False(Mov.enabled);
+        Host.Run(0.3f);
+        Assert.True(Pos.z > 6f);
+        Until(() => Mov.enabled);
+        Assert.True(Near(Pos, end.transform.position, 0.3f));
+        Assert.True(wow.get_zoom_value() < 9f);
+        Host.Run(2f);
+        Assert.InRange(wow.get_zoom_value(), 9f, 9f * 1.08f);
+        HoldFor("w", 0.5f);
+        Assert.True(Pos.z > end.transform.position.z + 1f);
+    }
 }

@@ -57,6 +57,7 @@ namespace UnityEngine
 			Coroutines.Resume(Coroutines.Phase.Update);
 			foreach (var b in World.Running()) Messages.Call(b, "LateUpdate");
 			Visibility.Step();
+			Render.Step();
 			foreach (var b in World.Running()) if (Messages.Has(b, "OnGUI")) GUI.Run(b);
 			guiClick = null;
 			Coroutines.Resume(Coroutines.Phase.End);

@@ -1,5 +1,8 @@
-// Stand-in for the Unity engine's rendering: texture pixels kept in memory, render textures, Graphics.Blit, image-effect attributes.
+// Stand-in for the Unity engine's rendering: texture pixels kept in memory, render textures, Graphics.Blit, image-effect attributes,
+// and each camera's rendering through its image effects.
 using System;
+using System.Linq;
+using System.Reflection;
 
 namespace UnityEngine
 {
@@ -43,5 +46,42 @@ namespace UnityEngine
 	public static partial class Graphics
 	{
 		public static void Blit(Texture source, RenderTexture dest) { if (source != null && dest != null) source.CopyTo(dest); }
+	}
+
+	public partial class Camera
+	{
+		public Color backgroundColor { get; set; } = new Color(0.19f, 0.3f, 0.47f, 0f);
+		public RenderTexture targetTexture { get; set; }
+	}
+
+	// After LateUpdate each enabled camera renders: its image (the background colour; no geometry is drawn) goes through
+	// the image effects on its object (OnRenderImage(source, destination), in component order) to its target texture,
+	// or to the screen when it has none.
+	static class Render
+	{
+		static MethodInfo Effect(MonoBehaviour b)
+		{
+			return b.GetType().GetMethod("OnRenderImage", BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, new[] { typeof(RenderTexture), typeof(RenderTexture) }, null);
+		}
+		internal static void Step()
+		{
+			foreach (var cam in World.Live().Where(g => g.activeInHierarchy).SelectMany(g => g.components.OfType<Camera>()).Where(c => c.enabled).ToList())
+			{
+				var effects = cam.gameObject.components.OfType<MonoBehaviour>().Where(b => b.enabled && Effect(b) != null).ToList();
+				if (cam.targetTexture == null && effects.Count == 0) continue;
+				int w = cam.targetTexture != null ? cam.targetTexture.width : Screen.width, h = cam.targetTexture != null ? cam.targetTexture.height : Screen.height;
+				var image = new RenderTexture(w, h, 0);
+				var px = image.Pixels;
+				for (int i = 0; i < px.Length; i++) px[i] = cam.backgroundColor;
+				if (effects.Count == 0) Graphics.Blit(image, cam.targetTexture);
+				for (int i = 0; i < effects.Count; i++)
+				{
+					var dst = i == effects.Count - 1 ? cam.targetTexture : new RenderTexture(w, h, 0);
+					try { Effect(effects[i]).Invoke(effects[i], new object[] { image, dst }); }
+					catch (TargetInvocationException e) { Debug.LogException(e.InnerException); }
+					image = dst;
+				}
+			}
+		}
 	}
 }
