@@ -351,4 +351,78 @@ public class MovementTests : InWorld
         HoldFor("w", 0.5f);
         Assert.True(Pos.z > end.transform.position.z + 1f);
     }
+
+    [Fact]
+    public void Emotes_CrossFadeTheirClip_OnAChairTheAvatarSits()
+    {
+        LogInToGarden();
+        GameObject sitter = null, dancer = null; Button wave = null;
+        Host.Build(() =>
+        {
+            var chair = new GameObject("chair") { tag = "chair" };
+            var seat = new GameObject("seat");
+            seat.transform.SetParent(chair.transform, false);
+            sitter = new GameObject("sitter", typeof(Animation), typeof(SimpleMove06_Anims), typeof(AmISit));
+            sitter.transform.SetParent(seat.transform, false);
+            dancer = new GameObject("dancer", typeof(Animation));
+            wave = Scenes.Button("wave", null, dancer.AddComponent<SimpleMove06_Anims>().Wave);
+        });
+        Host.Frame();
+        Assert.True(sitter.GetComponent<Animation>().IsPlaying("sit"));
+        Host.Click(wave.gameObject);
+        Assert.True(dancer.GetComponent<Animation>().IsPlaying("wave"));
+    }
+
+    [Fact]
+    public void Follower_SnapsToTheLocalPlayer()
+    {
+        LogInToGarden();
+        HoldFor("w", 0.5f);
+        HoldFor("right", 0.3f);
+        GameObject follower = null;
+        Host.Build(() => follower = new GameObject("follower", typeof(GetParentPosition)));
+        Host.Frame();
+        Assert.True(Near(follower.transform.position, Pos));
+        Assert.Equal(player.transform.eulerAngles.y, follower.transform.eulerAngles.y, 2);
+    }
+
+    [Fact]
+    public void Door_PushesItsMode_TheSliderRefusesBrokenModesAndTheModeReverts()
+    {
+        GameObject panel = null; DotHskDoor door = null;
+        Host.Build(() =>
+        {
+            panel = new GameObject("panel");
+            door = new GameObject("door").AddComponent<DotHskDoor>();
+            door.doorScript = panel.AddComponent<DotHskDoorSlider>();
+            door.mode = dotHskDoorMode.inactiveOpen;
+        });
+        Host.Frame();
+        Assert.True(Near(panel.transform.localPosition, new Vector3(2f, 0f, 0f)));
+        door.mode = dotHskDoorMode.inactiveClosed;
+        Host.Run(1.1f);
+        Assert.True(Near(panel.transform.localPosition, Vector3.zero));
+        door.mode = dotHskDoorMode.brokenOpen;
+        Host.Frame();
+        Assert.Equal(dotHskDoorMode.inactiveClosed, door.mode);
+        Host.Run(1.1f);
+        Assert.True(Near(panel.transform.localPosition, Vector3.zero));
+    }
+
+    [Fact]
+    public void CameraEffect_RendersThroughTheEffectsBase()
+    {
+        var target = new RenderTexture(4, 4, 0);
+        Host.Build(() =>
+        {
+            var cam = new GameObject("effects", typeof(Camera), typeof(FinalCameraEffectsProWithTonemapping)).GetComponent<Camera>();
+            cam.targetTexture = target;
+            cam.backgroundColor = Color.red;
+        });
+        Host.Frame();
+        RenderTexture.active = target;
+        var shot = new Texture2D(4, 4);
+        shot.ReadPixels(new Rect(0f, 0f, 4f, 4f), 0, 0);
+        Assert.All(shot.GetPixels(), c => Assert.Equal(Color.red, c));
+    }
 }
