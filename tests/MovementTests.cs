@@ -5,8 +5,14 @@ using UnityEngine.UI;
 using Xunit;
 
 // Moving, looking and the world's zones, from the keys, the mouse and the zones the player enters.
-public class MovementTests : InWorld
+public class MovementTests : InWorld, IDisposable
 {
+    void IDisposable.Dispose()
+    {
+        StaticSwitches.LinkedToRobot = StaticSwitches.LinkedToUnicorn = false;
+        Dispose();
+    }
+
     MAv_UniversalMove_01 Mov => player.GetComponent<MAv_UniversalMove_01>();
     AvatarAnimController AvAnim => player.GetComponentInChildren<AvatarAnimController>();
     Animator Animator => AvAnim.GetComponent<Animator>();
@@ -424,5 +430,93 @@ public class MovementTests : InWorld
         var shot = new Texture2D(4, 4);
         shot.ReadPixels(new Rect(0f, 0f, 4f, 4f), 0, 0);
         Assert.All(shot.GetPixels(), c => Assert.Equal(Color.red, c));
+    }
+
+    // My robot standing on the ground beside the start, its seat clicked: the player rides it.
+    GameObject RideRobot()
+    {
+        GameObject robot = null, seat = null;
+        Host.Build(() =>
+        {
+            robot = new GameObject("152(Clone)", typeof(CharacterController), typeof(MAv_UniversalMove_01), typeof(NetworkTransformSender),
+                typeof(NetworkTransformReceiverRobot), typeof(RobotAnimController), typeof(Animation)) { tag = "myRobot" };
+            robot.transform.position = new Vector3(Pos.x + 3f, Pos.y, Pos.z + 3f);
+            robot.GetComponent<CharacterController>().center = Vector3.up;
+            robot.AddComponent<MA_SpellOwner>().ownerCode = SFS2X_Connection.Connection.MySelf.Id;
+            seat = Thing("robotSeat", Pos.x + 3f, Pos.z + 3f, false, 1f);
+            seat.tag = "robotSeat";
+            seat.transform.SetParent(robot.transform, true);
+            seat.AddComponent<DB_SeatOnMyOwnRobot>();
+        });
+        Host.Frame();
+        Host.Click(seat);
+        Assert.True(StaticSwitches.LinkedToRobot);
+        return robot;
+    }
+
+    [Fact]
+    public void Robot_WalkingPlaysItsClipsAndRecordsTheCode_ItsProfileSetsTheSpeed()
+    {
+        LogInToGarden();
+        player.GetComponent<Vitesse>().speed_R_f1 = 6f;
+        player.GetComponent<Vitesse>().update = true;
+        var bob = new Remote(server, "Bob", "garden");
+        var robot = RideRobot();
+        Host.Run(0.5f);
+        var anim = robot.GetComponent<RobotAnimController>();
+        Assert.True(robot.GetComponent<Animation>().IsPlaying("idle"));
+        var start = robot.transform.position;
+        Host.Hold("w", true);
+        Host.Run(1f);
+        Assert.True(robot.GetComponent<Animation>().IsPlaying("walk"));
+        Assert.Equal(4, anim.get_no_current_anim_mvnt());
+        Assert.Equal(4, bob.Received("tr").Last().GetInt("An"));
+        HoldFor("w", 0f);
+        Assert.Equal(start.z + 6f, robot.transform.position.z, 0);
+    }
+
+    [Fact]
+    public void Unicorn_PlaysItsSoundsBySpeedBand()
+    {
+        LogInToGarden();
+        GameObject unicorn = null, seat = null;
+        Host.Build(() =>
+        {
+            unicorn = new GameObject("154(Clone)", typeof(CharacterController), typeof(NetworkTransformSender), typeof(AudioSource), typeof(AudioUnicorn)) { tag = "myUnicorn" };
+            unicorn.transform.position = new Vector3(Pos.x + 3f, Pos.y, Pos.z + 3f);
+            unicorn.AddComponent<MAv_UniversalMove_01>().enabled = false;
+            unicorn.AddComponent<Animator>().runtimeAnimatorController = new RuntimeAnimatorController
+            {
+                clipFor = a => a.GetFloat("Speed") < 0.1f ? "idle" : a.GetFloat("Speed") < 0.4f ? "walk" : a.GetFloat("Speed") < 0.7f ? "run" : "galop"
+            };
+            unicorn.AddComponent<UnicornAnimController>();
+            var audio = unicorn.GetComponent<AudioUnicorn>();
+            audio.HorseWalk = new AudioClip("HorseWalk");
+            audio.GallopingHorse = new AudioClip("GallopingHorse");
+            unicorn.AddComponent<MA_SpellOwner>().ownerCode = SFS2X_Connection.Connection.MySelf.Id;
+            new GameObject("PilotSeat").transform.SetParent(unicorn.transform, false);
+            seat = Thing("saddle", Pos.x + 3f, Pos.z + 3f, false, 1f);
+            seat.tag = "Unicorn";
+            seat.transform.SetParent(unicorn.transform, true);
+            seat.AddComponent<DB_SeatOnMyOwnUnicorn>();
+        });
+        Host.Frame();
+        Host.Click(seat);
+        Assert.True(StaticSwitches.LinkedToUnicorn);
+        var source = unicorn.GetComponent<AudioSource>();
+        Host.Hold("w", true);
+        Host.Run(0.5f);
+        Assert.Equal("HorseWalk", source.clip.name);
+        Assert.True(source.isPlaying);
+        Host.Key("f2");
+        Host.Run(0.2f);
+        Assert.Equal("GallopingHorse", source.clip.name);
+        Assert.Equal(0.75f, source.pitch);
+        Host.Key("f3");
+        Host.Run(0.2f);
+        Assert.Equal(1f, source.pitch);
+        Assert.Equal(5, unicorn.GetComponent<UnicornAnimController>().get_no_current_anim_mvnt());
+        HoldFor("w", 0.2f);
+        Assert.False(source.enabled);
     }
 }

@@ -48,14 +48,14 @@ namespace UnityEngine
 			keyPresses.Clear();
 			Time.frameCount++;
 			Time.time += Time.deltaTime;
-			foreach (var b in World.Running()) if (!b.started) { b.started = true; Messages.Call(b, "Start"); }
-			foreach (var b in World.Running()) Messages.Call(b, "FixedUpdate");
+			foreach (var b in World.Running()) Started(b);
+			foreach (var b in World.Running()) { Started(b); Messages.Call(b, "FixedUpdate"); }
 			Coroutines.Resume(Coroutines.Phase.Fixed);
 			Physics.Step();
 			Pointer();
-			foreach (var b in World.Running()) Messages.Call(b, "Update");
+			foreach (var b in World.Running()) { Started(b); Messages.Call(b, "Update"); }
 			Coroutines.Resume(Coroutines.Phase.Update);
-			foreach (var b in World.Running()) Messages.Call(b, "LateUpdate");
+			foreach (var b in World.Running()) { Started(b); Messages.Call(b, "LateUpdate"); }
 			Visibility.Step();
 			Render.Step();
 			foreach (var b in World.Running()) if (Messages.Has(b, "OnGUI")) GUI.Run(b);
@@ -63,6 +63,8 @@ namespace UnityEngine
 			Coroutines.Resume(Coroutines.Phase.End);
 			World.EndOfFrame();
 		}
+		// Start comes before a behaviour's first update, also for one enabled during the frame.
+		static void Started(MonoBehaviour b) { if (!b.started) { b.started = true; Messages.Call(b, "Start"); } }
 		public static void Run(float seconds)
 		{
 			int n = Mathf.CeilToInt(seconds / Time.deltaTime - 1e-3f);
