@@ -53,6 +53,23 @@ public class MovementTests : InWorld, IDisposable
     }
 
     [Fact]
+    public void OnScreenKeys_SpaceClimbs_XDescendsAndSits()
+    {
+        LogInToGarden();
+        var keys = GameObject.FindWithTag("GlobalInterfaceController").GetComponent<InputInterfaceManager>();
+        var start = Pos;
+        keys.PressEventKey("space");
+        Host.Run(1f);
+        keys.ReleaseEventKey("space");
+        Assert.True(Pos.y > start.y + 6f);
+        keys.PressEventKey("x");
+        Host.Run(2f);
+        Assert.True(Mov.grounded);
+        Assert.True(Animator.GetBool("Lotus"));
+        keys.ReleaseEventKey("x");
+    }
+
+    [Fact]
     public void MouseButtons_RightTurnsBodyToCamera_BothRunForward()
     {
         LogInToGarden();

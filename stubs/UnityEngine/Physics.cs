@@ -158,7 +158,7 @@ namespace UnityEngine
 			{
 				if ((mask & (1 << c.gameObject.layer)) == 0) continue;
 				if (Inside(c.bounds, o)) continue; // as the engine: no hit on a collider the ray starts in
-				if (c.bounds.IntersectRay(new Ray(o, d), out float dist) && dist <= best)
+				if (c.bounds.IntersectRay(new Ray(o, d), out float dist) && dist <= best && (dist > 0f || c.bounds.Contains(o + d * 1e-3f))) // nor on one it starts on and leaves
 				{
 					best = dist;
 					hit = new RaycastHit { collider = c, distance = dist, point = o + d * dist, normal = -d };
