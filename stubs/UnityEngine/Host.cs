@@ -48,21 +48,24 @@ namespace UnityEngine
 			keyPresses.Clear();
 			Time.frameCount++;
 			Time.time += Time.deltaTime;
-			foreach (var b in World.Running()) if (!b.started) { b.started = true; Messages.Call(b, "Start"); }
-			foreach (var b in World.Running()) Messages.Call(b, "FixedUpdate");
+			foreach (var b in World.Running()) Started(b);
+			foreach (var b in World.Running()) { Started(b); Messages.Call(b, "FixedUpdate"); }
 			Coroutines.Resume(Coroutines.Phase.Fixed);
 			Physics.Step();
 			Pointer();
-			foreach (var b in World.Running()) Messages.Call(b, "Update");
+			foreach (var b in World.Running()) { Started(b); Messages.Call(b, "Update"); }
 			Coroutines.Resume(Coroutines.Phase.Update);
-			foreach (var b in World.Running()) Messages.Call(b, "LateUpdate");
+			foreach (var b in World.Running()) { Started(b); Messages.Call(b, "LateUpdate"); }
 			Visibility.Step();
 			GUI.Drawn.Clear();
+			Render.Step();
 			foreach (var b in World.Running()) if (Messages.Has(b, "OnGUI")) GUI.Run(b);
 			guiClick = null;
 			Coroutines.Resume(Coroutines.Phase.End);
 			World.EndOfFrame();
 		}
+		// Start comes before a behaviour's first update, also for one enabled during the frame.
+		static void Started(MonoBehaviour b) { if (!b.started) { b.started = true; Messages.Call(b, "Start"); } }
 		public static void Run(float seconds)
 		{
 			int n = Mathf.CeilToInt(seconds / Time.deltaTime - 1e-3f);
@@ -110,6 +113,18 @@ namespace UnityEngine
 		public static void Key(string key) { keyPresses.Add(key); Frame(); }
 		public static void Hold(string key, bool down) { Input.Hold(key, down); }
 		public static void Axis(string name, float value) { Input.axes[name] = value; }
+		// A drag: the mouse button pressed and the mouse moved by (dx, dy) pixels in one frame (what the axes "Mouse X"/"Mouse Y" read), released the next.
+		public static void Drag(int button, float dx, float dy)
+		{
+			Input.mouse[button] = true;
+			Input.mouseMove = new Vector2(dx, dy);
+			Frame();
+			Input.mouseMove = Vector2.zero;
+			Input.mouse[button] = false;
+			Frame();
+		}
+		// The mouse wheel turned by some notches (forward: positive) for one frame.
+		public static void Wheel(float notches) { Input.wheel = notches; Frame(); Input.wheel = 0f; }
 		public static void GuiClick(string label) { guiClick = label; Frame(); }
 		// Types into an InputField (or a Text) as a person would.
 		public static void Type(GameObject go, string text) { UIInput.Type(go, text); Frame(); }
