@@ -42,12 +42,11 @@ static class Example
             case "key": Host.Key(arg); break;
             case "hold": Host.Hold(arg, true); Host.Frame(); break;
             case "release": Host.Hold(arg, false); Host.Frame(); break;
-            case "axis": Host.Axis(arg, float.Parse(w[2], CultureInfo.InvariantCulture)); break;
             case "file": SimpleFileBrowser.FileBrowser.HostAnswer = w.Length > 1 ? string.Join(" ", w.Skip(1)) : null; break;
             case "wait": Host.Run(float.Parse(arg, CultureInfo.InvariantCulture)); break;
             case "drag": Host.Drag(0, float.Parse(arg, CultureInfo.InvariantCulture), float.Parse(w.Length > 2 ? w[2] : "0", CultureInfo.InvariantCulture)); break;
             case "wheel": Host.Wheel(float.Parse(arg, CultureInfo.InvariantCulture)); break;
-            default: Console.WriteLine("commands: type <object> <text>, click <object>, key <key>, hold <key>, release <key>, wait <seconds>, quit"); break;
+            default: Console.WriteLine("commands: type <object> <text>, click <object>, key <key>, hold <key>, release <key>, wait <seconds>, file [<path>], drag <dx> <dy>, wheel <notches>, quit"); break;
         }
     }
 

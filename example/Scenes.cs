@@ -103,14 +103,14 @@ public static class Scenes
         }
     }
 
-    // The first world scene allows every menu entry; the others forbid the mounts, out of body and wings.
+    // The first world scene allows every menu entry; the others forbid the mounts and the wings.
     static SceneObject SceneEntry(string scene, string shown, bool all) => new SceneObject
     {
         nom_scene_UNITY = scene, nom_scene_AFFICHEENGAME = shown, image_chargement_scene_PC_WebGL = Picture("loading_" + scene),
         options_scene = new SceneInterfaceProperties
         {
             Menu_SceneTeleport_actif = true, Menu_Anims_actif = true, Menu_Effects_actif = true, Menu_Aura_actif = true, Menu_Spells_actif = true,
-            Menu_OBE_actif = all, Menu_Wings_actif = all, Menu_Mounts_actif = all, Menu_Vessel_actif = all, Menu_Robot_actif = all,
+            Menu_OBE_actif = true, Menu_Wings_actif = all, Menu_Mounts_actif = all, Menu_Vessel_actif = all, Menu_Robot_actif = all,
             Menu_Shuttle_actif = all, Menu_Unicorn_actif = all
         }
     };

@@ -7,9 +7,6 @@ using Xunit;
 // The AI panel and the daily message, the guided tour by click, by vessel and by contact (issue 14).
 public class AiTourTests : InWorld
 {
-    // The player's links to vehicles are static (the vessel tour leaves its pilot seated): none before each test.
-    public AiTourTests() { StaticSwitches.LinkedToVessel = StaticSwitches.LinkedToRobot = StaticSwitches.LinkedToUnicorn = false; }
-
     static IAController Ia() { return Object.FindObjectOfType<InterfaceMenuController>().Panel_IA.GetComponent<IAController>(); }
 
     [Fact]

@@ -24,6 +24,7 @@ public abstract class InWorld : IDisposable
         Host.Reset();
         Host.Echo = false;
         StaticSwitches.multiscene_on = false;
+        StaticSwitches.LinkedToRobot = StaticSwitches.LinkedToUnicorn = StaticSwitches.LinkedToVessel = false; // a new start rides nothing
         AudioListener.volume = 1f;
         server.Start();
         SFS_Login.serverIP = "127.0.0.1";

@@ -7,11 +7,6 @@ using Xunit;
 // The interface menus from clicks on their drawn buttons, logged in with the example's scenes.
 public class MenuTests : InWorld
 {
-    public MenuTests()
-    {
-        StaticSwitches.LinkedToRobot = StaticSwitches.LinkedToUnicorn = StaticSwitches.LinkedToVessel = false;
-    }
-
     static InterfaceMenuController Menu => GameObject.FindWithTag("InterfaceController").GetComponent<InterfaceMenuController>();
 
     static GlobalInterfaceController Global => GameObject.FindWithTag("GlobalInterfaceController").GetComponent<GlobalInterfaceController>();
@@ -255,7 +250,7 @@ public class MenuTests : InWorld
         Until(() => Effects(bob, "DSp").Contains("142"));
         Assert.DoesNotContain("Mounts", Labels(m.Panel_MenuMain));
         Click("Effects");
-        Assert.Equal(new[] { "Aura On", "Spells" }, Labels(m.Panel_MenuEffects));
+        Assert.Equal(new[] { "OBE On", "Aura On", "Spells" }, Labels(m.Panel_MenuEffects));
     }
 
     [Fact]

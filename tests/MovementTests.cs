@@ -5,19 +5,8 @@ using UnityEngine.UI;
 using Xunit;
 
 // Moving, looking and the world's zones, from the keys, the mouse and the zones the player enters.
-public class MovementTests : InWorld, IDisposable
+public class MovementTests : InWorld
 {
-    // The player's links to vehicles are static (another class's test may leave one): none before and after each test.
-    public MovementTests() { Unlinked(); }
-
-    void IDisposable.Dispose()
-    {
-        Unlinked();
-        Dispose();
-    }
-
-    static void Unlinked() { StaticSwitches.LinkedToRobot = StaticSwitches.LinkedToUnicorn = StaticSwitches.LinkedToVessel = false; }
-
     MAv_UniversalMove_01 Mov => player.GetComponent<MAv_UniversalMove_01>();
     AvatarAnimController AvAnim => player.GetComponentInChildren<AvatarAnimController>();
     Animator Animator => AvAnim.GetComponent<Animator>();

@@ -85,7 +85,6 @@ public class ObeTests : InWorld
     public void ReturningFromAnotherSceneLoadsTheFormalBodysScene()
     {
         LogInToGarden("CYNOREL", "avatarCynorel_A");
-        GameObject.Find("NetworkController").GetComponent<MultiSceneControler>().liste_scenes[1].options_scene.Menu_OBE_actif = true;
         var at = player.transform.position;
         Obe();
         Host.Run(0.2f);

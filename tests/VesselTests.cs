@@ -3,7 +3,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-public class VesselTests : InWorld, System.IDisposable
+public class VesselTests : InWorld
 {
     // The vessel `id` recorded on the server by another player in `room`, at (x, y, z).
     static Remote Recorded(GameServer.Server server, string who, string room, string id, float x, float y, float z)
@@ -16,13 +16,6 @@ public class VesselTests : InWorld, System.IDisposable
     static VesselController Vessels() => GameObject.Find("NetworkController").GetComponent<VesselController>();
 
     static string Errors() => string.Join("\n", Host.Log.Where(l => l.StartsWith("Exception")));
-
-    // The player's links to vehicles are static: none before and after each test.
-    public VesselTests() { Unlinked(); }
-
-    void System.IDisposable.Dispose() { Unlinked(); Dispose(); }
-
-    static void Unlinked() { StaticSwitches.LinkedToVessel = StaticSwitches.LinkedToRobot = StaticSwitches.LinkedToUnicorn = false; }
 
     // A vessel appearing in the scene at `at`, made as the summon and the vessel list make it.
     static GameObject Appear(string id, Vector3 at)
