@@ -610,11 +610,19 @@ public static class Scenes
         Type[] bot = { typeof(Animation), typeof(RobotAnimController), typeof(CharacterController), typeof(MAv_UniversalMove_01), typeof(NetworkTransformSender), typeof(NetworkTransformReceiverRobot) };
         ps.spell04 = Mount("152", "myRobot", "robotSeat", typeof(DB_SeatOnMyOwnRobot), robot, bot);
         ps.spell04_1 = Mount("152_1", "myRobot", "robotSeat", typeof(DB_SeatOnMyOwnRobot), robot, bot);
+        ps.spell04.GetComponent<CharacterController>().center = ps.spell04_1.GetComponent<CharacterController>().center = Vector3.up;
         Type[] horse = { typeof(Animator), typeof(AudioSource), typeof(AudioUnicorn), typeof(UnicornAnimController), typeof(CharacterController),
             typeof(MAv_UniversalMove_01), typeof(NetworkTransformSender), typeof(NetworkTransformReceiverUnicorn) };
         ps.UnicornFemmes = Mount("153", "myUnicorn", "Unicorn", typeof(DB_SeatOnMyOwnUnicorn), "PilotSeat", horse);
         ps.UnicornHommes = Mount("154", "myUnicorn", "Unicorn", typeof(DB_SeatOnMyOwnUnicorn), "PilotSeat", horse);
         foreach (var u in new[] { ps.UnicornFemmes, ps.UnicornHommes }) u.GetComponentInChildren<DB_SeatOnMyOwnUnicorn>(true).spell_05_Code = u.name;
+        foreach (var u in new[] { ps.UnicornFemmes, ps.UnicornHommes })
+        {
+            u.GetComponent<AudioUnicorn>().HorseWalk = new AudioClip("HorseWalk");
+            u.GetComponent<AudioUnicorn>().GallopingHorse = new AudioClip("GallopingHorse");
+            u.GetComponent<Animator>().runtimeAnimatorController = new RuntimeAnimatorController
+                { clipFor = a => a.GetFloat("Speed") < 0.1f ? "idle" : a.GetFloat("Speed") < 0.4f ? "walk" : a.GetFloat("Speed") < 0.7f ? "run" : "galop" };
+        }
         ps.shuttleParticles = Host.Prefab("ShuttleParticles");
         ps.botParticles = Host.Prefab("BotParticles");
         ps.unicornParticles = Host.Prefab("UnicornParticles");

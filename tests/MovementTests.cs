@@ -443,36 +443,26 @@ public class MovementTests : InWorld
         Assert.All(shot.GetPixels(), c => Assert.Equal(Color.red, c));
     }
 
-    // My robot standing on the ground beside the start, its seat clicked: the player rides it.
-    GameObject RideRobot()
+    // The admin's mount summoned from the menu (Mounts, then label), after the particles its seat clicked: the player rides it.
+    GameObject Ride(string label, string name)
     {
-        GameObject robot = null, seat = null;
-        Host.Build(() =>
-        {
-            robot = new GameObject("152(Clone)", typeof(CharacterController), typeof(MAv_UniversalMove_01), typeof(NetworkTransformSender),
-                typeof(NetworkTransformReceiverRobot), typeof(RobotAnimController), typeof(Animation)) { tag = "myRobot" };
-            robot.transform.position = new Vector3(Pos.x + 3f, Pos.y, Pos.z + 3f);
-            robot.GetComponent<CharacterController>().center = Vector3.up;
-            robot.AddComponent<MA_SpellOwner>().ownerCode = SFS2X_Connection.Connection.MySelf.Id;
-            seat = Thing("robotSeat", Pos.x + 3f, Pos.z + 3f, false, 1f);
-            seat.tag = "robotSeat";
-            seat.transform.SetParent(robot.transform, true);
-            seat.AddComponent<DB_SeatOnMyOwnRobot>();
-        });
-        Host.Frame();
-        Host.Click(seat);
-        Assert.True(StaticSwitches.LinkedToRobot);
-        return robot;
+        ClickLabel("Mounts");
+        ClickLabel(label);
+        Host.Run(2.5f);
+        var mount = GameObject.Find(name);
+        Host.Click(mount.GetComponentInChildren<BoxCollider>().gameObject);
+        return mount;
     }
 
     [Fact]
     public void Robot_WalkingPlaysItsClipsAndRecordsTheCode_ItsProfileSetsTheSpeed()
     {
-        LogInToGarden();
+        LogInToGarden("CYNOREL", "avatarCynorel_A");
         player.GetComponent<Vitesse>().speed_R_f1 = 6f;
         player.GetComponent<Vitesse>().update = true;
         var bob = new Remote(server, "Bob", "garden");
-        var robot = RideRobot();
+        var robot = Ride("Robot On", "152_1(Clone)");
+        Assert.True(StaticSwitches.LinkedToRobot);
         Host.Run(0.5f);
         var anim = robot.GetComponent<RobotAnimController>();
         Assert.True(robot.GetComponent<Animation>().IsPlaying("idle"));
@@ -489,30 +479,8 @@ public class MovementTests : InWorld
     [Fact]
     public void Unicorn_PlaysItsSoundsBySpeedBand()
     {
-        LogInToGarden();
-        GameObject unicorn = null, seat = null;
-        Host.Build(() =>
-        {
-            unicorn = new GameObject("154(Clone)", typeof(CharacterController), typeof(NetworkTransformSender), typeof(AudioSource), typeof(AudioUnicorn)) { tag = "myUnicorn" };
-            unicorn.transform.position = new Vector3(Pos.x + 3f, Pos.y, Pos.z + 3f);
-            unicorn.AddComponent<MAv_UniversalMove_01>().enabled = false;
-            unicorn.AddComponent<Animator>().runtimeAnimatorController = new RuntimeAnimatorController
-            {
-                clipFor = a => a.GetFloat("Speed") < 0.1f ? "idle" : a.GetFloat("Speed") < 0.4f ? "walk" : a.GetFloat("Speed") < 0.7f ? "run" : "galop"
-            };
-            unicorn.AddComponent<UnicornAnimController>();
-            var audio = unicorn.GetComponent<AudioUnicorn>();
-            audio.HorseWalk = new AudioClip("HorseWalk");
-            audio.GallopingHorse = new AudioClip("GallopingHorse");
-            unicorn.AddComponent<MA_SpellOwner>().ownerCode = SFS2X_Connection.Connection.MySelf.Id;
-            new GameObject("PilotSeat").transform.SetParent(unicorn.transform, false);
-            seat = Thing("saddle", Pos.x + 3f, Pos.z + 3f, false, 1f);
-            seat.tag = "Unicorn";
-            seat.transform.SetParent(unicorn.transform, true);
-            seat.AddComponent<DB_SeatOnMyOwnUnicorn>();
-        });
-        Host.Frame();
-        Host.Click(seat);
+        LogInToGarden("CYNOREL", "avatarCynorel_A");
+        var unicorn = Ride("Unicorn On", "154(Clone)");
         Assert.True(StaticSwitches.LinkedToUnicorn);
         var source = unicorn.GetComponent<AudioSource>();
         Host.Hold("w", true);
