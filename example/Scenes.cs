@@ -202,7 +202,7 @@ public static class Scenes
         ProfileVoiceWardrobe(menu);
         PersonalSpells(player, network);
         EtherBodies(player, camera);
-        Moving(player, camera);
+        Moving(player);
     }
 
     // A world scene: the ground, the spawn points (SpawnPoint_101 and one group per race, each with "Sphere" children)
@@ -225,10 +225,11 @@ public static class Scenes
         portal.GetComponent<BoxCollider>().size = new Vector3(30f, 4f, 1f);
         portal.GetComponent<BoxCollider>().isTrigger = true;
         portal.AddComponent<Loading_Scene>().nom_scene_UNITY = next;
-        if (next == WorldScenes[1, 0]) AiZoneAndTour(spawn);
-        if (next == WorldScenes[1, 0]) VoiceZone(spawn);
         Zones(spawn);
         VesselArrival(spawn);
+        if (next != WorldScenes[1, 0]) return; // the first world scene only
+        AiZoneAndTour(spawn);
+        VoiceZone(spawn);
         ShuttleAndRemovables(spawn);
     }
 
@@ -548,7 +549,6 @@ public static class Scenes
     // parking places, and ten removable objects Removable_01..Removable_10 for the keypad keys.
     static void ShuttleAndRemovables(Vector3 spawn)
     {
-        if (UnityEngine.SceneManagement.SceneManager.GetActiveScene().name != WorldScenes[0, 0]) return;
         var shuttle = Make("Shuttle_01");
         shuttle.tag = "vehicle_01";
         shuttle.transform.position = spawn + new Vector3(8f, 0f, 6f);
@@ -677,7 +677,7 @@ public static class Scenes
 
     // The local player's feet at its position (the ground test casts 0.25 down from there), the speed gears, a footstep
     // sound trigger at the feet, the avatars' animator controllers.
-    static void Moving(GameObject player, GameObject camera)
+    static void Moving(GameObject player)
     {
         player.GetComponent<CharacterController>().center = new Vector3(0f, 1f, 0f);
         var gears = player.GetComponent<Vitesse>();
