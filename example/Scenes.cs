@@ -220,11 +220,7 @@ public static class Scenes
             for (int j = 0; j < (i == 0 ? 1 : 2); j++)
                 Make("Sphere", g).transform.position = spawn + new Vector3(i * 3f, 0f, j * 2f);
         }
-        var portal = Make("Portal_" + next, null, typeof(BoxCollider));
-        portal.transform.position = spawn + new Vector3(0f, 0f, 15f);
-        portal.GetComponent<BoxCollider>().size = new Vector3(30f, 4f, 1f);
-        portal.GetComponent<BoxCollider>().isTrigger = true;
-        portal.AddComponent<Loading_Scene>().nom_scene_UNITY = next;
+        Zone("Portal_" + next, spawn + new Vector3(0f, 0f, 15f), new Vector3(30f, 4f, 1f)).AddComponent<Loading_Scene>().nom_scene_UNITY = next;
         Zones(spawn);
         VesselArrival(spawn);
         if (next != WorldScenes[1, 0]) return; // the first world scene only
@@ -261,28 +257,15 @@ public static class Scenes
     // the player on board the tour vehicle (Navette_visite) to ride along three waypoints.
     static void AiZoneAndTour(Vector3 spawn)
     {
-        var zone = Make("Zone_IA", null, typeof(BoxCollider), typeof(declencheurIA));
-        zone.transform.position = spawn + new Vector3(0f, 0f, -8f);
-        zone.GetComponent<BoxCollider>().size = new Vector3(30f, 4f, 4f);
-        zone.GetComponent<BoxCollider>().isTrigger = true;
+        Zone("Zone_IA", spawn + new Vector3(0f, 0f, -8f), new Vector3(30f, 4f, 4f)).AddComponent<declencheurIA>();
 
-        var vehicle = Make("Navette_visite", null, typeof(CharacterController), typeof(BoxCollider));
-        vehicle.transform.position = spawn + new Vector3(25f, 0f, 0f);
-        vehicle.GetComponent<BoxCollider>().size = new Vector3(4f, 4f, 6f);
-        vehicle.GetComponent<BoxCollider>().isTrigger = true;
+        var vehicle = Zone("Navette_visite", spawn + new Vector3(25f, 0f, 0f), new Vector3(4f, 4f, 6f), typeof(CharacterController));
         var tour = vehicle.AddComponent<VisiteGuidee>();
         tour.vehicule = vehicle;
         tour.activer_gestion_collisions = tour.activer_trajet_waypoints = tour.revenir_a_rotation_originale_a_la_fin = true;
         tour.point_arrivee_players = Make("Arrivee_visite", vehicle);
         tour.point_arrivee_players.transform.localPosition = new Vector3(0f, 2f, 0f);
-        var path = Make("Waypoints_visite");
-        var points = new[] { new Vector3(25f, 0f, 12f), new Vector3(35f, 0f, 24f), new Vector3(45f, 0f, 24f) };
-        tour.Liste_waypoints = new GameObject[points.Length];
-        for (int i = 0; i < points.Length; i++)
-        {
-            tour.Liste_waypoints[i] = Make("Waypoint_" + i, path, typeof(waypoints));
-            tour.Liste_waypoints[i].transform.position = spawn + points[i];
-        }
+        tour.Liste_waypoints = Waypoints("Waypoints_visite", "Waypoint_", spawn, new Vector3(25f, 0f, 12f), new Vector3(35f, 0f, 24f), new Vector3(45f, 0f, 24f));
         var terminal = Make("Borne_visite", null, typeof(BoxCollider));
         terminal.transform.position = spawn + new Vector3(20f, 0f, -3f);
         terminal.AddComponent<VisiteGuideeDeclencheur>().objet_visite_guidee = vehicle;
@@ -318,14 +301,31 @@ public static class Scenes
         terminal.GetComponent<BoxCollider>().isTrigger = true;
         var trigger = terminal.AddComponent<VisiteGuideeVesselDeclencheur>();
         trigger.placement_onboard = trigger.lancer_visite_guidee = true;
-        var path = Make("Waypoints_vessel");
-        var points = new[] { new Vector3(-25f, 0f, 25f), new Vector3(-35f, 0f, 35f), new Vector3(-45f, 0f, 35f) };
-        trigger.Liste_waypoints = new GameObject[points.Length];
+        trigger.Liste_waypoints = Waypoints("Waypoints_vessel", "Waypoint_vessel_", spawn, new Vector3(-25f, 0f, 25f), new Vector3(-35f, 0f, 35f), new Vector3(-45f, 0f, 35f));
+    }
+
+    // A path `name` of waypoints named `prefix` + index, at spawn + each point.
+    static GameObject[] Waypoints(string name, string prefix, Vector3 spawn, params Vector3[] points)
+    {
+        var path = Make(name);
+        var list = new GameObject[points.Length];
         for (int i = 0; i < points.Length; i++)
         {
-            trigger.Liste_waypoints[i] = Make("Waypoint_vessel_" + i, path, typeof(waypoints));
-            trigger.Liste_waypoints[i].transform.position = spawn + points[i];
+            list[i] = Make(prefix + i, path, typeof(waypoints));
+            list[i].transform.position = spawn + points[i];
         }
+        return list;
+    }
+
+    // A trigger box of that size at `at`, with the other components given.
+    static GameObject Zone(string name, Vector3 at, Vector3 size, params Type[] types)
+    {
+        var zone = Make(name, null, types);
+        zone.transform.position = at;
+        var box = zone.AddComponent<BoxCollider>();
+        box.size = size;
+        box.isTrigger = true;
+        return zone;
     }
 
     static Material Mat(string name) => new Material((Shader)null) { name = name };
@@ -400,11 +400,7 @@ public static class Scenes
     // In front of the spawn points, on the way to the portal: a voice zone with its own channel.
     static void VoiceZone(Vector3 spawn)
     {
-        var zone = Make("Zone_voix", null, typeof(BoxCollider));
-        zone.transform.position = spawn + new Vector3(0f, 0f, 7f);
-        zone.GetComponent<BoxCollider>().size = new Vector3(30f, 4f, 2f);
-        zone.GetComponent<BoxCollider>().isTrigger = true;
-        zone.AddComponent<MumbleSaloon>().nom_salon_mumble = "Salon_jardin";
+        Zone("Zone_voix", spawn + new Vector3(0f, 0f, 7f), new Vector3(30f, 4f, 2f)).AddComponent<MumbleSaloon>().nom_salon_mumble = "Salon_jardin";
     }
 
     // The scenes the menu adds: "sanctuary" asks a password ("lotus"), "loft_blue" is a loft, "island" comes as an asset bundle.
@@ -713,18 +709,12 @@ public static class Scenes
     {
         Make("ArriveeGM").transform.position = spawn + new Vector3(-10f, 0f, -20f);
         Make("ArriveeHomeLamda").transform.position = spawn + new Vector3(10f, 0f, -20f);
-        var zone = Make("Teleport_zone", null, typeof(BoxCollider));
-        zone.transform.position = spawn + new Vector3(-20f, 2.5f, 0f);
-        zone.GetComponent<BoxCollider>().size = new Vector3(4f, 3f, 4f);
-        zone.GetComponent<BoxCollider>().isTrigger = true;
+        var zone = Zone("Teleport_zone", spawn + new Vector3(-20f, 2.5f, 0f), new Vector3(4f, 3f, 4f));
         var arrival = Make("Teleport_arrival");
         arrival.transform.position = spawn + new Vector3(-20f, 0f, 30f);
         zone.AddComponent<TeleportTrigger>().Destination = arrival;
-        var sound = Make("SoundZone", null, typeof(BoxCollider), typeof(Rigidbody));
+        var sound = Zone("SoundZone", spawn + new Vector3(20f, 0f, 0f), new Vector3(4f, 0.2f, 4f), typeof(Rigidbody));
         sound.tag = "groundPlane";
-        sound.transform.position = spawn + new Vector3(20f, 0f, 0f);
-        sound.GetComponent<BoxCollider>().size = new Vector3(4f, 0.2f, 4f);
-        sound.GetComponent<BoxCollider>().isTrigger = true;
         sound.GetComponent<Rigidbody>().isKinematic = true;
     }
 }
