@@ -1,9 +1,5 @@
 using System;
 using System.Linq;
-using Sfs2X;
-using Sfs2X.Entities.Data;
-using Sfs2X.Requests;
-using Sfs2X.Util;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
@@ -31,15 +27,8 @@ public class WorldTests : InWorld
     [Fact]
     public void RoomJoinSpawnsPlayerBuildsAvatarAndClosesPanel()
     {
-        var bob = new SmartFox();
-        bob.Connect(new ConfigData { Zone = server.Zone });
-        server.AddAccount(" Bob  ", "Bob", "F", "C");
-        bob.Send(new LoginRequest(" Bob  ", "Bob"));
-        bob.Send(new JoinRoomRequest("garden"));
-        var ship = new SFSObject();
-        ship.PutUtfString("shipID", "Ship_01");
-        ship.PutInt("nb_seats", 2);
-        bob.Send(new ExtensionRequest("LaPo", ship));
+        var bob = new Remote(server, " Bob  ", "garden");
+        bob.Send("LaPo", "shipID", "Ship_01", "nb_seats", 2);
         LogIn();
         Until(() => Loaded("garden"));
         Host.Run(4.8f);
@@ -51,7 +40,7 @@ public class WorldTests : InWorld
         var avatar = player.transform.Find("RaceBlancheM(Clone)");
         Assert.NotNull(avatar);
         Assert.True(Near(avatar.position, player.transform.position));
-        Assert.NotNull(GameObject.Find("remote_" + bob.MySelf.Id));
+        Assert.NotNull(GameObject.Find("remote_" + bob.Id));
         Assert.NotNull(GameObject.Find("Ship_01"));
         Assert.Equal("Sky_Day", RenderSettings.skybox.name);
         Assert.False(Panel().activeSelf);
