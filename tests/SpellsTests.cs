@@ -299,7 +299,7 @@ public class SpellsTests : InWorld
     [InlineData("01Reg", "unicorn", "153", "robot")]
     [InlineData("001", "shuttle", "151", "ray")]
     [InlineData("123456", "unicorn", "153", "ray")]
-    [InlineData("", "aura", "141", "shuttle")]
+    [InlineData("", "aura", "141", "ray")]
     public void RightsOfEachLevel(string level, string allowed, string shown, string denied)
     {
         server.AddAccount(" Rita  ", "Rita", "F", "C", level);

@@ -2,7 +2,7 @@
  * Codes allowed per level code: personal spells 141 aura, 142 wings, 150 ray, 151 shuttle, 152
  * robot, 153/154 unicorns, and removables 90 to 99. GM "111111" has all; ray, robot and removables
  * are GM only, as in the menus; registered ("01Reg"), Alpha "001" and Lambda "123456" have the
- * others; no level code ("") has aura and wings.
+ * others; no level code ("") has aura, wings, shuttle and unicorns, as the menus offer them to all.
  */
 public static class Rights
 {
@@ -10,5 +10,5 @@ public static class Rights
     public static string[] spellArrayRC = { "141", "142", "151", "153", "154" };
     public static string[] spellArrayAlpha = { "141", "142", "151", "153", "154" };
     public static string[] spellArrayLambda = { "141", "142", "151", "153", "154" };
-    public static string[] spellArrayZero = { "141", "142" };
+    public static string[] spellArrayZero = { "141", "142", "151", "153", "154" };
 }
