@@ -611,9 +611,9 @@ public static class Scenes
             typeof(MAv_UniversalMove_01), typeof(NetworkTransformSender), typeof(NetworkTransformReceiverUnicorn) };
         ps.UnicornFemmes = Mount("153", "myUnicorn", "Unicorn", typeof(DB_SeatOnMyOwnUnicorn), "PilotSeat", horse);
         ps.UnicornHommes = Mount("154", "myUnicorn", "Unicorn", typeof(DB_SeatOnMyOwnUnicorn), "PilotSeat", horse);
-        foreach (var u in new[] { ps.UnicornFemmes, ps.UnicornHommes }) u.GetComponentInChildren<DB_SeatOnMyOwnUnicorn>(true).spell_05_Code = u.name;
         foreach (var u in new[] { ps.UnicornFemmes, ps.UnicornHommes })
         {
+            u.GetComponentInChildren<DB_SeatOnMyOwnUnicorn>(true).spell_05_Code = u.name;
             u.GetComponent<AudioUnicorn>().HorseWalk = new AudioClip("HorseWalk");
             u.GetComponent<AudioUnicorn>().GallopingHorse = new AudioClip("GallopingHorse");
             u.GetComponent<Animator>().runtimeAnimatorController = new RuntimeAnimatorController
