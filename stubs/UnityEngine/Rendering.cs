@@ -67,7 +67,7 @@ namespace UnityEngine
 		{
 			foreach (var cam in World.Live().Where(g => g.activeInHierarchy).SelectMany(g => g.components.OfType<Camera>()).Where(c => c.enabled).ToList())
 			{
-				var effects = cam.gameObject.components.OfType<MonoBehaviour>().Where(b => b.enabled && Effect(b) != null).ToList();
+				var effects = cam.gameObject.components.OfType<MonoBehaviour>().Where(b => b.enabled).Select(b => (b, m: Effect(b))).Where(e => e.m != null).ToList();
 				if (cam.targetTexture == null && effects.Count == 0) continue;
 				int w = cam.targetTexture != null ? cam.targetTexture.width : Screen.width, h = cam.targetTexture != null ? cam.targetTexture.height : Screen.height;
 				var image = new RenderTexture(w, h, 0);
@@ -77,7 +77,7 @@ namespace UnityEngine
 				for (int i = 0; i < effects.Count; i++)
 				{
 					var dst = i == effects.Count - 1 ? cam.targetTexture : new RenderTexture(w, h, 0);
-					try { Effect(effects[i]).Invoke(effects[i], new object[] { image, dst }); }
+					try { effects[i].m.Invoke(effects[i].b, new object[] { image, dst }); }
 					catch (TargetInvocationException e) { Debug.LogException(e.InnerException); }
 					image = dst;
 				}
