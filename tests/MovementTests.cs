@@ -222,7 +222,7 @@ public class MovementTests : InWorld
         return g;
     }
 
-    GameObject Spot(string name, float x, float z) { var g = new GameObject(name); g.transform.position = new Vector3(x, 1f, z); return g; }
+    static GameObject Spot(string name, float x, float z) { return Part001Tests.Go(name, x, 1f, z); }
 
     bool Fading => Camera.main.GetComponent<Animation>().IsPlaying("CameraFade");
 
