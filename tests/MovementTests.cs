@@ -474,6 +474,16 @@ public class MovementTests : InWorld
         Assert.Equal(4, bob.Received("tr").Last().GetInt("An"));
         HoldFor("w", 0f);
         Assert.Equal(start.z + 6f, robot.transform.position.z, 0);
+        HoldFor("space", 1f);
+        float y = robot.transform.position.y;
+        Assert.True(y > start.y + 1f);
+        Host.Run(1f);
+        Assert.Equal(y, robot.transform.position.y, 2); // hovers: the ground test moves it no further
+        Host.Hold("w", true);
+        Host.Run(0.5f);
+        Assert.True(robot.GetComponent<Animation>().IsPlaying("fly"));
+        Assert.Equal(2, anim.get_no_current_anim_mvnt());
+        Assert.Equal(2, bob.Received("tr").Last().GetInt("An"));
     }
 
     [Fact]

@@ -222,6 +222,7 @@ public class DB_SeatOnMyOwnRobot : DB_SeatOnMyOwnObject
         mavUnivMove_01.gravity = 10;
         mavUnivMove_01.gravityField = true;
         mavUnivMove_01.grounded = true;
+        mavUnivMove_01.verticalSpeed = -mavUnivMove_01.gravity * Time.deltaTime; //first move presses on the ground, as on each grounded frame
         mavUnivMove_01.InitComponents();
 
 

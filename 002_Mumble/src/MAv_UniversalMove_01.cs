@@ -255,7 +255,7 @@ public class MAv_UniversalMove_01 : MonoBehaviour
 	bool isGrounded() {
 		RaycastHit hit;
 		if (drivingRobot){
-			CollisionFlags collisionFlags = controllerplayer.Move( movement );
+			CollisionFlags collisionFlags = controllerplayer.collisionFlags;
 			if ((collisionFlags & CollisionFlags.Below) != 0){
 				return true;
 			} 

@@ -350,11 +350,11 @@ public class RobotAnimController : MonoBehaviour {
     }
 
     /// <summary>
-    /// Plays the swimidle clip (code 6) and sends nothing.
+    /// Plays the fly clip (code 2) and sends nothing.
     /// </summary>
     public void Fly_robot()
     {
-        Play_Animation("swimidle");
+        Play_Animation("fly");
     }
 
     public void FlyIdle_robot()
