@@ -507,5 +507,10 @@ public class MovementTests : InWorld
         Assert.Equal(5, unicorn.GetComponent<UnicornAnimController>().get_no_current_anim_mvnt());
         HoldFor("w", 0.2f);
         Assert.False(source.enabled);
+        Host.Axis("Vertical", 0.7f); // the stick pushed to the gallop's speed
+        Host.Run(0.2f);
+        Host.Axis("Vertical", 0f);
+        Assert.Equal(5, unicorn.GetComponent<UnicornAnimController>().get_no_current_anim_mvnt());
+        Assert.Equal(1f, source.pitch);
     }
 }

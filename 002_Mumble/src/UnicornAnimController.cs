@@ -252,12 +252,12 @@ public class UnicornAnimController : MonoBehaviour {
             no_current_anim_mvnt = anim_mvnt_Walk;
             thisAudio.play_HorseWalk();
         }
-        else if(speed >= 0.4 && speed < 0.7)
+        else if(speed >= 0.4 && speed < 0.7f)
         {
             no_current_anim_mvnt = anim_mvnt_Run;
             thisAudio.play_RunningHorse();
         }
-        else if(speed >= 0.7)
+        else if(speed >= 0.7f)
         {
             no_current_anim_mvnt = anim_mvnt_Galop;
             thisAudio.play_GallopingHorse();
