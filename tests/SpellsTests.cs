@@ -212,6 +212,37 @@ public class SpellsTests : InWorld
     }
 
     [Fact]
+    public void OthersOnTheirRobots_EachRobotFollowsItsRiderAndMineStaysFree()
+    {
+        var bob = new Remote(server, "Bob", "garden");
+        var carol = new Remote(server, "Carol", "garden");
+        foreach (var r in new[] { bob, carol }) r.Send("AdTSp", "effect", "152", "destinary", "", "fugace", false);
+        LogInToGarden("CYNOREL", "avatarCynorel_A");
+        Menu("Mounts", "Robot");
+        Host.Run(2.5f);
+        var mine = GameObject.Find("152_1(Clone)");
+        mine.transform.position += new Vector3(8f, 0f, 0f);
+        Func<Remote, NetworkTransformReceiverRobot> receiver = r => GameObject.FindGameObjectsWithTag("myRobot")
+            .Single(g => g.GetComponent<MA_SpellOwner>().ownerCode == r.Id).GetComponent<NetworkTransformReceiverRobot>();
+        bob.Send("onSt", "onOf", 1, "spellCode", "152");
+        Host.Run(0.2f);
+        Assert.Same(receiver(bob).transform, Of(bob).transform.root);
+        Assert.True(receiver(bob).enabled);
+        Assert.False(receiver(carol).enabled);
+        carol.Send("onSt", "onOf", 1, "spellCode", "152");
+        Host.Run(0.2f);
+        bob.Send("onSt", "onOf", 2, "spellCode", "152");
+        Host.Run(0.2f);
+        Assert.Null(Of(bob).transform.parent);
+        Assert.False(receiver(bob).enabled);
+        Assert.True(receiver(carol).enabled);
+        Assert.Same(receiver(carol).transform, Of(carol).transform.root);
+        Host.Click(mine.GetComponentInChildren<DB_SeatOnMyOwnRobot>().gameObject);
+        Assert.True(StaticSwitches.LinkedToRobot);
+        Assert.Same(mine.transform, player.transform.root);
+    }
+
+    [Fact]
     public void VesselSummonedRegisteredAndDismissed()
     {
         var bob = WithBob();

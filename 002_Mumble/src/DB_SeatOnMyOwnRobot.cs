@@ -404,6 +404,7 @@ public class DB_SeatOnMyOwnRobot : DB_SeatOnMyOwnObject
                     {
                         foreach (GameObject obj1 in remotesRobot)
                         {
+                            remotesRobotSeat = null;
                             if (state == 1)
                             {
                                 Debug.Log("je suis dans remRobot qui existe, avec state == " + state);
@@ -454,7 +455,7 @@ public class DB_SeatOnMyOwnRobot : DB_SeatOnMyOwnObject
                                     obj.transform.parent = remotesRobotSeat.transform;
                                     obj.transform.position = remotesRobotSeat.transform.position;
                                     obj.transform.rotation = remotesRobotSeat.transform.rotation;
-                                    seatBusy = true;
+                                    remotesRobotSeat.GetComponent<DB_SeatOnMyOwnRobot>().seatBusy = true;
                                     AvatarAnimController remPla_Anim = obj.GetComponent<AvatarAnimController>();
                                     remPla_Anim.sit_avatar(1);
                                 }
@@ -466,7 +467,11 @@ public class DB_SeatOnMyOwnRobot : DB_SeatOnMyOwnObject
                             else // means player is turning OFF seat152
                             {
                                 obj.transform.parent = null;
-                                ntwkTrReceiver_01.enabled = false;
+                                if (obj1.transform.root.GetComponent<MA_SpellOwner>().ownerCode == remotePlayerId)
+                                {
+                                    obj1.GetComponent<NetworkTransformReceiverRobot>().enabled = false;
+                                    obj1.GetComponentInChildren<DB_SeatOnMyOwnRobot>().seatBusy = false;
+                                }
                                 rP_Ntwe.enabled = true; //desactivating robot's NetworkReceiverScript, reactivating Humanoid's NetworkReceivedScript
                                 AvatarAnimController remPla_Anim = obj.GetComponent<AvatarAnimController>();
                                 remPla_Anim.fly_idle_avatar();
