@@ -120,7 +120,7 @@ public class DB_SeatOnMyOwnRobot : DB_SeatOnMyOwnObject
     }
 
 
-    void FixedUpdate()
+    void LateUpdate()
     {
         if (Input.GetMouseButtonUp(0))
         {
@@ -483,6 +483,11 @@ public class DB_SeatOnMyOwnRobot : DB_SeatOnMyOwnObject
         }
     }
 
+
+    void OnDestroy()
+    {
+        UnSubscribeEvents();
+    }
 
     void OnApplicationQuit()
     {
