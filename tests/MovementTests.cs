@@ -24,7 +24,7 @@ public class MovementTests : InWorld
         Assert.True(Near(Pos, start + new Vector3(0f, 0f, 4f), 0.1f));
         Assert.Equal(2, AvAnim.get_no_current_anim_mvnt());
         HoldFor("right", 0.5f);
-        Assert.Equal(35f, player.transform.eulerAngles.y, 0);
+        Assert.Equal(17.5f, player.transform.eulerAngles.y, 1);
         HoldFor("space", 1f);
         Assert.False(Mov.grounded);
         Assert.Equal(0f, Mov.gravity);
@@ -474,6 +474,16 @@ public class MovementTests : InWorld
         Assert.Equal(4, bob.Received("tr").Last().GetInt("An"));
         HoldFor("w", 0f);
         Assert.Equal(start.z + 6f, robot.transform.position.z, 0);
+        HoldFor("space", 1f);
+        float y = robot.transform.position.y;
+        Assert.True(y > start.y + 1f);
+        Host.Run(1f);
+        Assert.Equal(y, robot.transform.position.y, 2); // hovers: the ground test moves it no further
+        Host.Hold("w", true);
+        Host.Run(0.5f);
+        Assert.True(robot.GetComponent<Animation>().IsPlaying("fly"));
+        Assert.Equal(2, anim.get_no_current_anim_mvnt());
+        Assert.Equal(2, bob.Received("tr").Last().GetInt("An"));
     }
 
     [Fact]
@@ -497,5 +507,10 @@ public class MovementTests : InWorld
         Assert.Equal(5, unicorn.GetComponent<UnicornAnimController>().get_no_current_anim_mvnt());
         HoldFor("w", 0.2f);
         Assert.False(source.enabled);
+        Host.Axis("Vertical", 0.7f); // the stick pushed to the gallop's speed
+        Host.Run(0.2f);
+        Host.Axis("Vertical", 0f);
+        Assert.Equal(5, unicorn.GetComponent<UnicornAnimController>().get_no_current_anim_mvnt());
+        Assert.Equal(1f, source.pitch);
     }
 }

@@ -120,7 +120,7 @@ public class DB_SeatOnMyOwnRobot : DB_SeatOnMyOwnObject
     }
 
 
-    void FixedUpdate()
+    void LateUpdate()
     {
         if (Input.GetMouseButtonUp(0))
         {
@@ -222,6 +222,7 @@ public class DB_SeatOnMyOwnRobot : DB_SeatOnMyOwnObject
         mavUnivMove_01.gravity = 10;
         mavUnivMove_01.gravityField = true;
         mavUnivMove_01.grounded = true;
+        mavUnivMove_01.verticalSpeed = -mavUnivMove_01.gravity * Time.deltaTime; //first move presses on the ground, as on each grounded frame
         mavUnivMove_01.InitComponents();
 
 
@@ -403,6 +404,7 @@ public class DB_SeatOnMyOwnRobot : DB_SeatOnMyOwnObject
                     {
                         foreach (GameObject obj1 in remotesRobot)
                         {
+                            remotesRobotSeat = null;
                             if (state == 1)
                             {
                                 Debug.Log("je suis dans remRobot qui existe, avec state == " + state);
@@ -453,7 +455,7 @@ public class DB_SeatOnMyOwnRobot : DB_SeatOnMyOwnObject
                                     obj.transform.parent = remotesRobotSeat.transform;
                                     obj.transform.position = remotesRobotSeat.transform.position;
                                     obj.transform.rotation = remotesRobotSeat.transform.rotation;
-                                    seatBusy = true;
+                                    remotesRobotSeat.GetComponent<DB_SeatOnMyOwnRobot>().seatBusy = true;
                                     AvatarAnimController remPla_Anim = obj.GetComponent<AvatarAnimController>();
                                     remPla_Anim.sit_avatar(1);
                                 }
@@ -465,7 +467,11 @@ public class DB_SeatOnMyOwnRobot : DB_SeatOnMyOwnObject
                             else // means player is turning OFF seat152
                             {
                                 obj.transform.parent = null;
-                                ntwkTrReceiver_01.enabled = false;
+                                if (obj1.transform.root.GetComponent<MA_SpellOwner>().ownerCode == remotePlayerId)
+                                {
+                                    obj1.GetComponent<NetworkTransformReceiverRobot>().enabled = false;
+                                    obj1.GetComponentInChildren<DB_SeatOnMyOwnRobot>().seatBusy = false;
+                                }
                                 rP_Ntwe.enabled = true; //desactivating robot's NetworkReceiverScript, reactivating Humanoid's NetworkReceivedScript
                                 AvatarAnimController remPla_Anim = obj.GetComponent<AvatarAnimController>();
                                 remPla_Anim.fly_idle_avatar();
@@ -477,6 +483,11 @@ public class DB_SeatOnMyOwnRobot : DB_SeatOnMyOwnObject
         }
     }
 
+
+    void OnDestroy()
+    {
+        UnSubscribeEvents();
+    }
 
     void OnApplicationQuit()
     {
