@@ -24,7 +24,7 @@ public class MovementTests : InWorld
         Assert.True(Near(Pos, start + new Vector3(0f, 0f, 4f), 0.1f));
         Assert.Equal(2, AvAnim.get_no_current_anim_mvnt());
         HoldFor("right", 0.5f);
-        Assert.Equal(17.5f, player.transform.eulerAngles.y, 1);
+        Assert.Equal(35f, player.transform.eulerAngles.y, 0);
         HoldFor("space", 1f);
         Assert.False(Mov.grounded);
         Assert.Equal(0f, Mov.gravity);

@@ -540,6 +540,9 @@ public class MAv_UniversalMove_01 : MonoBehaviour
 		
 		controllerplayer.Move(moveDirection * Time.deltaTime);
 		
+		if (!enterKey){
+			body.Rotate(0, Input.GetAxis ("Horizontal") * rotateSpeed, 0);
+		}
 		// find out current rotation of player body
 		// Lerp rotation of each axis to 0 -> lose 3D rotation / No roll/twist
 		float pitch = Mathf.LerpAngle(body.eulerAngles.x, 0.0f, Time.deltaTime * smoothX);
