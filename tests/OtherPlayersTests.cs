@@ -172,6 +172,7 @@ public class OtherPlayersTests : InWorld
         var carol = new Remote(server, "Carol", "garden");
         LogInToGarden();
         var unicorn = new GameObject("unicorn", typeof(Animator), typeof(AudioSource), typeof(AudioUnicorn), typeof(UnicornAnimController), typeof(NetworkTransformReceiverUnicorn)) { tag = "myUnicorn" };
+        var mine = new GameObject("mine", typeof(Animation), typeof(RobotAnimController), typeof(NetworkTransformReceiverRobot)) { tag = "myRobot" }; // found first by the tag
         var robot = new GameObject("robot", typeof(Animation), typeof(RobotAnimController), typeof(NetworkTransformReceiverRobot)) { tag = "myRobot" };
         RemoteOf(bob).transform.SetParent(unicorn.transform);
         RemoteOf(carol).transform.SetParent(robot.transform);
@@ -183,6 +184,7 @@ public class OtherPlayersTests : InWorld
         Assert.Equal(3, unicorn.GetComponent<UnicornAnimController>().get_no_current_anim_mvnt());
         Assert.True(Near(robot.transform.position, p + new Vector3(-3f, 0f, 3f)));
         Assert.Equal(3, robot.GetComponent<RobotAnimController>().get_no_current_anim_mvnt());
+        Assert.True(Near(mine.transform.position, Vector3.zero));
     }
 
     [Fact]

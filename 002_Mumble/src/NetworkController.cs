@@ -23,8 +23,8 @@ public class NetworkController : MonoBehaviour
 {
 
     /// <summary>
-    /// Set by SendDBTransformToRemotePlayerObject to whatever object currently carries the myRobot
-    /// tag.
+    /// Set by SendDBTransformToRemotePlayerObject to the root, tagged myRobot, of the remote
+    /// player whose transform arrived.
     /// </summary>
     private GameObject robot;
     private SmartFox smartFox;
@@ -319,12 +319,12 @@ public class NetworkController : MonoBehaviour
             if (ThePlayer)
             {
 
-                // The root's tag picks the receiver: for myRobot, the object found by that tag;
-                // for myUnicorn, the root object; otherwise the "remote_" object itself.
+                // The root's tag picks the receiver: for myRobot or myUnicorn, the root object;
+                // otherwise the "remote_" object itself.
                 if (ThePlayer.transform.root.tag.Equals("myRobot"))
                 {
 
-                    robot = GameObject.FindGameObjectWithTag("myRobot");
+                    robot = ThePlayer.transform.root.gameObject;
 
                     robot.SendMessage("ReceiveTransform", data);
 
@@ -458,10 +458,9 @@ public class NetworkController : MonoBehaviour
 
             GameObject ThePlayer = GameObject.Find("remote_" + sender);
 
-            GameObject robot = GameObject.FindGameObjectWithTag("myRobot");
+            // The robot is the one the sender rides: the root of its avatar, when tagged myRobot.
+            GameObject robot = ThePlayer.transform.root.tag.Equals("myRobot") ? ThePlayer.transform.root.gameObject : null;
 
-            // The branch depends on whether any myRobot object exists in the scene, not on whether
-            // the sender owns it.
             if (robot != null)
             {//le joueur en question possède un robot
 
