@@ -68,6 +68,15 @@ public class ChatController : MonoBehaviour
     }
 
 
+    void OnDestroy()
+    {
+        if (smartFox != null)
+        {
+            unsubscribeEvents();
+        }
+    }
+
+
 
     void Update()
     {

@@ -159,4 +159,8 @@ public class DB_Centralize : MonoBehaviour {
     void OnApplicationQuit() {
         UnSubscribeEvents();
     }
+
+    private void OnDestroy() {
+        UnSubscribeEvents();
+    }
 }

@@ -220,4 +220,8 @@ public class DB_DefineLocalPlayer_02 : MonoBehaviour {
         avOk = false;
         created = false;
     }
+
+    private void OnDestroy() {
+        UnSubscribeEvents();
+    }
 }

@@ -523,4 +523,9 @@ public class DB_PlayerSpawnController_02 : MonoBehaviour
     {
         UnSubscribeEvents();
     }
+
+    void OnDestroy()
+    {
+        UnSubscribeEvents();
+    }
 } // end of class

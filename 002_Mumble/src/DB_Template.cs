@@ -32,6 +32,12 @@ public class DB_Template : MonoBehaviour {
 	}
 
 
+	private void 			OnDestroy() 
+	{
+		if (smartFox != null)	UnSubscribeEvents();
+	}
+
+
 	private void 			Start() 
 	{
 	}

@@ -507,4 +507,14 @@ public class NetworkController : MonoBehaviour
         smartFox.RemoveAllEventListeners();
     }
 
+    void OnDestroy()
+    {
+        // Only this controller's handlers leave the shared connection; smartFox is null when Awake
+        // found no connection.
+        if (smartFox != null)
+        {
+            UnsubscribeEvents();
+        }
+    }
+
 }

@@ -150,7 +150,7 @@ public class SFS_Login : MonoBehaviour
 
 
 
-        sfs.AddEventListener(SFSEvent.LOGOUT, OnLogOUt);
+        sfs.RemoveEventListener(SFSEvent.LOGOUT, OnLogOUt);
 
     }
 
@@ -676,6 +676,14 @@ public class SFS_Login : MonoBehaviour
         if (sfs != null)
         {
             sfs.RemoveAllEventListeners();
+        }
+    }
+
+    void OnDestroy()
+    {
+        if (sfs != null)
+        {
+            UnregisterSFSSceneCallbacks();
         }
     }
 
