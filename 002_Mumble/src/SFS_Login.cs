@@ -446,6 +446,12 @@ public class SFS_Login : MonoBehaviour
     {
         type_avatar = type;
 
+        if (sfs != null)
+        {
+            UnregisterSFSSceneCallbacks();
+            sfs.Disconnect();
+        }
+
         this.create_sfs2x();
 
         RegisterSFSSceneCallbacks();
