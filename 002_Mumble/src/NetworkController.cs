@@ -274,8 +274,8 @@ public class NetworkController : MonoBehaviour
     private void OnExtensionResponse(BaseEvent evt)
     {
 
-        // Any exception raised while reading or dispatching a response is caught below and that
-        // response is dropped.
+        // Any exception raised while reading or dispatching a response is caught below, logged,
+        // and that response is dropped.
         try
         {
 
@@ -300,7 +300,7 @@ public class NetworkController : MonoBehaviour
 
 
         }
-        catch (System.Exception) { }
+        catch (System.Exception e) { Debug.LogException(e); }
 
     }
 

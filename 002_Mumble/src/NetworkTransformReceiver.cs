@@ -145,8 +145,9 @@ public class NetworkTransformReceiver : MonoBehaviour
                 }
 
             }
-            catch (System.Exception)
+            catch (System.Exception e)
             {
+                Debug.LogException(e);
             }
         }
     }
