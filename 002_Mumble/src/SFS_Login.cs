@@ -150,7 +150,7 @@ public class SFS_Login : MonoBehaviour
 
 
 
-        sfs.AddEventListener(SFSEvent.LOGOUT, OnLogOUt);
+        sfs.RemoveEventListener(SFSEvent.LOGOUT, OnLogOUt);
 
     }
 
@@ -446,6 +446,12 @@ public class SFS_Login : MonoBehaviour
     {
         type_avatar = type;
 
+        if (sfs != null)
+        {
+            UnregisterSFSSceneCallbacks();
+            sfs.Disconnect();
+        }
+
         this.create_sfs2x();
 
         RegisterSFSSceneCallbacks();
@@ -676,6 +682,14 @@ public class SFS_Login : MonoBehaviour
         if (sfs != null)
         {
             sfs.RemoveAllEventListeners();
+        }
+    }
+
+    void OnDestroy()
+    {
+        if (sfs != null)
+        {
+            UnregisterSFSSceneCallbacks();
         }
     }
 
