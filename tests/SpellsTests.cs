@@ -180,6 +180,9 @@ public class SpellsTests : InWorld
         var parked = carl.Received("SpLi").Single(p => p.GetUtfString("effect") == "151");
         Assert.Equal(2, parked.GetInt("linked"));
         Assert.Equal(shuttle.transform.position.y, parked.GetFloat("Y"), 3);
+        var left = carl.Received("SpLi").Single(p => p.GetUtfString("effect") == "154");
+        Assert.Equal(2, left.GetInt("linked"));
+        Assert.Equal(unicorn.transform.position.x, left.GetFloat("X"), 3);
     }
 
     [Fact]

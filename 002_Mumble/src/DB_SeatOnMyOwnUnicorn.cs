@@ -214,7 +214,7 @@ public class DB_SeatOnMyOwnUnicorn: DB_SeatOnMyOwnObject {
 		 
 		GameObject[] myUnicorns = GameObject.FindGameObjectsWithTag ("myUnicorn");
 		foreach (GameObject myUnicorn in myUnicorns) { 
-			bool on = myUnicorn.transform.IsChildOf(localPlayer.transform) ;
+			bool on = localPlayer.transform.IsChildOf(myUnicorn.transform) ;
 			if( on) {
 				
 				string animationToLaunch = string.Empty ;
