@@ -189,12 +189,21 @@ public class SpellsTests : InWorld
     public void OthersSeenRidingTheirMounts()
     {
         var bob = WithBob();
+        Menu("Mounts", "Shuttle"); // the player's own shuttle before Bob's, his unicorn after
         bob.Send("AdTSp", "effect", "151", "destinary", "", "fugace", false);
         bob.Send("AdTSp", "effect", "153", "destinary", "", "fugace", false);
         Host.Run(2.5f);
         var shuttle = GameObject.Find("151(Clone)");
         var unicorn = GameObject.Find("153(Clone)");
         unicorn.transform.position += new Vector3(8f, 0f, 0f);
+        Menu("Mounts", "Unicorn");
+        Host.Run(2.5f);
+        var mine = GameObject.Find("151_1(Clone)");
+        var myUnicorn = GameObject.Find("154(Clone)");
+        myUnicorn.transform.position -= new Vector3(8f, 0f, 0f);
+        myUnicorn.transform.rotation = Quaternion.Euler(0f, 90f, 0f);
+        Host.Click(mine.transform.Find("PilotSeat").gameObject);
+        Assert.Same(player.transform, mine.transform.parent);
         bob.Send("onSt", "onOf", 1, "spellCode", "151");
         Host.Run(0.2f);
         Assert.Same(Of(bob).transform, shuttle.transform.parent);
@@ -205,6 +214,9 @@ public class SpellsTests : InWorld
         bob.Send("onSt", "onOf", 2, "spellCode", "151");
         Host.Run(0.2f);
         Assert.Null(shuttle.transform.parent);
+        Seat("Shuttle seat"); // the player leaves his own shuttle: his avatar, not Bob's, stands up
+        Assert.Null(mine.transform.parent);
+        Assert.False(GameObject.FindWithTag("localAvatar").GetComponent<Animator>().GetBool("SitOnSeat"));
 
         bob.Send("onSt", "onOf", 1, "spellCode", "153");
         Host.Run(0.2f);

@@ -311,8 +311,8 @@ public class DB_SeatOnMyOwnShuttle: DB_SeatOnMyOwnObject {
 									remotePlayer.transform.position = pilotSeatTest.transform.position ;
 									remotePlayer.transform.rotation = pilotSeatTest.transform.rotation ;
 									pilotSeatTest.transform.root.parent = remotePlayer.transform ;
-									anim06 = remotePlayer.GetComponentInChildren<AvatarAnimController>() ;
-									anim06.sit_down_avatar() ;
+									AvatarAnimController remoteAnim = remotePlayer.GetComponentInChildren<AvatarAnimController>() ;
+									remoteAnim.sit_down_avatar() ;
 								}// fin if
 							}else{				
 								link_test_A = remotePlayer.transform.Find("151(Clone)") ; 
@@ -324,8 +324,8 @@ public class DB_SeatOnMyOwnShuttle: DB_SeatOnMyOwnObject {
 									link_test_B.transform.parent = null ; // // root		
 								}//fin if
 							// anim idle
-							anim06 = remotePlayer.GetComponentInChildren<AvatarAnimController>() ;
-							anim06.fly_idle_avatar() ;								
+							AvatarAnimController remoteAnim = remotePlayer.GetComponentInChildren<AvatarAnimController>() ;
+							remoteAnim.fly_idle_avatar() ;								
 							}// fin state == 1
 					
 						}// fin foreach myShuttle

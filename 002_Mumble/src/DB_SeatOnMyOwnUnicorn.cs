@@ -353,8 +353,8 @@ public class DB_SeatOnMyOwnUnicorn: DB_SeatOnMyOwnObject {
 									remotePlayer.transform.position = pilotSeatTest.transform.position + new Vector3(0f, offsetY_seat_player, 0f) ;
 									remotePlayer.transform.rotation = myUnicorn.transform.root.rotation ;
 									remotePlayer.transform.parent = pilotSeatTest.transform ;
-									anim06 = remotePlayer.GetComponentInChildren<AvatarAnimController>() ;
-									anim06.sit_avatar(2f) ;
+									AvatarAnimController remoteAnim = remotePlayer.GetComponentInChildren<AvatarAnimController>() ;
+									remoteAnim.sit_avatar(2f) ;
 
 									NetworkTransformReceiver receiver00 = remotePlayer.GetComponent<NetworkTransformReceiver>();
 									receiver00.enabled = false ;
@@ -377,8 +377,8 @@ public class DB_SeatOnMyOwnUnicorn: DB_SeatOnMyOwnObject {
 								remotePlayer.transform.parent = null ; // root
 
 								// anim idle for both
-								anim06 = remotePlayer.GetComponentInChildren<AvatarAnimController>() ;
-								anim06.fly_idle_avatar() ;
+								AvatarAnimController remoteAnim = remotePlayer.GetComponentInChildren<AvatarAnimController>() ;
+								remoteAnim.fly_idle_avatar() ;
 						
 								NetworkTransformReceiverUnicorn receiver01 = myUnicorn.GetComponent<NetworkTransformReceiverUnicorn>();
 								receiver01.enabled = false ;
