@@ -221,6 +221,7 @@ public class SpellsTests : InWorld
         bob.Send("onSt", "onOf", 1, "spellCode", "153");
         Host.Run(0.2f);
         Assert.Same(unicorn.transform, Of(bob).transform.root);
+        Assert.True(Quaternion.Angle(unicorn.transform.rotation, Of(bob).transform.rotation) < 1f); // not turned as the player's unicorn
         bob.Send("tr", "x", 9f, "y", 1f, "z", 4f, "w", 1f);
         Host.Run(0.5f);
         Assert.True(Near(unicorn.transform.position, new Vector3(9f, 1f, 4f)));

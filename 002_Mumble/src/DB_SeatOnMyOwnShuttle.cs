@@ -286,6 +286,7 @@ public class DB_SeatOnMyOwnShuttle: DB_SeatOnMyOwnObject {
 					if( myShuttles != null) {
 						foreach (GameObject myShuttle in myShuttles) {
 					
+							pilotSeatTest = null ;
 							MA_SpellOwner mSpellOwner = null ;
 							if( state == 1 ) { // seat
 								mSpellOwner = myShuttle.transform.root.GetComponent<MA_SpellOwner>() ;

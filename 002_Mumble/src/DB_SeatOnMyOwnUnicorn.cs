@@ -330,6 +330,7 @@ public class DB_SeatOnMyOwnUnicorn: DB_SeatOnMyOwnObject {
 					if( myUnicorns != null) {
 						foreach (GameObject myUnicorn in myUnicorns) {
 					
+							pilotSeatTest = null ;
 							MA_SpellOwner mSpellOwner = null ;
 							if( state == 1 ) { // seat
 								mSpellOwner = myUnicorn.transform.root.GetComponent<MA_SpellOwner>() ;
