@@ -482,6 +482,13 @@ public class MovementTests : InWorld
         LogInToGarden("CYNOREL", "avatarCynorel_A");
         var unicorn = Ride("Unicorn On", "154(Clone)");
         Assert.True(StaticSwitches.LinkedToUnicorn);
+        var bob = new Remote(server, "Bob", "garden"); // gets on his own unicorn and off it meanwhile
+        bob.Send("AdTSp", "effect", "153", "destinary", "", "fugace", false);
+        Host.Run(2.5f);
+        bob.Send("onSt", "onOf", 1, "spellCode", "153");
+        bob.Send("onSt", "onOf", 2, "spellCode", "153");
+        Host.Run(0.2f);
+        Assert.NotNull(GameObject.Find("153(Clone)"));
         var source = unicorn.GetComponent<AudioSource>();
         Host.Hold("w", true);
         Host.Run(0.5f);

@@ -374,7 +374,7 @@ public class DB_SeatOnMyOwnUnicorn: DB_SeatOnMyOwnObject {
 									
 								}// fin if
 					
-							}else{
+							}else if( myUnicorn.transform.root.GetComponent<MA_SpellOwner>().ownerCode == remotePlayerId ) { // the unicorn the remote player leaves
 								remotePlayer.transform.parent = null ; // root
 
 								// anim idle for both
