@@ -336,6 +336,10 @@ public class DB_SeatOnMyOwnShuttle: DB_SeatOnMyOwnObject {
 		}// fin if remotePlayers
 	}// fin method
 
+	void OnDestroy() {
+		UnSubscribeEvents();
+	}
+	
 	void OnApplicationQuit() {
 		UnSubscribeEvents();
 	}

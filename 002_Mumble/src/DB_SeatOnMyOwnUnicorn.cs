@@ -414,6 +414,10 @@ public class DB_SeatOnMyOwnUnicorn: DB_SeatOnMyOwnObject {
         return null;
     }// fin method
 	
+	void OnDestroy() {
+		UnSubscribeEvents();
+	}
+	
 	void OnApplicationQuit() {
 		UnSubscribeEvents();
 	}
