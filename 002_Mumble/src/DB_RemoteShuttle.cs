@@ -145,17 +145,17 @@ public class DB_RemoteShuttle : MonoBehaviour
                 if (!tAS.seatBusy)
                 {
                     localShuttle.SetActive(false);
-                    StartCoroutine(HideLocalShuttleLittleTime(hideShuttleTime));
+                    StartCoroutine(HideLocalShuttleLittleTime(localShuttle, hideShuttleTime));
                 }
             }
             uniqueShuttleCreation = false;
         }
     }
 
-    IEnumerator HideLocalShuttleLittleTime(float waitTime)
+    IEnumerator HideLocalShuttleLittleTime(GameObject hiddenShuttle, float waitTime)
     {
         yield return new WaitForSeconds(waitTime);
-        localShuttle.SetActive(true);
+        hiddenShuttle.SetActive(true);
     }
 
 
