@@ -9,10 +9,11 @@ using Sfs2X.Requests;
 
 public class DB_TakeAShuttle : MonoBehaviour {
 
-	public float	DelayBeforeShuttleOnParking ;
-	public float	speed;
-	public float 	rotateSpeed;
-	public float	verticalMag;
+	//Valeurs par défaut pour les paramètres de déplacement modifiable par les inspecteurs d'objets
+	public float	DelayBeforeShuttleOnParking = 2;
+	public float	speed = 1000f;
+	public float 	rotateSpeed = 2f;
+	public float	verticalMag = 200f;
 	public int 		maxCamDistance = 10000;
 
 	public Vector3	controllerCenterOn;
@@ -64,13 +65,6 @@ public class DB_TakeAShuttle : MonoBehaviour {
 		else 										smartFox = new SmartFox();
 		
 		vehicleTagName = transform.parent.tag;
-
-		//Valeurs par défaut pour les paramètres de déplacement modifiable par les inspecteurs d'objets
-		DelayBeforeShuttleOnParking = 2;
-		speed = 1000f;
-		rotateSpeed = 2f;
-		verticalMag = 200f;
-		maxCamDistance = 10000;
 
 		//Coordonnee du collider de vol dans le shuttle
 		controllerCenterOn = new Vector3(0f, -5f, -24f);
