@@ -214,7 +214,7 @@ public class DB_SeatOnMyOwnUnicorn: DB_SeatOnMyOwnObject {
 		 
 		GameObject[] myUnicorns = GameObject.FindGameObjectsWithTag ("myUnicorn");
 		foreach (GameObject myUnicorn in myUnicorns) { 
-			bool on = myUnicorn.transform.IsChildOf(localPlayer.transform) ;
+			bool on = localPlayer.transform.IsChildOf(myUnicorn.transform) ;
 			if( on) {
 				
 				string animationToLaunch = string.Empty ;
@@ -330,6 +330,7 @@ public class DB_SeatOnMyOwnUnicorn: DB_SeatOnMyOwnObject {
 					if( myUnicorns != null) {
 						foreach (GameObject myUnicorn in myUnicorns) {
 					
+							pilotSeatTest = null ;
 							MA_SpellOwner mSpellOwner = null ;
 							if( state == 1 ) { // seat
 								mSpellOwner = myUnicorn.transform.root.GetComponent<MA_SpellOwner>() ;
@@ -353,8 +354,8 @@ public class DB_SeatOnMyOwnUnicorn: DB_SeatOnMyOwnObject {
 									remotePlayer.transform.position = pilotSeatTest.transform.position + new Vector3(0f, offsetY_seat_player, 0f) ;
 									remotePlayer.transform.rotation = myUnicorn.transform.root.rotation ;
 									remotePlayer.transform.parent = pilotSeatTest.transform ;
-									anim06 = remotePlayer.GetComponentInChildren<AvatarAnimController>() ;
-									anim06.sit_avatar(2f) ;
+									AvatarAnimController remoteAnim = remotePlayer.GetComponentInChildren<AvatarAnimController>() ;
+									remoteAnim.sit_avatar(2f) ;
 
 									NetworkTransformReceiver receiver00 = remotePlayer.GetComponent<NetworkTransformReceiver>();
 									receiver00.enabled = false ;
@@ -373,12 +374,12 @@ public class DB_SeatOnMyOwnUnicorn: DB_SeatOnMyOwnObject {
 									
 								}// fin if
 					
-							}else{
+							}else if( myUnicorn.transform.root.GetComponent<MA_SpellOwner>().ownerCode == remotePlayerId ) { // the unicorn the remote player leaves
 								remotePlayer.transform.parent = null ; // root
 
 								// anim idle for both
-								anim06 = remotePlayer.GetComponentInChildren<AvatarAnimController>() ;
-								anim06.fly_idle_avatar() ;
+								AvatarAnimController remoteAnim = remotePlayer.GetComponentInChildren<AvatarAnimController>() ;
+								remoteAnim.fly_idle_avatar() ;
 						
 								NetworkTransformReceiverUnicorn receiver01 = myUnicorn.GetComponent<NetworkTransformReceiverUnicorn>();
 								receiver01.enabled = false ;
@@ -412,6 +413,10 @@ public class DB_SeatOnMyOwnUnicorn: DB_SeatOnMyOwnObject {
 
         return null;
     }// fin method
+	
+	void OnDestroy() {
+		UnSubscribeEvents();
+	}
 	
 	void OnApplicationQuit() {
 		UnSubscribeEvents();
