@@ -228,6 +228,25 @@ public class SpellsTests : InWorld
     }
 
     [Fact]
+    public void OtherOnAUnicornOfTheSameKind_MineStaysFreeAndRidden()
+    {
+        var bob = WithBob();
+        bob.Send("AdTSp", "effect", "154", "destinary", "", "fugace", false);
+        Menu("Mounts", "Unicorn");
+        Host.Run(2.5f);
+        var mine = GameObject.FindGameObjectsWithTag("myUnicorn").Single(u => u.GetComponent<MA_SpellOwner>().ownerCode == StaticSwitches.sfs_id);
+        mine.transform.position -= new Vector3(8f, 0f, 0f);
+        bob.Send("onSt", "onOf", 1, "spellCode", "154");
+        Host.Run(0.2f);
+        Host.Click(mine.transform.Find("Body").gameObject);
+        Assert.Same(mine.transform.Find("PilotSeat"), player.transform.parent);
+        bob.Send("onSt", "onOf", 2, "spellCode", "154");
+        Host.Run(0.2f);
+        Seat("Unicorn seat");
+        Assert.Null(player.transform.parent);
+    }
+
+    [Fact]
     public void OthersOnTheirRobots_EachRobotFollowsItsRiderAndMineStaysFree()
     {
         var bob = new Remote(server, "Bob", "garden");

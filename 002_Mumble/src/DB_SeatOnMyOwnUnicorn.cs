@@ -366,7 +366,7 @@ public class DB_SeatOnMyOwnUnicorn: DB_SeatOnMyOwnObject {
 									AudioSource thruster = myUnicorn.GetComponent<AudioSource>() ;
 									thruster.priority = 80 ;
 									
-									seatBusy = true ;
+									myUnicorn.GetComponentInChildren<DB_SeatOnMyOwnUnicorn>().seatBusy = true ; // the remote player's unicorn, not this seat
 									
 									GameObject netCtrl = GameObject.Find("NetworkController") ;
 									DB_PlayerSpawnController_02 instNetCtrlScrpt = netCtrl.GetComponent<DB_PlayerSpawnController_02>() ;
@@ -390,7 +390,7 @@ public class DB_SeatOnMyOwnUnicorn: DB_SeatOnMyOwnObject {
 								UnicornAnimController uAC = myUnicorn.GetComponent<UnicornAnimController>() ;
 								uAC.setdriver_unicorn(false) ;
 								
-								seatBusy = false ;						
+								myUnicorn.GetComponentInChildren<DB_SeatOnMyOwnUnicorn>().seatBusy = false ;						
 							}// fin state == 1
 					
 						}// fin foreach myUnicorn
