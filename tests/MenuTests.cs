@@ -81,6 +81,10 @@ public class MenuTests : InWorld
         Click("Centralize");
         Assert.False(m.Panel_MenuCentralize.activeSelf);
         Assert.True(m.main_camera.GetComponent<WowCamera_003>().enabled);
+        // another sub-menu closes the open Centralize panel and gives the camera back
+        Click("Centralize", "Effects");
+        Assert.False(m.Panel_MenuCentralize.activeSelf);
+        Assert.True(m.main_camera.GetComponent<WowCamera_003>().enabled);
     }
 
     [Fact]

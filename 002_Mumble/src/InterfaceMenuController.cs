@@ -1156,6 +1156,7 @@ public class InterfaceMenuController : MonoBehaviour
         {
             Menu_main.get_button(Menu_Main_bt_Centralize).SetIsOn(false);
             Panel_MenuCentralize.SetActive(false);
+            this.activate_camera_player();
         }
         
         if (Panel_MenuSceneTeleport.activeSelf)
