@@ -258,6 +258,26 @@ public class MenuTests : InWorld
     }
 
     [Fact]
+    public void SeatsWhereTheSceneHasNoAnimsMenu()
+    {
+        LogIn();
+        GameObject.Find("NetworkController").GetComponent<MultiSceneControler>().get_options_scene_UNITY("garden").Menu_Anims_actif = false;
+        Enter("garden");
+        var m = Menu;
+        Assert.DoesNotContain("Player Anims", Labels(m.Panel_MenuMain));
+        Click("Mounts", "Shuttle On", "Unicorn On");
+        Host.Run(2.5f);
+        Host.Click(GameObject.FindWithTag("myShuttle").transform.Find("PilotSeat").gameObject);
+        Assert.Contains("Seat Off", Labels(m.Panel_MenuMain));
+        Click("Seat Off");
+        Assert.DoesNotContain("Seat Off", Labels(m.Panel_MenuMain));
+        Host.Click(GameObject.FindWithTag("myUnicorn").transform.Find("Body").gameObject);
+        Assert.True(StaticSwitches.LinkedToUnicorn);
+        Assert.Contains("Seat Off", Labels(m.Panel_MenuMain));
+        Assert.DoesNotContain(Host.Log, l => l.StartsWith("Exception"));
+    }
+
+    [Fact]
     public void AnimsGoToTheAvatarOrTheRobotOrTheUnicorn()
     {
         LogInToGarden("CYNOREL", "avatarCynorel_A");

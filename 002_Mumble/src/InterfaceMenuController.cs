@@ -1787,7 +1787,7 @@ public class InterfaceMenuController : MonoBehaviour
         {
             // j'affiche l'interface unicorn
             this.Menu_anims = Menu_anims_unicorn;
-            main_ANIM_button.SetText(Menu_Main_bt_Unicorn_Anims);
+            main_ANIM_button?.SetText(Menu_Main_bt_Unicorn_Anims);
             this.Display_Menu(List_bt_menu.type_Menu_anims);
             this.Display_Menu(List_bt_menu.type_Menu_main);
         }
@@ -1795,7 +1795,7 @@ public class InterfaceMenuController : MonoBehaviour
         {
             // j'affiche l'interface avatar
             this.Menu_anims = Menu_anims_avatar;
-            main_ANIM_button.SetText(Menu_Main_bt_Player_Anims);
+            main_ANIM_button?.SetText(Menu_Main_bt_Player_Anims);
             this.Display_Menu(List_bt_menu.type_Menu_anims);
             this.Display_Menu(List_bt_menu.type_Menu_main);
         }
@@ -1809,7 +1809,7 @@ public class InterfaceMenuController : MonoBehaviour
         {
             // j'affiche l'interface robot
             this.Menu_anims = Menu_anims_robot;
-            main_ANIM_button.SetText("Robot Anims");
+            main_ANIM_button?.SetText("Robot Anims");
 
             Button_menu jump_bt = this.Menu_anims_robot.get_button(Menu_Anims_bt_Jump);
             Button_menu wave_bt = this.Menu_anims_robot.get_button(Menu_Anims_bt_Wave);
@@ -1824,7 +1824,7 @@ public class InterfaceMenuController : MonoBehaviour
         {
             // j'affiche l'interface avatar
             this.Menu_anims = Menu_anims_avatar;
-            main_ANIM_button.SetText(Menu_Main_bt_Player_Anims);
+            main_ANIM_button?.SetText(Menu_Main_bt_Player_Anims);
             this.Display_Menu(List_bt_menu.type_Menu_anims);
             this.Display_Menu(List_bt_menu.type_Menu_main);
         }
@@ -1892,11 +1892,11 @@ public class InterfaceMenuController : MonoBehaviour
             {
                 // je desactive l'affichage menu anims
                 Panel_MenuAnims.SetActive(false);
-                Menu_main.get_button(Menu_Main_bt_Player_Anims).SetActif(false);
+                Menu_main.get_button(Menu_Main_bt_Player_Anims)?.SetActif(false);
             }
             else
             {
-                Menu_main.get_button(Menu_Main_bt_Player_Anims).SetActif(true);
+                Menu_main.get_button(Menu_Main_bt_Player_Anims)?.SetActif(true);
             }
         }
 

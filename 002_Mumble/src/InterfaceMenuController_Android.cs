@@ -845,12 +845,12 @@ public class InterfaceMenuController_Android : MonoBehaviour
         if (Menu_main.Button_IsOn(Menu_Mounts_bt_Robot))
         {
             Menu_anims = Menu_anims_robot;
-            bt_animations.SetText(Menu_Main_bt_Robot_Anims);
+            bt_animations?.SetText(Menu_Main_bt_Robot_Anims);
         }
         else
         {
             Menu_anims = Menu_anims_avatar;
-            bt_animations.SetText(Menu_Main_bt_Player_Anims);
+            bt_animations?.SetText(Menu_Main_bt_Player_Anims);
         }
     }
     public void activer_menu_Mounts(bool actif)
@@ -907,11 +907,11 @@ public class InterfaceMenuController_Android : MonoBehaviour
         {
             if (button.IsOn)
             {
-                Menu_main.get_button(Menu_Main_bt_Player_Anims).SetActif(false);
+                Menu_main.get_button(Menu_Main_bt_Player_Anims)?.SetActif(false);
             }
             else
             {
-                Menu_main.get_button(Menu_Main_bt_Player_Anims).SetActif(true);
+                Menu_main.get_button(Menu_Main_bt_Player_Anims)?.SetActif(true);
             }
         }
     }
