@@ -327,6 +327,8 @@ public class MenuTests : InWorld
         Assert.NotEqual(sky, RenderSettings.skybox);
         Click("Effects");
         Assert.Equal(new[] { "OBE On", "Aura On", "Wings On", "Ray On", "Spells", "Main Menu" }, labels());
+        Host.Turn(DeviceOrientation.LandscapeLeft);
+        Assert.Equal(new[] { "OBE On", "Aura On", "Wings On", "Ray On", "Spells", "Main Menu" }, labels());
         Click("Main Menu", "Quit Game");
         Assert.Equal(new[] { "Cancel", "Confirm" }, labels());
         Click("Cancel");

@@ -316,6 +316,7 @@ public class InterfaceMenuController_Android : MonoBehaviour
     public Sprite image_bt_clicked;
 
     private int Current_Menu;
+    private List_bt_menu_Android Current_Menu_list;
 
     List_bt_menu_Android Menu_main = new List_bt_menu_Android();
     List_bt_menu_Android Menu_anims_robot = new List_bt_menu_Android();
@@ -385,7 +386,7 @@ public class InterfaceMenuController_Android : MonoBehaviour
         {
             current_orientation = get_orientation_android();
             if (PanelMenu.activeSelf)
-                Display_Menu(null);
+                Display_Menu(Current_Menu_list);
         }
     }
     private int get_orientation_android()
@@ -773,6 +774,7 @@ public class InterfaceMenuController_Android : MonoBehaviour
         Dimension_menu(List_bt_menu_Android);
 
         Current_Menu = List_bt_menu_Android.getTypeMenu();
+        Current_Menu_list = List_bt_menu_Android;
 
         Create_screen_menu(List_bt_menu_Android);
 

@@ -125,6 +125,8 @@ namespace UnityEngine
 		}
 		// The mouse wheel turned by some notches (forward: positive) for one frame.
 		public static void Wheel(float notches) { Input.wheel = notches; Frame(); Input.wheel = 0f; }
+		// The device turned to another orientation, then one frame.
+		public static void Turn(DeviceOrientation o) { Input.deviceOrientation = o; Frame(); }
 		public static void GuiClick(string label) { guiClick = label; Frame(); }
 		// Types into an InputField (or a Text) as a person would.
 		public static void Type(GameObject go, string text) { UIInput.Type(go, text); Frame(); }

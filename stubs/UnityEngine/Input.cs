@@ -26,7 +26,7 @@ namespace UnityEngine
 		internal static Vector2 mouseMove;
 		internal static float wheel;
 		public static Vector3 mousePosition { get; set; }
-		public static DeviceOrientation deviceOrientation { get { return DeviceOrientation.Unknown; } }
+		public static DeviceOrientation deviceOrientation { get; internal set; }
 
 		// Unity key names ("left ctrl", "[enter]", "f6") and KeyCode names come to one form.
 		static readonly Dictionary<string, string> names = new Dictionary<string, string>
@@ -50,7 +50,7 @@ namespace UnityEngine
 		{
 			held.Clear(); down.Clear(); up.Clear(); holding.Clear(); lastFrame.Clear(); axes.Clear();
 			Array.Clear(mouse, 0, 3); Array.Clear(mouseWas, 0, 3); Array.Clear(mouseNow, 0, 3);
-			mousePosition = Vector3.zero; mouseMove = Vector2.zero; wheel = 0f;
+			mousePosition = Vector3.zero; mouseMove = Vector2.zero; wheel = 0f; deviceOrientation = DeviceOrientation.Unknown;
 		}
 		internal static void Hold(string key, bool on) { if (on) holding.Add(Norm(key)); else holding.Remove(Norm(key)); }
 		internal static void NextFrame(IEnumerable<string> pressed)
