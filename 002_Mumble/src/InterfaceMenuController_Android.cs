@@ -844,7 +844,7 @@ public class InterfaceMenuController_Android : MonoBehaviour
     private void MAJ_bt_robot()
     {
         Button_menu_Android bt_animations = Menu_main.get_button(Menu_Main_bt_Player_Anims);
-        if (Menu_main.Button_IsOn(Menu_Mounts_bt_Robot))
+        if (Menu_mounts.Button_IsOn(Menu_Mounts_bt_Robot))
         {
             Menu_anims = Menu_anims_robot;
             bt_animations?.SetText(Menu_Main_bt_Robot_Anims);
