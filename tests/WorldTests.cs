@@ -70,6 +70,21 @@ public class WorldTests : InWorld
         Assert.Equal("temple", RoomOf("Alice"));
     }
 
+    // A vessel's pilot takes its passengers to a scene that is not in this player's scene list.
+    [Fact]
+    public void PassengerFollowsPilotToUnlistedSceneAndCanChangeSceneAgain()
+    {
+        var pilot = new Remote(server, "Bob", "garden");
+        LogInToGarden();
+        pilot.SendObject("_cmd", "CSc", "_scene", "observatory");
+        Enter("observatory");
+        Assert.Equal("observatory", RoomOf("Alice"));
+        ClickLabel("Scenes");
+        ClickLabel("Temple");
+        Enter("temple");
+        Assert.Equal("temple", RoomOf("Alice"));
+    }
+
     [Fact]
     public void LostConnectionReturnsToLoginWithoutKeptObjects()
     {

@@ -454,7 +454,7 @@ public class MultiSceneControler : MonoBehaviour
 
 
 
-        if (options_scene.telechargement_scene_assetbundle)
+        if (options_scene != null && options_scene.telechargement_scene_assetbundle)
         {
             StartCoroutine(Download_Scene_(scene_to_load, room_to_load, no_serveur));
 
