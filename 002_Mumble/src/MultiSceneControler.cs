@@ -554,6 +554,8 @@ public class MultiSceneControler : MonoBehaviour
             UnityEngine.SceneManagement.SceneManager.LoadScene(sceneName);
 
         }
+
+        www.Dispose();
     }
 
 

@@ -65,7 +65,7 @@ namespace UnityEngine
 
 namespace UnityEngine.Networking
 {
-	public class UnityWebRequest
+	public class UnityWebRequest : IDisposable
 	{
 		Task<Http.Answer> task;
 		internal readonly string url;
@@ -76,6 +76,7 @@ namespace UnityEngine.Networking
 		public bool isNetworkError { get { return isDone && answer.network; } }
 		public bool isHttpError { get { return isDone && answer.code >= 400; } }
 		public string error { get { return answer?.error; } }
+		public void Dispose() { }
 	}
 	public class UnityWebRequestAsyncOperation : AsyncOperation
 	{
