@@ -32,7 +32,7 @@ public class Loading_Scene : MonoBehaviour
         MultiSceneCtrl = GameObject.Find("NetworkController").GetComponent<MultiSceneControler>();
     }
 
-    void FixedUpdate()
+    void Update()
     {
         if (Input.GetMouseButtonUp(0))
         {
@@ -43,13 +43,13 @@ public class Loading_Scene : MonoBehaviour
             {
                 if (hit.collider.name == transform.name)
                 {
-                    OnMouseUp();
+                    clic_souris();
                 }
             }
         }
     }
 
-    void OnMouseUp()
+    void clic_souris()
     {
         if (activer_clic)
             charger_scene();
