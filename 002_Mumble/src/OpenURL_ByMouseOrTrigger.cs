@@ -26,7 +26,7 @@ public class OpenURL_ByMouseOrTrigger : MonoBehaviour {
 				if (destination != null){
 					other.transform.position = destination.transform.position;
 				}
-				if (URL_ToOpen != null){
+				if (!string.IsNullOrEmpty(URL_ToOpen)){
 					Application.OpenURL(URL_ToOpen);
 				}
 				yield return new WaitForSeconds(0.05f);
@@ -47,7 +47,7 @@ public class OpenURL_ByMouseOrTrigger : MonoBehaviour {
 				if (destination != null){
 					player.transform.position = destination.transform.position;
 				}
-				if (URL_ToOpen != null){
+				if (!string.IsNullOrEmpty(URL_ToOpen)){
 					Application.OpenURL(URL_ToOpen);
 				}
 				yield return new WaitForSeconds(0.05f);
