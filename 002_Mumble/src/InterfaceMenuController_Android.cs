@@ -316,6 +316,7 @@ public class InterfaceMenuController_Android : MonoBehaviour
     public Sprite image_bt_clicked;
 
     private int Current_Menu;
+    private List_bt_menu_Android Current_Menu_list;
 
     List_bt_menu_Android Menu_main = new List_bt_menu_Android();
     List_bt_menu_Android Menu_anims_robot = new List_bt_menu_Android();
@@ -385,7 +386,7 @@ public class InterfaceMenuController_Android : MonoBehaviour
         {
             current_orientation = get_orientation_android();
             if (PanelMenu.activeSelf)
-                Display_Menu(null);
+                Display_Menu(Current_Menu_list);
         }
     }
     private int get_orientation_android()
@@ -773,6 +774,7 @@ public class InterfaceMenuController_Android : MonoBehaviour
         Dimension_menu(List_bt_menu_Android);
 
         Current_Menu = List_bt_menu_Android.getTypeMenu();
+        Current_Menu_list = List_bt_menu_Android;
 
         Create_screen_menu(List_bt_menu_Android);
 
@@ -842,15 +844,15 @@ public class InterfaceMenuController_Android : MonoBehaviour
     private void MAJ_bt_robot()
     {
         Button_menu_Android bt_animations = Menu_main.get_button(Menu_Main_bt_Player_Anims);
-        if (Menu_main.Button_IsOn(Menu_Mounts_bt_Robot))
+        if (Menu_mounts.Button_IsOn(Menu_Mounts_bt_Robot))
         {
             Menu_anims = Menu_anims_robot;
-            bt_animations.SetText(Menu_Main_bt_Robot_Anims);
+            bt_animations?.SetText(Menu_Main_bt_Robot_Anims);
         }
         else
         {
             Menu_anims = Menu_anims_avatar;
-            bt_animations.SetText(Menu_Main_bt_Player_Anims);
+            bt_animations?.SetText(Menu_Main_bt_Player_Anims);
         }
     }
     public void activer_menu_Mounts(bool actif)
@@ -907,11 +909,11 @@ public class InterfaceMenuController_Android : MonoBehaviour
         {
             if (button.IsOn)
             {
-                Menu_main.get_button(Menu_Main_bt_Player_Anims).SetActif(false);
+                Menu_main.get_button(Menu_Main_bt_Player_Anims)?.SetActif(false);
             }
             else
             {
-                Menu_main.get_button(Menu_Main_bt_Player_Anims).SetActif(true);
+                Menu_main.get_button(Menu_Main_bt_Player_Anims)?.SetActif(true);
             }
         }
     }
