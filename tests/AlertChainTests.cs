@@ -51,15 +51,15 @@ public class AlertChainTests : IDisposable
     }
 
     [Fact]
-    public void Scores_MissingOrMalformedFile_LogsErrorAndStopsRefreshing()
+    public void Scores_MalformedOrEmptyFileIsZeroAndRefreshes_MissingFileLogsErrorAndStops()
     {
-        Host.Build(() => Scores("abc", null));
+        Host.Build(() => Scores("abc", null, ""));
         Host.Frame();
-        Assert.Contains(Host.Log, l => l.StartsWith("Exception: System.FormatException"));
+        Assert.Equal(2, Host.Log.Count(l => l == "le code était différent des normes et a été transformé en 0.0"));
         Assert.Contains(Host.Log, l => l.StartsWith("Exception: System.IO.FileNotFoundException"));
-        Write(1, "5"); Write(2, "6");
+        Write(1, "5"); Write(2, "6"); Write(3, "2");
         Host.Run(20f);
-        Assert.Equal(0f, CentraliseurNoir.score1 + CentraliseurNoir.score2 + CentraliseurNoir.megaScore);
+        Assert.Equal(new[] { 5f, 0f, 2f }, new[] { CentraliseurNoir.score1, CentraliseurNoir.score2, CentraliseurNoir.score3 });
     }
 
     [Fact]

@@ -33,7 +33,8 @@ public class Score5 : UnityEngine.MonoBehaviour
 		string text = streamReader.ReadToEnd();
 		streamReader.Close();
 		Debug.Log((object)text);
-		float num = float.Parse(text, (System.IFormatProvider)CultureInfo.InvariantCulture.NumberFormat);
+		float num;
+		float.TryParse(text, NumberStyles.Float | NumberStyles.AllowThousands, (System.IFormatProvider)CultureInfo.InvariantCulture.NumberFormat, out num);
 		if (num < 0 || num > 10f || num == 0)
 		{
 			num = 0;
