@@ -358,6 +358,7 @@ public class MovementTests : InWorld
         });
         HoldFor("w", 0.5f);
         Assert.False(Mov.enabled);
+        Host.Build(() => Thing("ball", 0f, 0f, false).AddComponent<Rigidbody>().transform.position = GameObject.Find("conveyor").transform.position); // another body enters the conveyor during the ride
         Host.Run(0.3f);
         Assert.True(Pos.z > 6f);
         Until(() => Mov.enabled);

@@ -84,6 +84,8 @@ public class TransportTrigger : MonoBehaviour
 
     void OnTriggerEnter(Collider other)
     {
+        // seul le joueur local (ou ce qui le porte) est transporté : tout autre objet est ignoré
+        if (other.transform.root != GameObject.FindWithTag("Player").transform.root) return;
         // on récupère la racine du gameobject player, ici on est niveau player c-a-d on a récupéré le controleur qui est généralement sur le player
         player = other.gameObject.transform.root.gameObject;
         controller = player.GetComponent<CharacterController>();
