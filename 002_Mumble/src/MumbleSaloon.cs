@@ -24,7 +24,7 @@ public class MumbleSaloon : MonoBehaviour {
 	void OnTriggerEnter (Collider other)
 	{
 		// Vérification que Mumble est activé & que le chgmt de salon n'a pas déjà été fait
-		if( mumble_object.activeSelf && !channel_changed)
+		if( other.CompareTag("Player") && mumble_object.activeSelf && !channel_changed)
 		{
 			mblecpnt.change_channel(nom_salon_mumble);
 			channel_changed = true;
@@ -34,7 +34,7 @@ public class MumbleSaloon : MonoBehaviour {
 	void OnTriggerStay (Collider other)
 	{
 		// Vérification que Mumble est activé & que le chgmt de salon n'a pas déjà été fait
-		if( mumble_object.activeSelf && !channel_changed)
+		if( other.CompareTag("Player") && mumble_object.activeSelf && !channel_changed)
 		{
 			mblecpnt.change_channel(nom_salon_mumble);
 			channel_changed = true;
@@ -45,7 +45,7 @@ public class MumbleSaloon : MonoBehaviour {
 	void OnTriggerExit (Collider other)
 	{
 		// Vérification que Mumble est activé
-		if( mumble_object.activeSelf )
+		if( other.CompareTag("Player") && mumble_object.activeSelf )
 		{
 			mblecpnt.change_channel(SceneManager.GetActiveScene().name);	// Retour dans le channel <<scene>> commun à tous les joueurs
 			channel_changed = false;
