@@ -77,6 +77,7 @@ public class ProfileVoiceWardrobeTests : InWorld, IDisposable
         Host.Click(GameObject.Find("Profile_load"));
         Host.Run(0.5f);
         Assert.Same(before, Shown(profile.image_profil));
+        Assert.DoesNotContain(Host.Log, l => l.StartsWith("Exception"));
 
         string chosen = Path.Combine(Directory.CreateTempSubdirectory("chosen").FullName, "me.png");
         File.Copy(Picture("source.jpg", 640, 480), chosen);

@@ -301,6 +301,8 @@ public class ProfileController : MonoBehaviour
 		}
 
 		yield return FileBrowser.WaitForLoadDialog( false, null, "Load File", "Load" );
+		if (FileBrowser.Result == null)
+			yield break;	// dialogue annulé
 		
 		string nom_avatar = StaticSwitches.avatarName;
 		nom_avatar = nom_avatar.Replace(' ', '_');
