@@ -79,8 +79,11 @@ public class ProfileVoiceWardrobeTests : InWorld, IDisposable
         Assert.Same(before, Shown(profile.image_profil));
         Assert.DoesNotContain(Host.Log, l => l.StartsWith("Exception"));
 
+        // the user's folder also holds a picture named as the avatar: it stays as it was
         string chosen = Path.Combine(Directory.CreateTempSubdirectory("chosen").FullName, "me.png");
         File.Copy(Picture("source.jpg", 640, 480), chosen);
+        string own = Path.Combine(Path.GetDirectoryName(chosen), "_Alice__.jpg");
+        File.WriteAllText(own, "my own photo");
         FileBrowser.HostAnswer = chosen;
         Host.Click(GameObject.Find("Profile_load"));
         string uploaded = Path.Combine(folder, "images_profil_avatars", "_Alice__.jpg");
@@ -88,7 +91,8 @@ public class ProfileVoiceWardrobeTests : InWorld, IDisposable
         Assert.True(File.Exists(uploaded));
         Assert.True(Size(Shown(profile.image_profil), 200, 270) && Size(Shown(GameObject.Find("image_profil_joueur")), 200, 270));
         Host.Run(0.5f);
-        Assert.False(File.Exists(Path.Combine(Path.GetDirectoryName(chosen), "_Alice__.jpg")));
+        Assert.Equal("my own photo", File.ReadAllText(own));
+        Assert.False(File.Exists(Path.Combine(Application.temporaryCachePath, "_Alice__.jpg")));
 
         var later = new GameObject("later", typeof(Image));
         profile.download_photo_localPlayer(later);

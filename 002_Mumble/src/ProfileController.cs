@@ -309,12 +309,12 @@ public class ProfileController : MonoBehaviour
 
 		string nom_image = System.IO.Path.GetFileName(FileBrowser.Result);
 		string nom_image2 = nom_avatar + ".jpg";
-		string path = System.IO.Path.GetDirectoryName(FileBrowser.Result);
+		string path = Application.temporaryCachePath;	// la copie redimensionnée ne doit écraser aucun fichier de l'utilisateur
 		string path_image2 = System.IO.Path.Combine(path, nom_image2);
 		
 		resize_image(FileBrowser.Result, path_image2);
 		
-		string path2 = System.IO.Path.Combine( System.IO.Path.GetDirectoryName(FileBrowser.Result) , nom_image2 );
+		string path2 = System.IO.Path.Combine( path , nom_image2 );
 		Sprite image_profile_sprite = this.LoadNewSprite(path2, 100.0f);
 		
 		// Affectation du sprite à l'image de profil locale.

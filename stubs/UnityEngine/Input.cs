@@ -126,6 +126,8 @@ namespace UnityEngine
 		public static bool isPlaying { get { return true; } }
 		public static RuntimePlatform platform { get { return RuntimePlatform.LinuxPlayer; } }
 		public static bool quitRequested { get; private set; }
+		// This process's own cache folder, made on first use.
+		public static string temporaryCachePath { get { return System.IO.Directory.CreateDirectory(System.IO.Path.Combine(System.IO.Path.GetTempPath(), "cache-" + Environment.ProcessId)).FullName; } }
 		public static void OpenURL(string url) { Host.Write("OpenURL " + url); }
 		public static void Quit()
 		{
