@@ -268,18 +268,6 @@ public class ProfileController : MonoBehaviour
 		{
 			string uploadURL = smartFox.HttpUploadURI;
 			UploadFile(chemin_photo, uploadURL);
-
-			try
-			{
-				if (System.IO.File.Exists(chemin_photo))
-				{
-					System.IO.File.Delete(chemin_photo);
-				}
-			}
-			catch (System.IO.IOException)
-			{
-			
-			}
 		}
 	}
 	
@@ -363,6 +351,19 @@ public class ProfileController : MonoBehaviour
 	{
 		WWW localFile = new WWW("file:///" + localFileName);
 		yield return localFile;
+
+		// La copie envoyée n'est effacée qu'une fois lue.
+		try
+		{
+			if (System.IO.File.Exists(localFileName))
+			{
+				System.IO.File.Delete(localFileName);
+			}
+		}
+		catch (System.IO.IOException)
+		{
+		
+		}
 		if (localFile.error != null)
 		{
 		    Debug.Log("Open file error: "+localFile.error);

@@ -50,9 +50,12 @@ namespace UnityEngine
 
 	public class WWW : CustomYieldInstruction
 	{
-		readonly Task<Http.Answer> task;
-		public WWW(string url) { task = Http.Send(url, null); }
-		public WWW(string url, WWWForm form) { task = Http.Send(url, form.content); }
+		Task<Http.Answer> started;
+		readonly string file;
+		// A file is read from the first look at the request on: the engine reads it in the background, after the caller went on.
+		public WWW(string url) { if (url.StartsWith("file:", StringComparison.OrdinalIgnoreCase)) file = url; else started = Http.Send(url, null); }
+		public WWW(string url, WWWForm form) { started = Http.Send(url, form.content); }
+		Task<Http.Answer> task { get { return started ?? (started = Http.Send(file, null)); } }
 		public bool isDone { get { return task.IsCompleted; } }
 		public float progress { get { return isDone ? 1f : 0f; } }
 		public override bool keepWaiting { get { return !isDone; } }
