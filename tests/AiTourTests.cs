@@ -103,6 +103,20 @@ public class AiTourTests : InWorld
     }
 
     [Fact]
+    public void TourSceneOpenedBeforeTheConnectionHasOneToListenOn()
+    {
+        var kept = SFS2X_Connection.Connection;
+        SFS2X_Connection.Connection = null;
+        try
+        {
+            UnityEngine.SceneManagement.SceneManager.LoadScene("garden");
+            Host.Run(0.5f);
+            Assert.DoesNotContain(Host.Log, l => l.Contains("at VisiteGuidee."));
+        }
+        finally { SFS2X_Connection.Connection = kept; }
+    }
+
+    [Fact]
     public void BoardingByContactIsToldToOthersWhoSeeTheirRiders()
     {
         LogInToGarden();

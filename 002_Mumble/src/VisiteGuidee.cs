@@ -134,6 +134,10 @@ public class VisiteGuidee : MonoBehaviour
         {
             smartFox = SFS2X_Connection.Connection;
         }
+        else
+        {
+            smartFox = new SmartFox();
+        }
 
         SubscribeEvents();
     }
