@@ -132,6 +132,9 @@ public class MovementTests : InWorld
         Host.Wheel(-1f);
         Assert.Equal(9f * 1.08f, wow.get_zoom_value(), 2);
         Assert.Equal(9f * 1.08f, Vector3.Distance(cam.position, player.transform.position + Vector3.up * wow.targetHeight), 1);
+        Input.mousePosition = new Vector3(-5f, 300f, 0f); // the pointer left the window; the keys still walk
+        HoldFor("w", 1f);
+        Assert.Equal(9f * 1.08f, Vector3.Distance(cam.position, player.transform.position + Vector3.up * wow.targetHeight), 1);
         var avatar = AvAnim.gameObject;
         var animator = Animator;
         Host.Key("x");

@@ -274,13 +274,11 @@ public class WowCamera_003 : MonoBehaviour
         else
         {
 
-            if (Input.mousePosition.x < 0 || Input.mousePosition.y < 0 || Input.mousePosition.x > Screen.width ||
-                Input.mousePosition.y > Screen.height)
-            {
-                return;
-            }
+            // the mouse outside the window does not steer the camera, which still follows the target
+            bool mouseOutside = Input.mousePosition.x < 0 || Input.mousePosition.y < 0 || Input.mousePosition.x > Screen.width ||
+                Input.mousePosition.y > Screen.height;
 
-            if (Input.GetMouseButton(0) || Input.GetMouseButton(1))
+            if (!mouseOutside && (Input.GetMouseButton(0) || Input.GetMouseButton(1)))
             {
 
                 // added for web screen mode
