@@ -73,8 +73,8 @@ public class WowCamera_003 : MonoBehaviour
     {
 
         Vector3 angles = transform.eulerAngles;
-        xDeg = angles.x;
-        yDeg = angles.y;
+        xDeg = angles.y;
+        yDeg = angles.x;
 
 
         currentDistance = distance;
@@ -462,7 +462,7 @@ public class WowCamera_003 : MonoBehaviour
         xDeg = Mathf.LerpAngle(currentRotationAngle, targetRotationAngle, rotationDampening * Time.deltaTime);
 
         // Stop rotating when near the desired position already
-        if (currentRotationAngle == targetRotationAngle)
+        if (Mathf.Abs(Mathf.DeltaAngle(currentRotationAngle, targetRotationAngle)) < 0.1f)
         {
             if (!lockToRearOfTarget)
                 rotateBehind = false;
