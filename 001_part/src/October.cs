@@ -415,6 +415,7 @@ public class HostessDialog : MonoBehaviour
 			{
 				StartCoroutine(Teleport1());
 				ecranTeleport = false;
+				interro.active = true;
 			}
 			if (GUI.Button(new Rect(40, 100, 220, 30), "Stars Temple"))
 			{
