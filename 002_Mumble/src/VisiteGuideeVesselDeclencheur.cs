@@ -85,7 +85,10 @@ public class VisiteGuideeVesselDeclencheur : MonoBehaviour
                     DB_FlyShipCentralCommand fscntrlcmd_ = vessel.GetComponent<DB_FlyShipCentralCommand>();
                     fscntrlcmd_.demander_attribution_siege_auto();
 
-                    visite.Initialiser_visite(vessel, Liste_waypoints);
+                    if (visite != null)
+                    {
+                        visite.Initialiser_visite(vessel, Liste_waypoints);
+                    }
                 }
                 // This pause runs even when nothing was requested, and it delays the pilot check
                 // below.
