@@ -43,6 +43,11 @@ public class Vestiaire_controller : MonoBehaviour {
 		 smartFox.RemoveEventListener(SFSEvent.EXTENSION_RESPONSE, OnExtensionResponse);
 	}
 
+	void OnDestroy()
+	{
+		UnSubscribeEvents();
+	}
+
 	// Use this for initialization
 	void Start () {
 
