@@ -51,11 +51,11 @@ public class VisiteGuideeVesselDeclencheur : MonoBehaviour
     }
 
     /// <summary>
-    /// Reacts to any collider entering, with no check of whom it belongs to.
+    /// Reacts only to the local player (tag "Player") entering.
     /// </summary>
     private void OnTriggerEnter(Collider other)
     {
-        if (declencher_on_trigger)
+        if (declencher_on_trigger && other.CompareTag("Player"))
         {
             vessel = GameObject.Find(nom_vessel_unity);
             StartCoroutine(welcome_on_board());
