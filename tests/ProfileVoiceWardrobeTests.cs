@@ -77,9 +77,13 @@ public class ProfileVoiceWardrobeTests : InWorld, IDisposable
         Host.Click(GameObject.Find("Profile_load"));
         Host.Run(0.5f);
         Assert.Same(before, Shown(profile.image_profil));
+        Assert.DoesNotContain(Host.Log, l => l.StartsWith("Exception"));
 
+        // the user's folder also holds a picture named as the avatar: it stays as it was
         string chosen = Path.Combine(Directory.CreateTempSubdirectory("chosen").FullName, "me.png");
         File.Copy(Picture("source.jpg", 640, 480), chosen);
+        string own = Path.Combine(Path.GetDirectoryName(chosen), "_Alice__.jpg");
+        File.WriteAllText(own, "my own photo");
         FileBrowser.HostAnswer = chosen;
         Host.Click(GameObject.Find("Profile_load"));
         string uploaded = Path.Combine(folder, "images_profil_avatars", "_Alice__.jpg");
@@ -87,7 +91,8 @@ public class ProfileVoiceWardrobeTests : InWorld, IDisposable
         Assert.True(File.Exists(uploaded));
         Assert.True(Size(Shown(profile.image_profil), 200, 270) && Size(Shown(GameObject.Find("image_profil_joueur")), 200, 270));
         Host.Run(0.5f);
-        Assert.False(File.Exists(Path.Combine(Path.GetDirectoryName(chosen), "_Alice__.jpg")));
+        Assert.Equal("my own photo", File.ReadAllText(own));
+        Assert.False(File.Exists(Path.Combine(Application.temporaryCachePath, "_Alice__.jpg")));
 
         var later = new GameObject("later", typeof(Image));
         profile.download_photo_localPlayer(later);
@@ -138,6 +143,21 @@ public class ProfileVoiceWardrobeTests : InWorld, IDisposable
         Assert.Contains("Mumble: " + StaticSwitches.avatarName + " joined channel garden", Host.Log);
         Host.Axis("Vertical", 1f);
         Until(() => Host.Log.Last().EndsWith("joined channel Salon_jardin"));
+        Host.Axis("Vertical", 0f);
+        // another player's avatar walks through the zone while Alice stays inside: her channel stays
+        var bob = new Remote(web, "Bob", "garden");
+        Until(() => GameObject.Find("remote_" + bob.Id));
+        var avatar = GameObject.Find("remote_" + bob.Id);
+        avatar.AddComponent<BoxCollider>(); avatar.AddComponent<Rigidbody>().isKinematic = true;
+        foreach (float z in new[] { 0f, 10f })
+        {
+            var at = GameObject.Find("Zone_voix").transform.position + new Vector3(5f, 0f, z);
+            bob.Send("tr", "x", at.x, "y", at.y, "z", at.z, "rx", 0f, "ry", 0f, "rz", 0f, "w", 1f, "An", 2);
+            Until(() => Vector3.Distance(avatar.transform.position, at) < 0.1f);
+        }
+        Host.Run(0.5f);
+        Assert.Single(Host.Log, l => l.EndsWith("joined channel garden"));
+        Host.Axis("Vertical", 1f);
         Until(() => Host.Log.Last().EndsWith("joined channel garden"));
         Host.Axis("Vertical", 0f);
         Host.Click(GameObject.Find("Panel_MenuOptions_mumble_toogle"));

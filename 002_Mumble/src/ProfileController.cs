@@ -268,18 +268,6 @@ public class ProfileController : MonoBehaviour
 		{
 			string uploadURL = smartFox.HttpUploadURI;
 			UploadFile(chemin_photo, uploadURL);
-
-			try
-			{
-				if (System.IO.File.Exists(chemin_photo))
-				{
-					System.IO.File.Delete(chemin_photo);
-				}
-			}
-			catch (System.IO.IOException)
-			{
-			
-			}
 		}
 	}
 	
@@ -301,18 +289,20 @@ public class ProfileController : MonoBehaviour
 		}
 
 		yield return FileBrowser.WaitForLoadDialog( false, null, "Load File", "Load" );
+		if (FileBrowser.Result == null)
+			yield break;	// dialogue annulé
 		
 		string nom_avatar = StaticSwitches.avatarName;
 		nom_avatar = nom_avatar.Replace(' ', '_');
 
 		string nom_image = System.IO.Path.GetFileName(FileBrowser.Result);
 		string nom_image2 = nom_avatar + ".jpg";
-		string path = System.IO.Path.GetDirectoryName(FileBrowser.Result);
+		string path = Application.temporaryCachePath;	// la copie redimensionnée ne doit écraser aucun fichier de l'utilisateur
 		string path_image2 = System.IO.Path.Combine(path, nom_image2);
 		
 		resize_image(FileBrowser.Result, path_image2);
 		
-		string path2 = System.IO.Path.Combine( System.IO.Path.GetDirectoryName(FileBrowser.Result) , nom_image2 );
+		string path2 = System.IO.Path.Combine( path , nom_image2 );
 		Sprite image_profile_sprite = this.LoadNewSprite(path2, 100.0f);
 		
 		// Affectation du sprite à l'image de profil locale.
@@ -361,6 +351,19 @@ public class ProfileController : MonoBehaviour
 	{
 		WWW localFile = new WWW("file:///" + localFileName);
 		yield return localFile;
+
+		// La copie envoyée n'est effacée qu'une fois lue.
+		try
+		{
+			if (System.IO.File.Exists(localFileName))
+			{
+				System.IO.File.Delete(localFileName);
+			}
+		}
+		catch (System.IO.IOException)
+		{
+		
+		}
 		if (localFile.error != null)
 		{
 		    Debug.Log("Open file error: "+localFile.error);

@@ -51,11 +51,11 @@ public class VisiteGuideeVesselDeclencheur : MonoBehaviour
     }
 
     /// <summary>
-    /// Reacts to any collider entering, with no check of whom it belongs to.
+    /// Reacts only to the local player (tag "Player") entering.
     /// </summary>
     private void OnTriggerEnter(Collider other)
     {
-        if (declencher_on_trigger)
+        if (declencher_on_trigger && other.CompareTag("Player"))
         {
             vessel = GameObject.Find(nom_vessel_unity);
             StartCoroutine(welcome_on_board());
@@ -85,7 +85,10 @@ public class VisiteGuideeVesselDeclencheur : MonoBehaviour
                     DB_FlyShipCentralCommand fscntrlcmd_ = vessel.GetComponent<DB_FlyShipCentralCommand>();
                     fscntrlcmd_.demander_attribution_siege_auto();
 
-                    visite.Initialiser_visite(vessel, Liste_waypoints);
+                    if (visite != null)
+                    {
+                        visite.Initialiser_visite(vessel, Liste_waypoints);
+                    }
                 }
                 // This pause runs even when nothing was requested, and it delays the pilot check
                 // below.

@@ -73,8 +73,8 @@ public class WowCamera_003 : MonoBehaviour
     {
 
         Vector3 angles = transform.eulerAngles;
-        xDeg = angles.x;
-        yDeg = angles.y;
+        xDeg = angles.y;
+        yDeg = angles.x;
 
 
         currentDistance = distance;
@@ -274,13 +274,11 @@ public class WowCamera_003 : MonoBehaviour
         else
         {
 
-            if (Input.mousePosition.x < 0 || Input.mousePosition.y < 0 || Input.mousePosition.x > Screen.width ||
-                Input.mousePosition.y > Screen.height)
-            {
-                return;
-            }
+            // the mouse outside the window does not steer the camera, which still follows the target
+            bool mouseOutside = Input.mousePosition.x < 0 || Input.mousePosition.y < 0 || Input.mousePosition.x > Screen.width ||
+                Input.mousePosition.y > Screen.height;
 
-            if (Input.GetMouseButton(0) || Input.GetMouseButton(1))
+            if (!mouseOutside && (Input.GetMouseButton(0) || Input.GetMouseButton(1)))
             {
 
                 // added for web screen mode
@@ -464,7 +462,7 @@ public class WowCamera_003 : MonoBehaviour
         xDeg = Mathf.LerpAngle(currentRotationAngle, targetRotationAngle, rotationDampening * Time.deltaTime);
 
         // Stop rotating when near the desired position already
-        if (currentRotationAngle == targetRotationAngle)
+        if (Mathf.Abs(Mathf.DeltaAngle(currentRotationAngle, targetRotationAngle)) < 0.1f)
         {
             if (!lockToRearOfTarget)
                 rotateBehind = false;
