@@ -142,6 +142,11 @@ public class VisiteGuidee : MonoBehaviour
         SubscribeEvents();
     }
 
+    void OnDestroy()
+    {
+        UnsubscribeEvents();
+    }
+
     // Start is called before the first frame update
     void Start()
     {
