@@ -207,17 +207,23 @@ public class VesselTests : InWorld
     {
         var bob = new Remote(server, "Bob", "garden");
         var carl = new Remote(server, "Carl", "garden");
+        var dave = new Remote(server, "Dave", "garden");
         LogInToGarden();
         var ship = Appear("Vessel_1", new Vector3(5f, 0f, 5f));
         bob.Send("AdSt", "choosenSeat", "02", "shipID", "Vessel_1");
         carl.Send("AdSt", "choosenSeat", "03", "shipID", "Vessel_1");
-        var seats = new[] { 2, 3 }.Select(n => Seat(ship, n).GetComponent<DB_VesselSeatsManagement_02>()).ToArray();
-        Until(() => seats.All(s => s.occupiedSeat && s.paxOnSeat));
+        dave.Send("AdSt", "choosenSeat", "00", "shipID", "Vessel_1");
+        var seats = new[] { 0, 2, 3 }.Select(n => Seat(ship, n).GetComponent<DB_VesselSeatsManagement_02>()).ToArray();
+        Until(() => seats.All(s => s.occupiedSeat) && ship.transform.parent != null);
         server.Cut("Bob");
+        server.Cut("Dave");
         carl.Join("temple");
         Host.Frame();
-        Assert.All(seats, s => Assert.False(s.occupiedSeat || s.paxOnSeat));
+        Assert.All(seats, s => Assert.False(s.occupiedSeat || s.paxOnSeat || s.seatBusy));
+        Assert.Null(ship.transform.parent);
         carl.Send("GtSt", "shipID", "Vessel_1");
         Assert.Equal(new[] { "03" }, carl.Received("StLi").Select(l => l.GetUtfString("seat")));
+        Host.Click(Seat(ship, 2));
+        Assert.Same(Seat(ship, 2).transform, player.transform.parent);
     }
 }

@@ -404,6 +404,8 @@ public class DB_VesselSeatsManagement_02 : MonoBehaviour {
 		if (user.Id == idplayer_onseat) {																	// si le joueur disconnected est un remote qui occupait un siège
 			occupiedSeat = false;
 			paxOnSeat = false ;
+			if (!vessel.GetComponent<DB_FlyShipCentralCommand>().is_local_player_passenger())				// sauf si ce pilote nous emmène dans sa scène
+				UnInstallRemotePlayersOnSeat(string.Empty + user.Id, seat.name);							// libère le siège et détache le pax (ou le vaisseau du pilote)
 		}
 	}
 	#endregion SEATS_ATTRIBUTION
