@@ -117,9 +117,12 @@ public class VesselTests : InWorld
         var bob = new Remote(server, "Bob", "garden");
         LogInToGarden("CYNOREL", "avatarCynorel_A");
         var ship = Appear("Vessel_1", new Vector3(5f, 0f, 5f));
+        var center = player.GetComponent<CharacterController>().center;
+        Host.Click(Seat(ship, 0));
         Host.Click(Seat(ship, 0));
         player.transform.position += new Vector3(0f, 10f, 0f);
         ClickLabel("Seat Off");
+        Assert.Equal(center, player.GetComponent<CharacterController>().center);
         var move = player.GetComponent<MAv_UniversalMove_01>();
         Assert.Null(ship.transform.parent);
         Assert.False(move.drivingShuttle);

@@ -123,12 +123,12 @@ public class DB_VesselSeatsManagement_02 : MonoBehaviour {
 		controller 			= (CharacterController) localPlayer.GetComponent (typeof(CharacterController));
 
 		controllerCenterOn	= controllerCenter;
-		controllerCenterOff = (localPlayer.GetComponent (typeof(CharacterController)) as CharacterController).center;
  		
 		if (!StaticSwitches.LinkedToVessel && !StaticSwitches.LinkedToRobot && !StaticSwitches.LinkedToUnicorn) 
 		{	
 			if (!seatBusy && !occupiedSeat)																// siege pas encore occupé, on s'installe !
 			{ 
+				controllerCenterOff = (localPlayer.GetComponent (typeof(CharacterController)) as CharacterController).center;
 				scriptNTS 			= localPlayer.GetComponent<NetworkTransformSender>();
 				mavUnivMove 		= (MAv_UniversalMove_01) localPlayer.GetComponent (typeof(MAv_UniversalMove_01));
 				if (isPilotSeat) 
