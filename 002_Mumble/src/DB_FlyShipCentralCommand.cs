@@ -512,8 +512,9 @@ public class DB_FlyShipCentralCommand : MonoBehaviour {
         // ici on va mettre la fin d'aventure pour les pilotes et co
         // si le user est un celui qui a quitte
         // alors il se detruit lui-meme
-        User user = (User)evt.Params["user"];
-        if (user.Id == StaticSwitches.sfs_id) {
+        // CONNECTION_LOST ne porte que "reason" : sans user, c'est le joueur local qui a perdu la connexion
+        User user = evt.Params.ContainsKey("user") ? (User)evt.Params["user"] : null;
+        if (user == null || user.Id == StaticSwitches.sfs_id) {
             if (is_local_player_pilot()) {
                 // tell the server to update the vessel world position
                 UpdateVesselPosition();
