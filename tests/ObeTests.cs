@@ -133,6 +133,35 @@ public class ObeTests : InWorld
         Assert.Null(GameObject.Find("formalRemote_" + bob.Id));
     }
 
+    // Another player riding his robot, then his unicorn, leaves his body and returns to it: the mount follows him again.
+    [Fact]
+    public void AnotherPlayerOnHisMountSplitsAndReturns()
+    {
+        LogInToGarden();
+        var bob = new Remote(server, "Bob", "garden");
+        Host.Run(0.5f);
+        foreach (var mount in new[] { "152", "153" })
+        {
+            bob.Send("AdTSp", "effect", mount, "destinary", "", "fugace", false);
+            Host.Run(2.5f);
+            bob.Send("onSt", "onOf", 1, "spellCode", mount);
+            Host.Run(0.2f);
+            var ridden = GameObject.Find("remote_" + bob.Id).transform.root;
+            Assert.Equal(mount + "(Clone)", ridden.name);
+            LeaveBody(bob);
+            Host.Run(2.2f);
+            bob.Send("ObSo");
+            Host.Run(2.7f);
+            Assert.Same(ridden, GameObject.Find("remote_" + bob.Id).transform.root);
+            var to = new Vector3(3f, 1f, mount == "152" ? 7f : -7f);
+            bob.Send("tr", "x", to.x, "y", to.y, "z", to.z, "w", 1f);
+            Host.Run(0.5f);
+            Assert.True(Near(ridden.position, to));
+            bob.Send("onSt", "onOf", 2, "spellCode", mount);
+            Host.Run(0.2f);
+        }
+    }
+
     [Fact]
     public void OneAlreadyOutWhenArrivingAndOneLeavingTheRoom()
     {

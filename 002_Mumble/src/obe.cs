@@ -832,7 +832,7 @@ public class obe : MonoBehaviour
                                     GameObject robot_ = formelRemote.transform.root.gameObject;
                                     robot_.transform.position = formal_Pos;
                                     robot_.transform.rotation = formal_Rot;
-                                    robot_.GetComponent<NetworkTransformReceiverUnicorn>().enabled = false;
+                                    robot_.GetComponent<NetworkTransformReceiverRobot>().enabled = false;
                                 }
                             else
                                 {
@@ -923,7 +923,8 @@ public class obe : MonoBehaviour
 
                     if(etherFormel != null)
                     {
-                        bool unicorn = etherFormel.transform.root.gameObject.name.Equals("154(Clone)");
+                        bool unicorn = etherFormel.transform.root.gameObject.tag.Equals("myUnicorn");
+                        bool robot = etherFormel.transform.root.gameObject.tag.Equals("myRobot");
                         if (unicorn)
                         {
                         
@@ -932,6 +933,12 @@ public class obe : MonoBehaviour
                             ntwtrunrecv.enabled = true;
                             ntwtrunrecv.StartReceiving();
                         
+                        }
+                        else if (robot)
+                        {
+                            NetworkTransformReceiverRobot ntwtrrobrecv = etherFormel.transform.root.GetComponent<NetworkTransformReceiverRobot>();
+                            ntwtrrobrecv.enabled = true;
+                            ntwtrrobrecv.StartReceiving();
                         }
                         else
                         {
