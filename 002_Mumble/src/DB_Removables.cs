@@ -398,5 +398,10 @@ public class DB_Removables : MonoBehaviour
         UnSubscribeEvents();
     }
 
+    void OnDestroy()
+    {
+        UnSubscribeEvents();
+    }
+
     #endregion
 }
