@@ -2514,6 +2514,11 @@ public class DB_PersonalSpells_03 : MonoBehaviour {
 			UnSubscribeEvents();
 		}
 	
+	void OnDestroy () 
+		{
+			UnSubscribeEvents();
+		}
+	
 	private IEnumerator delayBeforeDestroying(float sec, GameObject sp)
 	{
 		yield return new WaitForSeconds(sec);

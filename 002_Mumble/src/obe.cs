@@ -139,6 +139,11 @@ public class obe : MonoBehaviour
      
     }
 
+    private void OnDestroy()
+    {
+        UnSubscribeEvents();
+    }
+
 
 
     void Start ()
