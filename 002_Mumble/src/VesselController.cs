@@ -214,4 +214,9 @@ public class VesselController : MonoBehaviour {
 	{
 		UnSubscribeEvents();
 	}
+
+	void OnDestroy() 
+	{
+		UnSubscribeEvents();
+	}
 }
