@@ -1466,7 +1466,7 @@ public class DB_PersonalSpells_03 : MonoBehaviour {
 								
 								sp4a = (GameObject) Instantiate (botParticles, startPos, startRot);
 							
-								StartCoroutine(WaitAfterParticles(timeForShuttle, startPos, startRot, typeSpell152, spellOwnerId, spellOwnerName, link, rmlvlcode, 0));
+								StartCoroutine(WaitAfterParticles(timeForBot, startPos, startRot, typeSpell152, spellOwnerId, spellOwnerName, link, rmlvlcode, 0));
 							
 							}
 							else
