@@ -301,8 +301,8 @@ public class obe : MonoBehaviour
         }
         else
         {
-            flashPrefab.SetActive(true);
             flashPrefab.SetActive(false);
+            flashPrefab.SetActive(true);
             moveBack = true;
             switchy = false;
         }
