@@ -123,12 +123,12 @@ public class DB_VesselSeatsManagement_02 : MonoBehaviour {
 		controller 			= (CharacterController) localPlayer.GetComponent (typeof(CharacterController));
 
 		controllerCenterOn	= controllerCenter;
-		controllerCenterOff = (localPlayer.GetComponent (typeof(CharacterController)) as CharacterController).center;
  		
 		if (!StaticSwitches.LinkedToVessel && !StaticSwitches.LinkedToRobot && !StaticSwitches.LinkedToUnicorn) 
 		{	
 			if (!seatBusy && !occupiedSeat)																// siege pas encore occupé, on s'installe !
 			{ 
+				controllerCenterOff = (localPlayer.GetComponent (typeof(CharacterController)) as CharacterController).center;
 				scriptNTS 			= localPlayer.GetComponent<NetworkTransformSender>();
 				mavUnivMove 		= (MAv_UniversalMove_01) localPlayer.GetComponent (typeof(MAv_UniversalMove_01));
 				if (isPilotSeat) 
@@ -404,6 +404,8 @@ public class DB_VesselSeatsManagement_02 : MonoBehaviour {
 		if (user.Id == idplayer_onseat) {																	// si le joueur disconnected est un remote qui occupait un siège
 			occupiedSeat = false;
 			paxOnSeat = false ;
+			if (!vessel.GetComponent<DB_FlyShipCentralCommand>().is_local_player_passenger())				// sauf si ce pilote nous emmène dans sa scène
+				UnInstallRemotePlayersOnSeat(string.Empty + user.Id, seat.name);							// libère le siège et détache le pax (ou le vaisseau du pilote)
 		}
 	}
 	#endregion SEATS_ATTRIBUTION
