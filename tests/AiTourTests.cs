@@ -151,12 +151,7 @@ public class AiTourTests : InWorld
         var terminal = GameObject.Find("Borne_vessel");
         // another player's avatar walking into the terminal seats no one
         var bob = new Remote(server, "Bob", "garden");
-        Until(() => GameObject.Find("remote_" + bob.Id));
-        var avatar = GameObject.Find("remote_" + bob.Id);
-        avatar.AddComponent<BoxCollider>(); avatar.AddComponent<Rigidbody>().isKinematic = true;
-        var at = terminal.transform.position;
-        bob.Send("tr", "x", at.x, "y", at.y, "z", at.z, "rx", 0f, "ry", 0f, "rz", 0f, "w", 1f, "An", 2);
-        Until(() => Vector3.Distance(avatar.transform.position, at) < 0.1f);
+        WalkTo(bob, BodyOf(bob), terminal.transform.position);
         Host.Run(1.5f);
         Assert.Null(vessel.transform.parent);
         Host.Click(terminal);

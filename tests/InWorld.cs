@@ -79,6 +79,22 @@ public abstract class InWorld : IDisposable
     }
 
     protected static bool Near(Vector3 a, Vector3 b, float within = 0.01f) { return Vector3.Distance(a, b) < within; }
+
+    // Another player's avatar as a body that sets off triggers (a collider and a kinematic Rigidbody).
+    protected static GameObject BodyOf(Remote r)
+    {
+        Until(() => GameObject.Find("remote_" + r.Id));
+        var avatar = GameObject.Find("remote_" + r.Id);
+        avatar.AddComponent<BoxCollider>(); avatar.AddComponent<Rigidbody>().isKinematic = true;
+        return avatar;
+    }
+
+    // Its client's poses walk that avatar to the point.
+    protected static void WalkTo(Remote r, GameObject avatar, Vector3 at)
+    {
+        r.Send("tr", "x", at.x, "y", at.y, "z", at.z, "rx", 0f, "ry", 0f, "rz", 0f, "w", 1f, "An", 2);
+        Until(() => Vector3.Distance(avatar.transform.position, at) < 0.1f);
+    }
 }
 
 // Another player: a second SmartFox client in the same process, logged in to the same server stand-in and joined to a room.

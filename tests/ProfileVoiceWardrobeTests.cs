@@ -146,15 +146,9 @@ public class ProfileVoiceWardrobeTests : InWorld, IDisposable
         Host.Axis("Vertical", 0f);
         // another player's avatar walks through the zone while Alice stays inside: her channel stays
         var bob = new Remote(web, "Bob", "garden");
-        Until(() => GameObject.Find("remote_" + bob.Id));
-        var avatar = GameObject.Find("remote_" + bob.Id);
-        avatar.AddComponent<BoxCollider>(); avatar.AddComponent<Rigidbody>().isKinematic = true;
+        var avatar = BodyOf(bob);
         foreach (float z in new[] { 0f, 10f })
-        {
-            var at = GameObject.Find("Zone_voix").transform.position + new Vector3(5f, 0f, z);
-            bob.Send("tr", "x", at.x, "y", at.y, "z", at.z, "rx", 0f, "ry", 0f, "rz", 0f, "w", 1f, "An", 2);
-            Until(() => Vector3.Distance(avatar.transform.position, at) < 0.1f);
-        }
+            WalkTo(bob, avatar, GameObject.Find("Zone_voix").transform.position + new Vector3(5f, 0f, z));
         Host.Run(0.5f);
         Assert.Single(Host.Log, l => l.EndsWith("joined channel garden"));
         Host.Axis("Vertical", 1f);
