@@ -18,11 +18,11 @@ public partial class TeleportAllianceTempleNew : MonoBehaviour
 	{
 		if (other.CompareTag("Player"))
 		{
-			StartCoroutine(I(other));
+			StartCoroutine(TeleportPlayer(other));
 		}
 	}
 
-	public virtual IEnumerator I(UnityEngine.Collider other)
+	public virtual IEnumerator TeleportPlayer(UnityEngine.Collider other)
 	{
 		if ((bool)cam)
 		{
