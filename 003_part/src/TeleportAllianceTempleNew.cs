@@ -24,7 +24,7 @@ public partial class TeleportAllianceTempleNew : MonoBehaviour
 
 	public virtual IEnumerator TeleportPlayer(UnityEngine.Collider other)
 	{
-		if ((bool)cam)
+		if (cam)
 		{
 			cam.GetComponent<Animation>().Play();
 			yield return new WaitForSeconds(1f);
@@ -33,7 +33,7 @@ public partial class TeleportAllianceTempleNew : MonoBehaviour
 		}
 		else
 		{
-			print((object)" ne trouve pas la camera");
+			print(" ne trouve pas la camera");
 		}
 	}
 
