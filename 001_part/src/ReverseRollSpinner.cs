@@ -7,16 +7,16 @@ public class ReverseRollSpinner : UnityEngine.MonoBehaviour
 
 	public virtual void Update()
 	{
-		((UnityEngine.Component)this).transform.Rotate((float)0, (float)0, -0.5f);
+		transform.Rotate(0, 0, -0.5f);
 	}
 
 	public virtual void OnBecameVisible()
 	{
-		((UnityEngine.Behaviour)this).enabled = true;
+		enabled = true;
 	}
 
 	public virtual void OnBecameInvisible()
 	{
-		((UnityEngine.Behaviour)this).enabled = false;
+		enabled = false;
 	}
 }

@@ -12,16 +12,16 @@ public class SimpleRotate : UnityEngine.MonoBehaviour
 
 	public virtual void OnBecameVisible()
 	{
-		((UnityEngine.Behaviour)this).enabled = true;
+		enabled = true;
 	}
 
 	public virtual void OnBecameInvisible()
 	{
-		((UnityEngine.Behaviour)this).enabled = false;
+		enabled = false;
 	}
 
 	public virtual void Update()
 	{
-		((UnityEngine.Component)this).transform.Rotate((float)0, (float)0, Time.deltaTime * speed);
+		transform.Rotate(0, 0, Time.deltaTime * speed);
 	}
 }

@@ -7,16 +7,16 @@ public class YawSpinnerRapid : UnityEngine.MonoBehaviour
 
 	public virtual void Update()
 	{
-		((UnityEngine.Component)this).transform.Rotate((float)0, (float)1, (float)0);
+		transform.Rotate(0, 1, 0);
 	}
 
 	public virtual void OnBecameVisible()
 	{
-		((UnityEngine.Behaviour)this).enabled = true;
+		enabled = true;
 	}
 
 	public virtual void OnBecameInvisible()
 	{
-		((UnityEngine.Behaviour)this).enabled = false;
+		enabled = false;
 	}
 }

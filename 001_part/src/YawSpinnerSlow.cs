@@ -7,16 +7,16 @@ public class YawSpinnerSlow : UnityEngine.MonoBehaviour
 
 	public virtual void Update()
 	{
-		((UnityEngine.Component)this).transform.Rotate((float)0, 0.1f, (float)0);
+		transform.Rotate(0, 0.1f, 0);
 	}
 
 	public virtual void OnBecameVisible()
 	{
-		((UnityEngine.Behaviour)this).enabled = true;
+		enabled = true;
 	}
 
 	public virtual void OnBecameInvisible()
 	{
-		((UnityEngine.Behaviour)this).enabled = false;
+		enabled = false;
 	}
 }

@@ -7,16 +7,16 @@ public class YawSpinnerVeryRapid : UnityEngine.MonoBehaviour
 
 	public virtual void Update()
 	{
-		((UnityEngine.Component)this).transform.Rotate((float)0, (float)2, (float)0);
+		transform.Rotate(0, 2, 0);
 	}
 
 	public virtual void OnBecameVisible()
 	{
-		((UnityEngine.Behaviour)this).enabled = true;
+		enabled = true;
 	}
 
 	public virtual void OnBecameInvisible()
 	{
-		((UnityEngine.Behaviour)this).enabled = false;
+		enabled = false;
 	}
 }
