@@ -9,6 +9,6 @@ public class Billboard_ : UnityEngine.MonoBehaviour
 
 	public virtual void Update()
 	{
-		((UnityEngine.Component)this).transform.LookAt(((UnityEngine.Component)cam).transform);
+		transform.LookAt(cam.transform);
 	}
 }

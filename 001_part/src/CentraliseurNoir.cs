@@ -33,7 +33,7 @@ public class CentraliseurNoir : UnityEngine.MonoBehaviour
 	{
 		if (!switchy)
 		{
-			((UnityEngine.MonoBehaviour)this).StartCoroutine(EnvoiScore());
+			StartCoroutine(EnvoiScore());
 		}
 	}
 
@@ -41,8 +41,8 @@ public class CentraliseurNoir : UnityEngine.MonoBehaviour
 	{
 		switchy = true;
 		megaScore = score1 + score2 + score3 + score4 + score5;
-		UnityEngine.Debug.Log((object)RuntimeServices.op_Addition("le score megaScore est ", (object)megaScore));
-		yield return new UnityEngine.WaitForSeconds((float)15);
+		UnityEngine.Debug.Log(RuntimeServices.op_Addition("le score megaScore est ", megaScore));
+		yield return new UnityEngine.WaitForSeconds(15);
 		switchy = false;
 	}
 }

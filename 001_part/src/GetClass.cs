@@ -15,7 +15,7 @@ public class GetClass : UnityEngine.MonoBehaviour
 
 	public virtual void Update()
 	{
-		if (((UnityEngine.Component)this).tag == "Cible" && !switchy)
+		if (tag == "Cible" && !switchy)
 		{
 			Definir();
 		}
@@ -25,6 +25,6 @@ public class GetClass : UnityEngine.MonoBehaviour
 	{
 		switchy = true;
 		preclasse = cible.transform.localScale.x / 5000;
-		UnityEngine.Debug.Log((object)RuntimeServices.op_Addition("preclasse vaut ", (object)preclasse));
+		UnityEngine.Debug.Log(RuntimeServices.op_Addition("preclasse vaut ", preclasse));
 	}
 }

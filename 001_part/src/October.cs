@@ -8,7 +8,7 @@ public class MiniLazerNLP1 : MonoBehaviour
 	public GameObject[] miniL;
 	public MiniLazerNLP1()
 	{
-		miniL = (GameObject[])new GameObject[4];
+		miniL = new GameObject[4];
 	}
 
 	public virtual void MiniLazerN()
@@ -502,7 +502,7 @@ public class FinOperation : MonoBehaviour
 
 	public FinOperation()
 	{
-		vaisseau = (GameObject[])new GameObject[4];
+		vaisseau = new GameObject[4];
 	}
 
 	public virtual void FinOpe()
@@ -525,7 +525,7 @@ public class InterventionSquad : MonoBehaviour
 
 	public InterventionSquad()
 	{
-		vaisseau = (GameObject[])new GameObject[4];
+		vaisseau = new GameObject[4];
 	}
 
 	public virtual IEnumerator Intervention()

@@ -7,6 +7,6 @@ public class PlaySound : UnityEngine.MonoBehaviour
 
 	public virtual void Son()
 	{
-		((UnityEngine.Component)this).GetComponent<UnityEngine.AudioSource>().Play();
+		GetComponent<UnityEngine.AudioSource>().Play();
 	}
 }

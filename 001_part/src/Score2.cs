@@ -23,7 +23,7 @@ public class Score2 : UnityEngine.MonoBehaviour
 
 	public virtual System.Collections.IEnumerator Wait()
 	{
-		yield return new WaitForSeconds((float)10);
+		yield return new WaitForSeconds(10);
 		Actualiser();
 	}
 
@@ -32,15 +32,15 @@ public class Score2 : UnityEngine.MonoBehaviour
 		StreamReader streamReader = new StreamReader(fileName);
 		string text = streamReader.ReadToEnd();
 		streamReader.Close();
-		Debug.Log((object)text);
+		Debug.Log(text);
 		float num;
-		float.TryParse(text, NumberStyles.Float | NumberStyles.AllowThousands, (System.IFormatProvider)CultureInfo.InvariantCulture.NumberFormat, out num);
+		float.TryParse(text, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture.NumberFormat, out num);
 		if (num < 0 || num > 10f || num == 0)
 		{
 			num = 0;
-			Debug.Log((object)"le code était différent des normes et a été transformé en 0.0");
+			Debug.Log("le code était différent des normes et a été transformé en 0.0");
 		}
-		RuntimeServices.SetProperty(centraliseurNoir.GetComponent("CentraliseurNoir"), "score2", (object)num);
-		((UnityEngine.MonoBehaviour)this).StartCoroutine(Wait());
+		RuntimeServices.SetProperty(centraliseurNoir.GetComponent("CentraliseurNoir"), "score2", num);
+		StartCoroutine(Wait());
 	}
 }

@@ -7,13 +7,13 @@ public class Vigilance : UnityEngine.MonoBehaviour
 
 	public virtual void OnTriggerEnter(UnityEngine.Collider other)
 	{
-		if (((UnityEngine.Component)other).tag == "Nuage")
+		if (other.tag == "Nuage")
 		{
 			AlertCentralisor.busy = false;
 			AlertCentralisor.vigilance = false;
 			AlertCentralisor.alerte = true;
-			UnityEngine.Debug.Log((object)"Nuage detecte, ALERTE!!!!");
-			((UnityEngine.Component)other).tag = "Cible";
+			UnityEngine.Debug.Log("Nuage detecte, ALERTE!!!!");
+			other.tag = "Cible";
 		}
 	}
 }

@@ -9,7 +9,7 @@ public class openhtml : UnityEngine.MonoBehaviour
 
 	public virtual void OnTriggerEnter()
 	{
-		Debug.Log((object)" je suis dans le trigger qui déclenche mon url chéri");
+		Debug.Log(" je suis dans le trigger qui déclenche mon url chéri");
 		Application.OpenURL("http://www.sitevitrine.example");
 	}
 }
