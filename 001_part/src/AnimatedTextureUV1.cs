@@ -18,13 +18,13 @@ public class AnimatedTextureUV1 : UnityEngine.MonoBehaviour
 
 	public virtual void Update()
 	{
-		int num = (int)(Time.time * framesPerSecond);
-		num %= uvAnimationTileX * uvAnimationTileY;
-		Vector2 val = new Vector2(1f / (float)uvAnimationTileX, 1f / (float)uvAnimationTileY);
-		int num2 = num % uvAnimationTileX;
-		int num3 = num / uvAnimationTileX;
-		Vector2 val2 = new Vector2((float)num2 * val.x, 1f - val.y - (float)num3 * val.y);
-		((UnityEngine.Component)this).GetComponent<Renderer>().material.SetTextureOffset("_MainTex", val2);
-		((UnityEngine.Component)this).GetComponent<Renderer>().material.SetTextureScale("_MainTex", val);
+		int index = (int)(Time.time * framesPerSecond);
+		index %= uvAnimationTileX * uvAnimationTileY;
+		Vector2 size = new Vector2(1f / uvAnimationTileX, 1f / uvAnimationTileY);
+		int uIndex = index % uvAnimationTileX;
+		int vIndex = index / uvAnimationTileX;
+		Vector2 offset = new Vector2(uIndex * size.x, 1f - size.y - vIndex * size.y);
+		GetComponent<Renderer>().material.SetTextureOffset("_MainTex", offset);
+		GetComponent<Renderer>().material.SetTextureScale("_MainTex", size);
 	}
 }

@@ -15,8 +15,8 @@ public class ScrollUV1B : UnityEngine.MonoBehaviour
 
 	public virtual void Update()
 	{
-		float num = Time.time * scrollSpeed_X;
-		float num2 = Time.time * scrollSpeed_Y;
-		((UnityEngine.Component)this).GetComponent<Renderer>().material.mainTextureOffset = new Vector2(num, num2);
+		float offsetX = Time.time * scrollSpeed_X;
+		float offsetY = Time.time * scrollSpeed_Y;
+		GetComponent<Renderer>().material.mainTextureOffset = new Vector2(offsetX, offsetY);
 	}
 }
