@@ -101,18 +101,15 @@ public class NuageIA : MonoBehaviour
 	{
 		int preformelUsage;
 		formalisation.active = (true);
-		var value = megaScore2 * 1000;
 		var localScale = formalisation.transform.localScale;
-		localScale.y = value;
+		localScale.y = megaScore2 * 1000;
 		formalisation.transform.localScale = localScale;
-		var value2 = megaScore2 * 1000;
-		var localScale2 = formalisation.transform.localScale;
-		localScale2.x = value2;
-		formalisation.transform.localScale = localScale2;
-		var value3 = megaScore2 * 1000;
-		var localScale3 = formalisation.transform.localScale;
-		localScale3.z = value3;
-		formalisation.transform.localScale = localScale3;
+		localScale = formalisation.transform.localScale;
+		localScale.x = megaScore2 * 1000;
+		formalisation.transform.localScale = localScale;
+		localScale = formalisation.transform.localScale;
+		localScale.z = megaScore2 * 1000;
+		formalisation.transform.localScale = localScale;
 		if (!(megaScore2 <= 1) && !(megaScore2 >= 15))
 		{
 			preformelUsage = 1;

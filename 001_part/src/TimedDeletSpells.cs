@@ -19,8 +19,7 @@ public class TimedDeletSpells : MonoBehaviour
 
     public IEnumerator Start()
     {
-        var cond = true;
-        if (this.switchOn == cond) this.appuis = true;
+        if (this.switchOn) this.appuis = true;
         if (!this.switchOn)
             {
                 yield return new WaitForSeconds(this.timeLine);

@@ -19,8 +19,7 @@ public class TimedDeleteef : MonoBehaviour
 
     public IEnumerator Start()
     {
-        var cond = true;
-        if (this.switchOn == cond) this.appuis = true;
+        if (this.switchOn) this.appuis = true;
         if (!this.switchOn)
             {
                 yield return new WaitForSeconds(this.timeLine);
@@ -30,8 +29,7 @@ public class TimedDeleteef : MonoBehaviour
 
     public void Update()
     {
-        var cond = true;
-        if (this.appuis == cond)
+        if (this.appuis)
             if (Input.GetKeyDown("m")) this.Disparition();
     }
 
