@@ -100,7 +100,7 @@ public class NuageIA : MonoBehaviour
 	public virtual void Formalisation()
 	{
 		int preformelUsage;
-		formalisation.active = (true);
+		formalisation.active = true;
 		var localScale = formalisation.transform.localScale;
 		localScale.y = megaScore2 * 1000;
 		formalisation.transform.localScale = localScale;

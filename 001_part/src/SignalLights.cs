@@ -10,14 +10,14 @@ public class SignalLights : MonoBehaviour
 
 	public virtual void FeuOn()
 	{
-		FirstSignal.active = (true);
-		SecondSignal.active = (true);
+		FirstSignal.active = true;
+		SecondSignal.active = true;
 	}
 
 	public virtual void FeuOff()
 	{
-		FirstSignal.active = (false);
-		SecondSignal.active = (false);
+		FirstSignal.active = false;
+		SecondSignal.active = false;
 	}
 
 	public virtual void Main()
