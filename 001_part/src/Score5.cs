@@ -33,14 +33,14 @@ public class Score5 : UnityEngine.MonoBehaviour
 		string text = streamReader.ReadToEnd();
 		streamReader.Close();
 		Debug.Log(text);
-		float num;
-		float.TryParse(text, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture.NumberFormat, out num);
-		if (num < 0 || num > 10f || num == 0)
+		float score;
+		float.TryParse(text, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture.NumberFormat, out score);
+		if (score < 0 || score > 10f || score == 0)
 		{
-			num = 0;
+			score = 0;
 			Debug.Log("le code était différent des normes et a été transformé en 0.0");
 		}
-		RuntimeServices.SetProperty(centraliseurNoir.GetComponent("CentraliseurNoir"), "score5", num);
+		RuntimeServices.SetProperty(centraliseurNoir.GetComponent("CentraliseurNoir"), "score5", score);
 		StartCoroutine(Wait());
 	}
 }
