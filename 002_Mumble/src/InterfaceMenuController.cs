@@ -153,7 +153,7 @@ public class InterfaceMenuController : MonoBehaviour
         {
             string txt = name;
             
-            if (type == 1)
+            if (type == Button_menu.type_button_couleur)
             {
                 txt = txt + " On";
             }
@@ -173,7 +173,7 @@ public class InterfaceMenuController : MonoBehaviour
         {
             string txt = name;
             
-            if (type == 1)
+            if (type == Button_menu.type_button_couleur)
             {
                 txt = txt + " On";
             }
@@ -434,7 +434,7 @@ public class InterfaceMenuController : MonoBehaviour
         Panel_Vestiaire.SetActive(false);
 
         // On initialise l'interface menu principale personage
-        this.Display_Menu(1);
+        this.Display_Menu(List_bt_menu.type_Menu_main);
     }
 
     public void Reinitialiser_menus_scene()
@@ -460,7 +460,7 @@ public class InterfaceMenuController : MonoBehaviour
         Panel_IAMessage.SetActive(false);
         Panel_Vestiaire.SetActive(false);
 
-        this.Display_Menu(1);
+        this.Display_Menu(List_bt_menu.type_Menu_main);
     }
     
     // ----------------- Main_Menu ------------------
@@ -1180,7 +1180,7 @@ public class InterfaceMenuController : MonoBehaviour
             Panel_Vestiaire.SetActive(false);
         }
 
-        this.Display_Menu(1);
+        this.Display_Menu(List_bt_menu.type_Menu_main);
     }
 
     // --- Gestion du menu ---
