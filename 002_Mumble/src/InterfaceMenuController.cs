@@ -544,11 +544,11 @@ public class InterfaceMenuController : MonoBehaviour
         
         if (Menu_Unicorn_actif)
         {
-            Button_menu button_robot_seat_temp = this.Menu_main.get_button(Menu_Main_bt_Unicorn_seat);
+            Button_menu button_unicorn_seat_temp = this.Menu_main.get_button(Menu_Main_bt_Unicorn_seat);
 
-            if (button_robot_seat_temp != null)
+            if (button_unicorn_seat_temp != null)
             {
-                new_main.Add(button_robot_seat_temp);
+                new_main.Add(button_unicorn_seat_temp);
             }
             else
             {
@@ -1393,8 +1393,8 @@ public class InterfaceMenuController : MonoBehaviour
 
                         if (robot_temp != null)
                         {
-                            DB_SeatOnMyOwnRobot script3 = robot_temp.GetComponentInChildren<DB_SeatOnMyOwnRobot>();
-                            script3.OffSeat();
+                            DB_SeatOnMyOwnRobot robot_seat = robot_temp.GetComponentInChildren<DB_SeatOnMyOwnRobot>();
+                            robot_seat.OffSeat();
                         }
 
                         this.MAJ_bt_robot();
@@ -1428,8 +1428,8 @@ public class InterfaceMenuController : MonoBehaviour
 
                         if (shuttle_toOFF != null)
                         {
-                            DB_SeatOnMyOwnShuttle script3 = shuttle_toOFF.GetComponentInChildren<DB_SeatOnMyOwnShuttle>();
-                            script3.OffSeat();
+                            DB_SeatOnMyOwnShuttle shuttle_seat = shuttle_toOFF.GetComponentInChildren<DB_SeatOnMyOwnShuttle>();
+                            shuttle_seat.OffSeat();
                         }
 
                         this.MAJ_bt_seatOff(Menu_Main_bt_Shuttle_seat, true);
@@ -1452,8 +1452,8 @@ public class InterfaceMenuController : MonoBehaviour
 
                         if (unicorn_toOFF != null)
                         {
-                            DB_SeatOnMyOwnUnicorn script3 = unicorn_toOFF.GetComponentInChildren<DB_SeatOnMyOwnUnicorn>();
-                            script3.OffSeat();
+                            DB_SeatOnMyOwnUnicorn unicorn_seat = unicorn_toOFF.GetComponentInChildren<DB_SeatOnMyOwnUnicorn>();
+                            unicorn_seat.OffSeat();
                         }
 
                         this.MAJ_bt_unicorn();
@@ -1485,8 +1485,8 @@ public class InterfaceMenuController : MonoBehaviour
 
                         if (vehicule != null)
                         {
-                            DB_SeatOnMyOwnObject script4 = vehicule.GetComponentInChildren<DB_SeatOnMyOwnObject>();
-                            script4.OffSeat();
+                            DB_SeatOnMyOwnObject object_seat = vehicule.GetComponentInChildren<DB_SeatOnMyOwnObject>();
+                            object_seat.OffSeat();
                             nom_vehicule = string.Empty;
                         }
 
@@ -1531,14 +1531,14 @@ public class InterfaceMenuController : MonoBehaviour
                         break;
 
                     default:
-                        bool av = false;
-                        bool bt = false;
+                        bool robot = false;
+                        bool unicorn = false;
                         // pour le reste des anims, j'envoie une commande d'animation sur l'animator avec le no d'animation
                         string type = "PAnim";
-                        if (Menu_anims == Menu_anims_robot) { av = true; type = nom; }
-                        else if (Menu_anims == Menu_anims_unicorn) { bt = true; type = "UAnim"; }
+                        if (Menu_anims == Menu_anims_robot) { robot = true; type = nom; }
+                        else if (Menu_anims == Menu_anims_unicorn) { unicorn = true; type = "UAnim"; }
                         int no = Menu_anims.get_no_button(nom);
-                        this.classe_Anims.launch_anim(type, no, av, bt);
+                        this.classe_Anims.launch_anim(type, no, robot, unicorn);
                         break;
                 } // fin du menu_anims
                 break;
