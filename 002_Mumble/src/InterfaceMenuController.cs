@@ -1209,7 +1209,7 @@ public class InterfaceMenuController : MonoBehaviour
     private void Add_button_to_menu(int type_menu, GameObject Button_Template, Button_menu button)
     {
         // On construit le bouton
-        GameObject Button_temp = Instantiate(Button_Template) as GameObject;
+        GameObject Button_temp = Instantiate(Button_Template);
         Button_temp.SetActive(true);
         Button_temp.tag = "Bouton_menu";
 
