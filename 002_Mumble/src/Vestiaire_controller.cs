@@ -95,9 +95,9 @@ public class Vestiaire_controller : MonoBehaviour {
 
 	public void porter_costume_remotePlayer(string nom_vestiaire, string genre, string hierarchie, int rem_id, int no_costume)
 	{
-		GameObject Ether = GameObject.Find ("remote_" + rem_id);
-		if (Ether != null) {
-			AvatarClothesController ap_CS = Ether.GetComponent<AvatarClothesController> ();
+		GameObject remotePlayer = GameObject.Find ("remote_" + rem_id);
+		if (remotePlayer != null) {
+			AvatarClothesController ap_CS = remotePlayer.GetComponent<AvatarClothesController> ();
 			if (ap_CS != null) {
 				Vestiaire s_vestiaire = get_vestiaire (nom_vestiaire);
 				if (s_vestiaire != null && s_vestiaire.collection_Costumes != null
@@ -162,11 +162,11 @@ public class Vestiaire_controller : MonoBehaviour {
 
 	public void porter_type_prefab_remotePlayer(string type_prefab, string nom_vestiaire, string genre, string hierarchie, int rem_id, int no_prefab,  int no_modele_prefab)
 	{
-		GameObject Ether = GameObject.Find ("remote_" + rem_id);
-		if (Ether != null) {
+		GameObject remotePlayer = GameObject.Find ("remote_" + rem_id);
+		if (remotePlayer != null) {
 
 
-			AvatarClothesController ap_CS = Ether.GetComponent<AvatarClothesController> ();
+			AvatarClothesController ap_CS = remotePlayer.GetComponent<AvatarClothesController> ();
 			if (ap_CS != null) {
 
 
