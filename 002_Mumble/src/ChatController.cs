@@ -155,9 +155,7 @@ public class ChatController : MonoBehaviour
     {
         //updating of  the  text of chat
 
-        Text c_text = chat_text;
-
-        c_text.text += "<b><color=purple>" + (user == smartFox.MySelf ? "You" : user.Name) + " : </color></b> " + message + "\n";
+        chat_text.text += "<b><color=purple>" + (user == smartFox.MySelf ? "You" : user.Name) + " : </color></b> " + message + "\n";
 
         //update scroll view to make last message visible
         Canvas.ForceUpdateCanvases();
