@@ -180,13 +180,13 @@ public class ChatController : MonoBehaviour
 
     }
 
-    private void ControlMove(bool inv)
+    private void ControlMove(bool canMove)
     {
         GameObject player = GameObject.FindGameObjectWithTag("Player");
 
 
         MAv_UniversalMove_01 movePlayer = player.GetComponent<MAv_UniversalMove_01>();
-        movePlayer.enterKey = !inv;
+        movePlayer.enterKey = !canMove;
 
     }
 
