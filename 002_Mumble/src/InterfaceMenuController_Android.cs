@@ -783,7 +783,7 @@ public class InterfaceMenuController_Android : MonoBehaviour
 
     void Reset_scrollview_position()
     {
-        ScrollRect sr = Scrollview.GetComponent<ScrollRect>() as ScrollRect;
+        ScrollRect sr = Scrollview.GetComponent<ScrollRect>();
         sr.normalizedPosition = new Vector2(0, 1);
     }
 
@@ -798,9 +798,9 @@ public class InterfaceMenuController_Android : MonoBehaviour
         float height_btn = Button_Template.GetComponent<RectTransform>().sizeDelta.y; //get height of the template buton;
         float height_buttons = (height_btn + 7) * nb_boutons; //7 is the space between buttons
         float height_scrollview = (height_btn + 20) * nb_boutons; //20 is the height_scrollbar
-        LayoutElement layout = MenuFrame.GetComponent<LayoutElement>() as LayoutElement;
+        LayoutElement layout = MenuFrame.GetComponent<LayoutElement>();
         layout.minHeight = height_buttons;
-        RectTransform rt_scroll = Scrollview.GetComponent<RectTransform>() as RectTransform;
+        RectTransform rt_scroll = Scrollview.GetComponent<RectTransform>();
         rt_scroll.sizeDelta = new Vector2(rt_scroll.sizeDelta.x, height_scrollview);
     }
 

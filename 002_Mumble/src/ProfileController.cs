@@ -394,7 +394,7 @@ public class ProfileController : MonoBehaviour
 	{
 		Texture2D texture_source = LoadImageIntoTexture(path_image_source);
 
-		Texture2D texture_new = ResizeTexture(texture_source, (int) 200, (int) 270);
+		Texture2D texture_new = ResizeTexture(texture_source, 200, 270);
 
 		byte[] bytes;
 		bytes = texture_new.EncodeToJPG();
