@@ -767,16 +767,16 @@ public class InterfaceMenuController_Android : MonoBehaviour
         }
     }
 
-    void Display_Menu(List_bt_menu_Android List_bt_menu_Android)
+    void Display_Menu(List_bt_menu_Android list)
     {
         Clear_Menu();
 
-        Dimension_menu(List_bt_menu_Android);
+        Dimension_menu(list);
 
-        Current_Menu = List_bt_menu_Android.getTypeMenu();
-        Current_Menu_list = List_bt_menu_Android;
+        Current_Menu = list.getTypeMenu();
+        Current_Menu_list = list;
 
-        Create_screen_menu(List_bt_menu_Android);
+        Create_screen_menu(list);
 
         Reset_scrollview_position();
     }
@@ -787,10 +787,10 @@ public class InterfaceMenuController_Android : MonoBehaviour
         sr.normalizedPosition = new Vector2(0, 1);
     }
 
-    void Dimension_menu(List_bt_menu_Android List_bt_menu_Android)
+    void Dimension_menu(List_bt_menu_Android list)
     {
         //dimension du menu:
-        int nb_boutons = List_bt_menu_Android.Count;
+        int nb_boutons = list.Count;
         if (nb_boutons > 6)
             nb_boutons = 6;
 
