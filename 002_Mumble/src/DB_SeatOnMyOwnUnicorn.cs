@@ -141,9 +141,9 @@ public class DB_SeatOnMyOwnUnicorn: DB_SeatOnMyOwnObject {
 						scrpt.maxDistance = maxCamDistance ; // normalement pas utile maintenant		
 					}// gestion camera ->zoom distance 
 					
-					NetworkTransformSender x = localPlayer.GetComponent<NetworkTransformSender>() ;
-					if(x) { 
-						x.ForceSendTransform() ;
+					NetworkTransformSender sender = localPlayer.GetComponent<NetworkTransformSender>() ;
+					if(sender) { 
+						sender.ForceSendTransform() ;
 					}// fin if
 					
 				}// fin if
