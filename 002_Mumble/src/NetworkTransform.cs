@@ -44,17 +44,17 @@ public class NetworkTransform
     // Takes the object's current pose; keeps it and returns true only if it or the animation changed.
     public bool UpdateIfDifferent(int noAn)
     {
-        Vector3 p = position;
-        Quaternion r = rotation;
-        int a = No_An;
+        Vector3 savedPosition = position;
+        Quaternion savedRotation = rotation;
+        int savedNo_An = No_An;
         InitFromValues(obj.transform.position, obj.transform.rotation, noAn);
         if (isDifferent() || No_An != lastNo_An)
         {
             return true;
         }
-        position = p;
-        rotation = r;
-        No_An = a;
+        position = savedPosition;
+        rotation = savedRotation;
+        No_An = savedNo_An;
         return false;
     }
 }
