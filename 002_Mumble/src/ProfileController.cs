@@ -196,10 +196,10 @@ public class ProfileController : MonoBehaviour
 				script.profil_downloade = true;
 			}
 
-			GameObject obj = GameObject.Find("PanelPlayerProfil");
-			if(obj != null && obj.activeSelf)
+			GameObject PanelPlayerProfil = GameObject.Find("PanelPlayerProfil");
+			if(PanelPlayerProfil != null && PanelPlayerProfil.activeSelf)
 			{
-				PicturePlayersController script2 = obj.GetComponent<PicturePlayersController>();
+				PicturePlayersController script2 = PanelPlayerProfil.GetComponent<PicturePlayersController>();
 				script2.afficher_photo_profil(sp, name);
 			}		
 		}
