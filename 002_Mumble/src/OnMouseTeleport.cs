@@ -52,8 +52,8 @@ public class OnMouseTeleport : MonoBehaviour {
 				yield return new WaitForSeconds(0.05f);
 			}
 			
-			GameObject[] pas = GameObject.FindGameObjectsWithTag("passenger");
-			foreach (GameObject p in pas){
+			GameObject[] passengers = GameObject.FindGameObjectsWithTag("passenger");
+			foreach (GameObject p in passengers){
 				if (cam!=null)
 				{
 					cam.GetComponent<Animation>().Play();
