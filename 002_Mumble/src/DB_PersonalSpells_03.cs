@@ -1296,13 +1296,13 @@ public class DB_PersonalSpells_03 : MonoBehaviour {
 								if (link == 1)
 								{
 									
-									Transform tansform = sp3.transform.Find("PilotSeat");
+									Transform pilotSeat = sp3.transform.Find("PilotSeat");
 										
-									if(tansform != null)
+									if(pilotSeat != null)
 									{
 										
-										remPlayer.transform.position = tansform.transform.position;
-										remPlayer.transform.rotation = tansform.transform.rotation;
+										remPlayer.transform.position = pilotSeat.transform.position;
+										remPlayer.transform.rotation = pilotSeat.transform.rotation;
 										sp3.transform.parent = remPlayer.transform;
 									
 									}
@@ -1590,13 +1590,13 @@ public class DB_PersonalSpells_03 : MonoBehaviour {
 				if (link == 1)
 				{
 					
-					Transform tansform = sp3.transform.Find("PilotSeat");
+					Transform pilotSeat = sp3.transform.Find("PilotSeat");
 						
-					if(tansform != null)
+					if(pilotSeat != null)
 					{
 						
-						remPlayer.transform.position = tansform.transform.position;
-						remPlayer.transform.rotation = tansform.transform.rotation;
+						remPlayer.transform.position = pilotSeat.transform.position;
+						remPlayer.transform.rotation = pilotSeat.transform.rotation;
 						sp3.transform.parent = remPlayer.transform;
 					
 					}
@@ -1630,9 +1630,9 @@ public class DB_PersonalSpells_03 : MonoBehaviour {
 				if (link == 1)
 				{
 					
-					Transform tansform = sp5.transform.Find("PilotSeat");
+					Transform pilotSeat = sp5.transform.Find("PilotSeat");
 						
-					if(tansform != null)
+					if(pilotSeat != null)
 					{
 						
 						DB_SeatOnMyOwnUnicorn script = sp5.GetComponentInChildren<DB_SeatOnMyOwnUnicorn>();
@@ -1673,9 +1673,9 @@ public class DB_PersonalSpells_03 : MonoBehaviour {
 				if (link == 1)
 				{
 					
-					Transform tansform = sp5.transform.Find("PilotSeat");
+					Transform pilotSeat = sp5.transform.Find("PilotSeat");
 						
-					if(tansform != null)
+					if(pilotSeat != null)
 					{
 						
 						DB_SeatOnMyOwnUnicorn script = sp5.GetComponentInChildren<DB_SeatOnMyOwnUnicorn>();
@@ -1716,12 +1716,12 @@ public class DB_PersonalSpells_03 : MonoBehaviour {
 				{
 					
 					
-					Transform tansform2 = sp4.transform.Find("Bip01/Bip01 Pelvis/Bip01 Spine/Bip01 Spine1/Bip01 Spine2/Bip01 Spine3/Bip01 Neck/Bip01 Head/PilotSeat");
+					Transform pilotSeat = sp4.transform.Find("Bip01/Bip01 Pelvis/Bip01 Spine/Bip01 Spine1/Bip01 Spine2/Bip01 Spine3/Bip01 Neck/Bip01 Head/PilotSeat");
 						
-					if(tansform2 != null)
+					if(pilotSeat != null)
 					{
 						
-						DB_SeatOnMyOwnRobot script = tansform2.GetComponent<DB_SeatOnMyOwnRobot>();
+						DB_SeatOnMyOwnRobot script = pilotSeat.GetComponent<DB_SeatOnMyOwnRobot>();
 						script.ManageRemotePlayersOnSeat(spellOwnerId, 1);
 						
 					
