@@ -906,9 +906,9 @@ public class DB_PersonalSpells_03 : MonoBehaviour {
 		Quaternion startRot, startRot2;
 		
 		
-		float localRot_x = transform.position.x;
-		float localRot_y = transform.position.y;
-		float localRot_z = transform.position.z;
+		float localPos_x = transform.position.x;
+		float localPos_y = transform.position.y;
+		float localPos_z = transform.position.z;
 		
 			
 		
@@ -921,7 +921,7 @@ public class DB_PersonalSpells_03 : MonoBehaviour {
 		
 			case "141":
 
-				sp1 = (GameObject) Instantiate(spell01, new Vector3(localRot_x + spell01X_Offset, localRot_y + spell01Y_Offset, localRot_z + spell01Z_Offset ), transform.rotation);
+				sp1 = (GameObject) Instantiate(spell01, new Vector3(localPos_x + spell01X_Offset, localPos_y + spell01Y_Offset, localPos_z + spell01Z_Offset ), transform.rotation);
 						
 						
 				sp1.transform.rotation = transform.rotation;
@@ -1185,7 +1185,7 @@ public class DB_PersonalSpells_03 : MonoBehaviour {
 			
 			Quaternion startRot;
 			
-			float remoteRot, remoteRot_x, remoteRot_y, remoteRot_z, remoteRot_w, rStartx, rStarty, rStartz;
+			float remoteRot, remotePos_x, remotePos_y, remotePos_z, remoteRot_w, rStartx, rStarty, rStartz;
 			
 			
 			
@@ -1201,9 +1201,9 @@ public class DB_PersonalSpells_03 : MonoBehaviour {
 						
 					if (remPlayer != null )
 					{
-						remoteRot_x = remPlayer.transform.position.x;
-						remoteRot_y = remPlayer.transform.position.y;
-						remoteRot_z = remPlayer.transform.position.z;
+						remotePos_x = remPlayer.transform.position.x;
+						remotePos_y = remPlayer.transform.position.y;
+						remotePos_z = remPlayer.transform.position.z;
 						
 						rStartx = remPlayer.transform.rotation.x;
 						rStarty = remPlayer.transform.rotation.y;
@@ -1216,7 +1216,7 @@ public class DB_PersonalSpells_03 : MonoBehaviour {
 						case "141":
 							
 							
-							sp1 = (GameObject) Instantiate(spell01, new Vector3(remoteRot_x + spell01X_Offset, remoteRot_y + spell01Y_Offset, remoteRot_z + spell01Z_Offset), new Quaternion(rStartx, rStarty, rStartz, remoteRot_w));
+							sp1 = (GameObject) Instantiate(spell01, new Vector3(remotePos_x + spell01X_Offset, remotePos_y + spell01Y_Offset, remotePos_z + spell01Z_Offset), new Quaternion(rStartx, rStarty, rStartz, remoteRot_w));
 							
 							sp1.transform.parent = remPlayer.transform;
 							
@@ -1242,7 +1242,7 @@ public class DB_PersonalSpells_03 : MonoBehaviour {
 						case "150":
 							
 							
-							sp2 = (GameObject) Instantiate(spell02, new Vector3(remoteRot_x + spell02X_Offset, remoteRot_y + spell02Y_Offset, remoteRot_z + spell02Z_Offset), new Quaternion(rStartx, rStarty, rStartz, remoteRot_w));
+							sp2 = (GameObject) Instantiate(spell02, new Vector3(remotePos_x + spell02X_Offset, remotePos_y + spell02Y_Offset, remotePos_z + spell02Z_Offset), new Quaternion(rStartx, rStarty, rStartz, remoteRot_w));
 							
 							sp2.transform.parent = remPlayer.transform;
 							
