@@ -607,7 +607,7 @@ public class DB_PersonalSpells_03 : MonoBehaviour {
 		bots.CopyTo(allVehicles, unics.Length);
 		shutls.CopyTo(allVehicles, unics.Length + bots.Length);
 		
-		GameObject tmp1 = transform.gameObject;
+		GameObject localPlayer = transform.gameObject;
 		
 		if (allVehicles != null)
 		{
@@ -629,7 +629,7 @@ public class DB_PersonalSpells_03 : MonoBehaviour {
 					if (spellOwnerId == effOwnerId  || effOwnerName == spellOwnerName )
 					{
 						
-						if (vehicle.transform.root != tmp1.transform.root)
+						if (vehicle.transform.root != localPlayer.transform.root)
 						{
 							DestroyImmediate(vehicle);
 						}
