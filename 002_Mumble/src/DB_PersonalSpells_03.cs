@@ -208,7 +208,7 @@ public class DB_PersonalSpells_03 : MonoBehaviour {
 	
 	private bool waiti;
 	
-	private RobotAnimController simplMoVRobot_06;
+	private RobotAnimController robotAnimController;
 	
 	private VesselController VessCtrler;
 	
@@ -1522,9 +1522,9 @@ public class DB_PersonalSpells_03 : MonoBehaviour {
 										sp4.transform.position = spl_Pos;
 										sp4.transform.rotation = spl_Rot;
 										
-										simplMoVRobot_06 = sp4.GetComponent<RobotAnimController>();
+										robotAnimController = sp4.GetComponent<RobotAnimController>();
 								
-										simplMoVRobot_06.playAnimation_remote(last_Anim);
+										robotAnimController.playAnimation_remote(last_Anim);
 									}
 								
 								
