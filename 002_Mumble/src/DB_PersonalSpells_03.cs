@@ -453,7 +453,7 @@ public class DB_PersonalSpells_03 : MonoBehaviour {
 	
 	public void launch_wings()
 	{
-		spellName = "142"; //without parenthesis, just "100" easier
+		spellName = spell_wings; //without parenthesis, just "100" easier
 		
 		PrepareSpell(spellName, String.Empty, 6, false, (float)0.0);
 	}
@@ -1763,7 +1763,7 @@ public class DB_PersonalSpells_03 : MonoBehaviour {
 	
 	private void DeleteOwnAvatarSpell(string eff, int spOwnerId, string spOwnerName)
 	{
-		if (eff.Equals("142"))
+		if (eff.Equals(spell_wings))
 		{
 			if (spOwnerId == smartFox.MySelf.Id)
 			{
