@@ -34,8 +34,8 @@ public class DB_TakeAShuttle : MonoBehaviour {
 	public  bool 		seatBusy = false;
 
 	private MAv_UniversalMove_01	mavUnivMove;
-	private AvatarAnimController	anim06;
-	private WowCamera_003 			scrpt;
+	private AvatarAnimController	avatarAnim;
+	private WowCamera_003 			wowCamera;
 	private DB_RemoteShuttle 		remShutScrpt;
 
 	private CharacterController 	controller;
@@ -81,7 +81,7 @@ public class DB_TakeAShuttle : MonoBehaviour {
 		remShutScrpt = (DB_RemoteShuttle)localPlayer.GetComponent (typeof(DB_RemoteShuttle));
 
 		vehicle = GameObject.FindWithTag (vehicleTagName);
-		scrpt = (WowCamera_003) camera_01.GetComponent (typeof(WowCamera_003));
+		wowCamera = (WowCamera_003) camera_01.GetComponent (typeof(WowCamera_003));
 	
 		shuttleNr = vehicleTagName.Remove (0,8) ;
 	}
@@ -91,8 +91,8 @@ public class DB_TakeAShuttle : MonoBehaviour {
 	{
 
 		if (seatBusy) 	{
-			if (anim06 != null) 														// !!!! pb, le joueur local n'a pas forcement le tag Player !!!!!
-				anim06.sit_down_avatar();
+			if (avatarAnim != null) 														// !!!! pb, le joueur local n'a pas forcement le tag Player !!!!!
+				avatarAnim.sit_down_avatar();
 			else {
 				print (" dans MoveVehicleMonoPlay, pas trouvé SimpleMove06_Anims");
 			}
@@ -106,7 +106,7 @@ public class DB_TakeAShuttle : MonoBehaviour {
 			localPlayer.transform.position = transform.position ;
 			localPlayer.transform.rotation = transform.rotation ;
 			seatBusy		= true;
-			anim06 			= (AvatarAnimController) localPlayer.GetComponentInChildren (typeof(AvatarAnimController));
+			avatarAnim 		= (AvatarAnimController) localPlayer.GetComponentInChildren (typeof(AvatarAnimController));
 			transform.root.parent = localPlayer.transform ;
 			controller.center = controllerCenterOn;
 
@@ -120,7 +120,7 @@ public class DB_TakeAShuttle : MonoBehaviour {
 			}
 
 			if (camera_01 != null) {													// caméra autonome derriere le shuttle
-				scrpt.maxDistance = maxCamDistance;
+				wowCamera.maxDistance = maxCamDistance;
 			}
 		}
 	}
