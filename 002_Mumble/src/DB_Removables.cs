@@ -369,8 +369,8 @@ public class DB_Removables : MonoBehaviour
                 SuppressItem(removElem);
                 break;
                 case "ReIn":
-                string removElememlm = dataObject.GetUtfString("remov");
-                ReinstallItem(removElememlm);
+                string reinstalledElem = dataObject.GetUtfString("remov");
+                ReinstallItem(reinstalledElem);
                 break;
             case "All1":
                 SetAllElementsToOne();
