@@ -663,8 +663,7 @@ public class SFS_Login : MonoBehaviour
 
             case "WrgUsr":
 
-                string s = this.SplitToLines("The UserName already exists! Please choose a different one!", 20);
-                messageText.text = s;
+                messageText.text = this.SplitToLines("The UserName already exists! Please choose a different one!", 20);
                 sfs.Disconnect();
                 sfs = null;
 
