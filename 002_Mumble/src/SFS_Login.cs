@@ -610,15 +610,15 @@ public class SFS_Login : MonoBehaviour
 
         //update the last zone in DB 
 
-        SFSObject sfso2 = new SFSObject();
+        SFSObject updBaseParams = new SFSObject();
 
-        sfso2.PutUtfString("cmd", "UpdBase");
-        sfso2.PutUtfString("base", Application.productName);
+        updBaseParams.PutUtfString("cmd", "UpdBase");
+        updBaseParams.PutUtfString("base", Application.productName);
 
-        sfso2.PutUtfString("username", StaticSwitches.avatarName);
+        updBaseParams.PutUtfString("username", StaticSwitches.avatarName);
 
 
-        sfs.Send(new ExtensionRequest("UpdBase", sfso2));
+        sfs.Send(new ExtensionRequest("UpdBase", updBaseParams));
 
         if (multiscene)
         {
