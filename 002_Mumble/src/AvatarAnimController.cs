@@ -99,7 +99,7 @@ public class AvatarAnimController : MonoBehaviour {
 
 	public AvatarAnim get_current_anim_avatar_state()
 	{
-		AvatarAnim ant = new AvatarAnim(
+		return new AvatarAnim(
 			thisAnim.GetFloat ("NoPAnim"), 
 			thisAnim.GetFloat ("NoDanse"), 
 			thisAnim.GetBool ("Grounded"), 
@@ -107,7 +107,6 @@ public class AvatarAnimController : MonoBehaviour {
 			thisAnim.GetBool("SitOnSeat"),
 			thisAnim.GetFloat ("NoSit")
 		);
-		return ant;
 	}
 
 	public void set_current_anim_avatar_state(AvatarAnim avan)
