@@ -394,27 +394,27 @@ public class DB_SeatOnMyOwnRobot : DB_SeatOnMyOwnObject
 
         if (remotesPlayers != null)
         {
-            foreach (GameObject obj in remotesPlayers)
+            foreach (GameObject remotePlayer in remotesPlayers)
             {
-                string checkingName = obj.transform.name;
+                string checkingName = remotePlayer.transform.name;
                 Debug.Log(" In RemotePlayersContainer, " + checkingName + " is present !");
                 if (checkingName == "remote_"+remotePlayerId)
                 {
                     if (remotesRobot != null)
                     {
-                        foreach (GameObject obj1 in remotesRobot)
+                        foreach (GameObject robot in remotesRobot)
                         {
                             remotesRobotSeat = null;
                             if (state == 1)
                             {
                                 Debug.Log("je suis dans remRobot qui existe, avec state == " + state);
-                                remotesRobotMA_SpellOwner = obj1.transform.root.GetComponent<MA_SpellOwner>();
+                                remotesRobotMA_SpellOwner = robot.transform.root.GetComponent<MA_SpellOwner>();
                             }
                             else
                             {
                                 Debug.Log("je suis dans remRobot qui existe, avec state == " + state);
-                                remotesRobotSeat152_4 = obj.transform.root.Find("152(Clone)");
-                                remotesRobotSeat152_5 = obj.transform.root.Find("152_1(Clone)");
+                                remotesRobotSeat152_4 = remotePlayer.transform.root.Find("152(Clone)");
+                                remotesRobotSeat152_5 = remotePlayer.transform.root.Find("152_1(Clone)");
                                 if(remotesRobotSeat152_4 != null)
                                 {
                                     remotesRobotMA_SpellOwner = remotesRobotSeat152_4.GetComponent<MA_SpellOwner>();
@@ -433,11 +433,11 @@ public class DB_SeatOnMyOwnRobot : DB_SeatOnMyOwnObject
                                 if (remotesRobotMA_SpellOwner.ownerCode == remotePlayerId)
                                 {
                                     Debug.Log("(ownerScrpt2.ownerCode == remotePlayerId)");
-                                    remotesRobotSeat =  obj1.transform.Find("Bip01/Bip01 Pelvis/Bip01 Spine/Bip01 Spine1/Bip01 Spine2/Bip01 Spine3/Bip01 Neck/Bip01 Head/PilotSeat");
+                                    remotesRobotSeat =  robot.transform.Find("Bip01/Bip01 Pelvis/Bip01 Spine/Bip01 Spine1/Bip01 Spine2/Bip01 Spine3/Bip01 Neck/Bip01 Head/PilotSeat");
                                 }
                             }
                                 
-                            NetworkTransformReceiver rP_Ntwe = obj.GetComponent<NetworkTransformReceiver>();
+                            NetworkTransformReceiver rP_Ntwe = remotePlayer.GetComponent<NetworkTransformReceiver>();
 
                             //3/ if the remote player is on seat
                             if (state == 1)
@@ -446,17 +446,17 @@ public class DB_SeatOnMyOwnRobot : DB_SeatOnMyOwnObject
                             //4/ define if the rp is on the seat152_4 ot on seat152_5
                                 if (remotesRobotSeat != null)
                                 {
-                                    Debug.Log("j'attache le remote player : " + obj.name + " a son Robot !");
-                                    ntwkTrReceiver_01 = obj1.GetComponent<NetworkTransformReceiverRobot>();
+                                    Debug.Log("j'attache le remote player : " + remotePlayer.name + " a son Robot !");
+                                    ntwkTrReceiver_01 = robot.GetComponent<NetworkTransformReceiverRobot>();
                                     rP_Ntwe.enabled = false;  //Humanoid's NetworkReceivedScript
                                     ntwkTrReceiver_01.enabled = true; //Robot's NetworkReceiverScript
                                     ntwkTrReceiver_01.StartReceiving();
                                 
-                                    obj.transform.parent = remotesRobotSeat.transform;
-                                    obj.transform.position = remotesRobotSeat.transform.position;
-                                    obj.transform.rotation = remotesRobotSeat.transform.rotation;
+                                    remotePlayer.transform.parent = remotesRobotSeat.transform;
+                                    remotePlayer.transform.position = remotesRobotSeat.transform.position;
+                                    remotePlayer.transform.rotation = remotesRobotSeat.transform.rotation;
                                     remotesRobotSeat.GetComponent<DB_SeatOnMyOwnRobot>().seatBusy = true;
-                                    AvatarAnimController remPla_Anim = obj.GetComponent<AvatarAnimController>();
+                                    AvatarAnimController remPla_Anim = remotePlayer.GetComponent<AvatarAnimController>();
                                     remPla_Anim.sit_avatar(1);
                                 }
                                 else
@@ -466,14 +466,14 @@ public class DB_SeatOnMyOwnRobot : DB_SeatOnMyOwnObject
                             }
                             else // means player is turning OFF seat152
                             {
-                                obj.transform.parent = null;
-                                if (obj1.transform.root.GetComponent<MA_SpellOwner>().ownerCode == remotePlayerId)
+                                remotePlayer.transform.parent = null;
+                                if (robot.transform.root.GetComponent<MA_SpellOwner>().ownerCode == remotePlayerId)
                                 {
-                                    obj1.GetComponent<NetworkTransformReceiverRobot>().enabled = false;
-                                    obj1.GetComponentInChildren<DB_SeatOnMyOwnRobot>().seatBusy = false;
+                                    robot.GetComponent<NetworkTransformReceiverRobot>().enabled = false;
+                                    robot.GetComponentInChildren<DB_SeatOnMyOwnRobot>().seatBusy = false;
                                 }
                                 rP_Ntwe.enabled = true; //desactivating robot's NetworkReceiverScript, reactivating Humanoid's NetworkReceivedScript
-                                AvatarAnimController remPla_Anim = obj.GetComponent<AvatarAnimController>();
+                                AvatarAnimController remPla_Anim = remotePlayer.GetComponent<AvatarAnimController>();
                                 remPla_Anim.fly_idle_avatar();
                             }
                         }
