@@ -635,9 +635,9 @@ public class VisiteGuidee : MonoBehaviour
                     // Never applies at the last waypoint, as there is no next one to face.
                     if (index_current_waypoint < Liste_waypoints_interpoles.Length - 1 && dist_pourcent < pourcentage_anticipation_rotation_avant_waypoint)
                     {
-                        GameObject wppp = Liste_waypoints_interpoles[index_current_waypoint + 1];
+                        GameObject waypoint_suivant = Liste_waypoints_interpoles[index_current_waypoint + 1];
 
-                        Vector3 new_vec = wppp.transform.position - vehicule_a_deplacer.transform.position;
+                        Vector3 new_vec = waypoint_suivant.transform.position - vehicule_a_deplacer.transform.position;
 
                         Vector3 new_movDir = new_vec.normalized * vitesse_vehicule * Time.deltaTime;
 
@@ -669,9 +669,9 @@ public class VisiteGuidee : MonoBehaviour
                 }
                 else if (index_current_waypoint < Liste_waypoints_interpoles.Length - 1 && dist_pourcent < pourcentage_anticipation_rotation_avant_waypoint)
                 {
-                    GameObject wppp = Liste_waypoints_interpoles[index_current_waypoint + 1];
+                    GameObject waypoint_suivant = Liste_waypoints_interpoles[index_current_waypoint + 1];
 
-                    Vector3 new_vec = wppp.transform.position - vehicule_a_deplacer.transform.position;
+                    Vector3 new_vec = waypoint_suivant.transform.position - vehicule_a_deplacer.transform.position;
 
                     Quaternion new_rotation = Quaternion.Euler(Quaternion.LookRotation(new_vec).eulerAngles + rotation_offset_vehicule);
 
@@ -815,12 +815,12 @@ public class VisiteGuidee : MonoBehaviour
             {
                 // Release mirrors boarding: the same object that was moved is unparented and its
                 // receiver restarted.
-                Transform pl_my2 = Tools_modele.findInParents_ContainInTag(remote_player.transform, "my");
+                Transform pl_my = Tools_modele.findInParents_ContainInTag(remote_player.transform, "my");
 
-                if (pl_my2 != null)
+                if (pl_my != null)
                 {
-                    pl_my2.parent = null;
-                    NetworkTransformReceiverUnicorn ntr_u = pl_my2.GetComponent<NetworkTransformReceiverUnicorn>();
+                    pl_my.parent = null;
+                    NetworkTransformReceiverUnicorn ntr_u = pl_my.GetComponent<NetworkTransformReceiverUnicorn>();
                     if (ntr_u)
                     {
                         ntr_u.enabled = true;
