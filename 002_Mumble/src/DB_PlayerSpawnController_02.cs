@@ -483,29 +483,29 @@ public class DB_PlayerSpawnController_02 : MonoBehaviour
     private Transform[] get_spheres_in_spawngroup(Transform spawngroup) 
     {                                                               // Une fois obtenu le GameObject, on va y rechercher ces enfants bulles ayant le nom de "Sphere"
         int SpawnPointsCounter = 0;                                 // Comment connaitre le nombre de "Sphere" trouvés dans 'spawngroup' pour initialiser 'spawnPoints[]"
-        foreach (var SpawnPointsGroups in spawngroup.GetComponentsInChildren<Transform>())
+        foreach (var child in spawngroup.GetComponentsInChildren<Transform>())
         {
-            if (SpawnPointsGroups.name.Equals("Sphere")) SpawnPointsCounter++;
+            if (child.name.Equals("Sphere")) SpawnPointsCounter++;
         }
         Transform[] spawnPoints = new Transform[SpawnPointsCounter];
         SpawnPointsCounter = 0;
-        foreach (var SpawnPointsGroups in spawngroup.GetComponentsInChildren<Transform>())
+        foreach (var child in spawngroup.GetComponentsInChildren<Transform>())
         {
-            if (SpawnPointsGroups.name.Equals("Sphere"))
+            if (child.name.Equals("Sphere"))
             {
-                spawnPoints[SpawnPointsCounter] = SpawnPointsGroups;
+                spawnPoints[SpawnPointsCounter] = child;
                 SpawnPointsCounter++;
             }
         }
         return spawnPoints;
     }
     
-    private Transform get_sphere_in_spawnpoint(Transform spawngroup)    // Retourne la première bulle "Sphere" du point de spawn.
+    private Transform get_sphere_in_spawnpoint(Transform spawnPoint)    // Retourne la première bulle "Sphere" du point de spawn.
     {
-        foreach (var SpawnPointsGroups in spawngroup.GetComponentsInChildren<Transform>())
+        foreach (var child in spawnPoint.GetComponentsInChildren<Transform>())
         {
-            if (SpawnPointsGroups.name.Equals("Sphere")) 
-                return SpawnPointsGroups;
+            if (child.name.Equals("Sphere")) 
+                return child;
         }
         return null;
     }
