@@ -23,11 +23,11 @@ public class PicturePlayersController : MonoBehaviour
 // Use this for initialization
 void Start ()
 	{
-		GameObject obj = transform.parent.parent.Find("InterfaceController").gameObject;
-		if (obj != null)
+		GameObject interface_controller = transform.parent.parent.Find("InterfaceController").gameObject;
+		if (interface_controller != null)
 		{
-			ProfileController script = obj.GetComponent<ProfileController>();
-			script.download_photo_localPlayer(image_profil);
+			ProfileController profile_controller = interface_controller.GetComponent<ProfileController>();
+			profile_controller.download_photo_localPlayer(image_profil);
 			txt_player_name.text = StaticSwitches.avatarName;
 		}
 	}
