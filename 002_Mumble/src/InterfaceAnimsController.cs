@@ -9,7 +9,7 @@ public class InterfaceAnimsController : MonoBehaviour {
 	private bool click = false;
 
 	private MAv_UniversalMove_01 moveCtrlScript;
-	private AvatarAnimController script_00;
+	private AvatarAnimController avatarAnimScript;
 
 	private static Dictionary<string,int> dt;
 
@@ -25,8 +25,8 @@ public class InterfaceAnimsController : MonoBehaviour {
 			moveCtrlScript = GetComponent <MAv_UniversalMove_01> ();
 			moveCtrlScript.externalAnims = false;
 		} else {
-			GameObject ether = GameObject.FindGameObjectWithTag ("myRobot");
-			moveCtrlScript = ether.GetComponent<MAv_UniversalMove_01> ();
+			GameObject robot = GameObject.FindGameObjectWithTag ("myRobot");
+			moveCtrlScript = robot.GetComponent<MAv_UniversalMove_01> ();
 		}
 
 	}
@@ -83,10 +83,10 @@ public class InterfaceAnimsController : MonoBehaviour {
 				}
 			}
 		} else {
-			script_00 = this.GetComponentInChildren<AvatarAnimController> ();
+			avatarAnimScript = this.GetComponentInChildren<AvatarAnimController> ();
 
-			if (script_00) {
-				script_00.Anim_avatar (anim, no);
+			if (avatarAnimScript) {
+				avatarAnimScript.Anim_avatar (anim, no);
 			}
 		}
 	}
