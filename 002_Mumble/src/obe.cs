@@ -729,10 +729,10 @@ public class obe : MonoBehaviour
 
                 int uLeavId = dataObj.GetInt("sid");
 
-                GameObject userd = GameObject.Find("formalRemote_" + uLeavId);
-                if (userd != null)
+                GameObject formalRemote = GameObject.Find("formalRemote_" + uLeavId);
+                if (formalRemote != null)
                 {
-                    Destroy(userd);
+                    Destroy(formalRemote);
                 }
 
                 break;
@@ -918,9 +918,9 @@ public class obe : MonoBehaviour
 
         if (standByFormals != null)
         {
-            foreach (GameObject remechange in standByFormals)
+            foreach (GameObject standByFormal in standByFormals)
             {
-                string myname = remechange.transform.name;
+                string myname = standByFormal.transform.name;
 
                 if (myname == "formalRemote_" + id)
                 {
@@ -1078,17 +1078,17 @@ public class obe : MonoBehaviour
     {
         User user = (User)evt.Params["user"];
 
-        GameObject playery = GameObject.Find("remote_" + user.Id);
-        if (playery != null)
-            if (playery.tag.Equals("RemEther"))
+        GameObject remoteEther = GameObject.Find("remote_" + user.Id);
+        if (remoteEther != null)
+            if (remoteEther.tag.Equals("RemEther"))
             {
-                Destroy(playery);
+                Destroy(remoteEther);
             }
 
-            GameObject playeru = GameObject.Find("formalRemote_" + user.Id);
-            if (playeru != null)
+            GameObject formalRemote = GameObject.Find("formalRemote_" + user.Id);
+            if (formalRemote != null)
         {
-            Destroy(playeru);
+            Destroy(formalRemote);
         }
     }
 
