@@ -117,9 +117,9 @@ public class DB_SeatOnMyOwnShuttle: DB_SeatOnMyOwnObject {
 					scrpt.maxDistance = maxCamDistance ; // normalement pas utile maintenant		
 				}// gestion camera ->zoom distance 
 				
-				NetworkTransformSender x = localPlayer.GetComponent<NetworkTransformSender>() ;
-				if(x) { 
-					x.ForceSendTransform() ;
+				NetworkTransformSender transformSender = localPlayer.GetComponent<NetworkTransformSender>() ;
+				if(transformSender) { 
+					transformSender.ForceSendTransform() ;
 				}// fin if
 				
 			}// fin if
