@@ -5,11 +5,9 @@ public class GetParentPosition : MonoBehaviour {
 	void Start () {
 
 		var localPlayer = GameObject.Find ("LocalPlayer");
-		Vector3 pos = localPlayer.transform.position;
-		transform.position = pos;
+		transform.position = localPlayer.transform.position;
 		
-		Quaternion rot = localPlayer.transform.rotation;
-		transform.rotation = rot;
+		transform.rotation = localPlayer.transform.rotation;
 		
 	}
 }
