@@ -271,7 +271,7 @@ public class DB_VesselSeatsManagement_02 : MonoBehaviour {
 			anim06.walk_idle_avatar();										// retour walk
 			vessel.tag 								= DB_FlyShipCentralCommand.tag_vessel_libre;
 
-			VisiteGuidee scrptVG 					= vessel.GetComponent<VisiteGuidee>() as VisiteGuidee;	
+			VisiteGuidee scrptVG 					= vessel.GetComponent<VisiteGuidee>();	
 			if (scrptVG != null)			scrptVG.interrompre_visite();
 		} else {
 			localPlayer.transform.parent = null;											// dé parente le pax du siege

@@ -44,7 +44,7 @@ public class declencheurIA : MonoBehaviour {
 
 	IEnumerator ControlMove(bool inv)
 	{
-		GameObject enterKey = GameObject.FindGameObjectWithTag("Player") as GameObject;
+		GameObject enterKey = GameObject.FindGameObjectWithTag("Player");
 		MAv_UniversalMove_01 mytargetScript = enterKey.GetComponent<MAv_UniversalMove_01>();
 		mytargetScript.enterKey = !inv;
 
