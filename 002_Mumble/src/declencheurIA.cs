@@ -44,8 +44,8 @@ public class declencheurIA : MonoBehaviour {
 
 	IEnumerator ControlMove(bool inv)
 	{
-		GameObject enterKey = GameObject.FindGameObjectWithTag("Player");
-		MAv_UniversalMove_01 mytargetScript = enterKey.GetComponent<MAv_UniversalMove_01>();
+		GameObject player = GameObject.FindGameObjectWithTag("Player");
+		MAv_UniversalMove_01 mytargetScript = player.GetComponent<MAv_UniversalMove_01>();
 		mytargetScript.enterKey = !inv;
 
 		yield return new WaitForSeconds (0.2f);
