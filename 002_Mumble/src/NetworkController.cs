@@ -157,8 +157,8 @@ public class NetworkController : MonoBehaviour
         else
         if (vessctrler.is_local_player_passenger_of_vesselInTranslation())
         {
-            string pp = vessctrler.get_nom_pilote_vesselInTranslation();
-            this.gameObject.GetComponent<DB_PlayerSpawnController_02>().SpawnPiloteVessel(pp);
+            string nom_pilote = vessctrler.get_nom_pilote_vesselInTranslation();
+            this.gameObject.GetComponent<DB_PlayerSpawnController_02>().SpawnPiloteVessel(nom_pilote);
         }
         else
         {
