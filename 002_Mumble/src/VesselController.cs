@@ -43,10 +43,10 @@ public class VesselController : MonoBehaviour {
 		{
 			case "ListV": 
 				//envoi liste des vessel présent en zone
-				string txt = ParamExtension.GetUtfString("vesselId");
+				string liste_vessels = ParamExtension.GetUtfString("vesselId");
 				GameObject GlobaleObject = GameObject.FindWithTag("GlobalInterfaceController");
 				GlobalInterfaceController GIC = GlobaleObject.GetComponent<GlobalInterfaceController> ();
-				GIC.init_and_display_PosVessels_Menu(txt);
+				GIC.init_and_display_PosVessels_Menu(liste_vessels);
 				break;
 			
 			case "VsslSc": //création initiale
@@ -158,8 +158,8 @@ public class VesselController : MonoBehaviour {
 		if(vessel_in_translation != null){
 			
 			//si joueur local passager du vessel
-			bool pilot_vesselInTra = vessel_in_translation.GetComponent <DB_FlyShipCentralCommand>().is_local_player_passenger(); 
-			if (pilot_vesselInTra){
+			bool pass_vesselInTra = vessel_in_translation.GetComponent <DB_FlyShipCentralCommand>().is_local_player_passenger(); 
+			if (pass_vesselInTra){
 				return vessel_in_translation.GetComponent <DB_FlyShipCentralCommand>().get_nom_pilote(); 
 			}
 		}
