@@ -129,9 +129,9 @@ public class DB_FlyShipCentralCommand : MonoBehaviour {
 
         // Si dans la scene il y a deja un vaisseau en translation (quitte par un navigateur) alors detruire le vaisseau
         // courant et redemander le vaisseau en translation
-        GameObject vess0 = GameObject.FindGameObjectWithTag(tag_vessel_in_translation);
-        if (vess0 != null && vess0 != vessel) {
-            if (vess0.name.Equals(vessel.name)) {
+        GameObject vesselInTranslation = GameObject.FindGameObjectWithTag(tag_vessel_in_translation);
+        if (vesselInTranslation != null && vesselInTranslation != vessel) {
+            if (vesselInTranslation.name.Equals(vessel.name)) {
                 Destroy(this.gameObject);
             }
         } else if (this.automatic_record_position) {
@@ -310,10 +310,10 @@ public class DB_FlyShipCentralCommand : MonoBehaviour {
     public void detacher_joueurs_sieges() {
         for (int i = 0; i < Liste_seats.Length; i++) {
             GameObject seat = Liste_seats[i];
-            DB_VesselSeatsManagement_02 s = (DB_VesselSeatsManagement_02)seat.GetComponent("DB_VesselSeatsManagement_02");
-            if (s.seatBusy) {
-                string seatName = s.seatName;
-                int id_seater = s.id_seater;
+            DB_VesselSeatsManagement_02 seatScript = (DB_VesselSeatsManagement_02)seat.GetComponent("DB_VesselSeatsManagement_02");
+            if (seatScript.seatBusy) {
+                string seatName = seatScript.seatName;
+                int id_seater = seatScript.id_seater;
                 if (id_seater == StaticSwitches.sfs_id) { // local player in a seat
                     update_position_quand_seatoff = false;
                     GameObject glob = GameObject.FindWithTag("GlobalInterfaceController");
@@ -321,7 +321,7 @@ public class DB_FlyShipCentralCommand : MonoBehaviour {
                     controller_menu.Seat_Off_Great_Shuttle();
                 } else {
                     string seater_id = string.Empty + id_seater;
-                    s.UnInstallRemotePlayersOnSeat(seater_id, seatName);
+                    seatScript.UnInstallRemotePlayersOnSeat(seater_id, seatName);
                 }
             }
         }
@@ -524,25 +524,25 @@ public class DB_FlyShipCentralCommand : MonoBehaviour {
         // on trouve l'element a detruire
         // on fait disparaitre ce qui doit seulement disparaitre
         else {
-            GameObject obj_d = GameObject.Find("remote_" + user.Id);
-            if (obj_d != null) {
-                if (this.vessel.transform.IsChildOf(obj_d.transform)) {
+            GameObject remotePlayer = GameObject.Find("remote_" + user.Id);
+            if (remotePlayer != null) {
+                if (this.vessel.transform.IsChildOf(remotePlayer.transform)) {
                     chairScript.UnInstallRemotePlayersOnSeat(string.Empty + user.Id, "chair00");
                 }
                 // si le user etant en vaisseau
                 //  s'il y a LocalPlayer et que ce dernier est enfant du vaisseau
-                else if (obj_d.transform.IsChildOf(this.vessel.transform)) {
+                else if (remotePlayer.transform.IsChildOf(this.vessel.transform)) {
                     for (int i = 0; i < NB_Seats; i++) {
                         GameObject seat = Liste_seats[i];
                         // prise en compte de l'eventuel siege actif que pourrait avoir le player
-                        if (obj_d.transform.IsChildOf(seat.transform)) {
-                            DB_VesselSeatsManagement_02 s = (DB_VesselSeatsManagement_02)seat.GetComponent("DB_VesselSeatsManagement_02");
+                        if (remotePlayer.transform.IsChildOf(seat.transform)) {
+                            DB_VesselSeatsManagement_02 seatScript = (DB_VesselSeatsManagement_02)seat.GetComponent("DB_VesselSeatsManagement_02");
                             string chairName = "chair";
                             if (i < 10) {
                                 chairName += "0";
                             }
                             chairName += i;
-                            s.UnInstallRemotePlayersOnSeat(string.Empty + user.Id, chairName);
+                            seatScript.UnInstallRemotePlayersOnSeat(string.Empty + user.Id, chairName);
                         }
                     }
                 }
