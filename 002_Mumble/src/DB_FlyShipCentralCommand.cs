@@ -150,8 +150,7 @@ public class DB_FlyShipCentralCommand : MonoBehaviour {
                 chairName += "0";
             }
             chairName += i;
-            GameObject _chr = vessel.transform.Find(chairName).gameObject;
-            Liste_seats[i] = _chr;
+            Liste_seats[i] = vessel.transform.Find(chairName).gameObject;
         }
     }
 

@@ -88,8 +88,7 @@ public class IAController : MonoBehaviour {
 		switch(cmd)
 		{
 			case "IAResp":
-				string reponse = param.GetUtfString("reponse");
-                reponse_text.text = reponse;
+                reponse_text.text = param.GetUtfString("reponse");
                 break;
 
 		}

@@ -111,9 +111,7 @@ public class UnicornAnimController : MonoBehaviour {
 
     public UnicornAnim get_current_anim_avatar_state()
     {
-        UnicornAnim anl = new UnicornAnim(thisAnim.GetFloat("NoUAnim"));
-        
-        return anl;
+        return new UnicornAnim(thisAnim.GetFloat("NoUAnim"));
     }
 
     public void set_current_anim_avatar_state(UnicornAnim avan)
