@@ -2,7 +2,7 @@ using UnityEngine;
 
 public class AmISit : MonoBehaviour {
 
-	private	AvatarAnimController anim06;
+	private	AvatarAnimController avatarAnim;
 	
 	void Start () {
 	

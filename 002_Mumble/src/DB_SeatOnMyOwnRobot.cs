@@ -32,9 +32,9 @@ public class DB_SeatOnMyOwnRobot : DB_SeatOnMyOwnObject
 	private NetworkTransformReceiver ntwkTrReceiver_00;
 	private NetworkTransformReceiverRobot ntwkTrReceiver_01;
 
-    private AvatarAnimController anim06;
+    private AvatarAnimController avatarAnim;
   
-    private WowCamera_003 scrpt;
+    private WowCamera_003 wowCamera;
 
     private GameObject localPlayer;
 	private GameObject camera_01;
@@ -101,9 +101,9 @@ public class DB_SeatOnMyOwnRobot : DB_SeatOnMyOwnObject
         ntwkTrSender_01 = transform.root.GetComponent<NetworkTransformSender>();
         ntwkTrReceiver_01 = transform.root.GetComponent<NetworkTransformReceiverRobot>();
 
-        anim06 = localPlayer.GetComponentInChildren<AvatarAnimController>();
+        avatarAnim = localPlayer.GetComponentInChildren<AvatarAnimController>();
 	
-        scrpt = camera_01.GetComponent<WowCamera_003>();
+        wowCamera = camera_01.GetComponent<WowCamera_003>();
 
         controller_01.enabled = false;
         mavUnivMove_01.enabled = false;
@@ -150,8 +150,8 @@ public class DB_SeatOnMyOwnRobot : DB_SeatOnMyOwnObject
 					localPlayer.transform.position = transform.position;
                     localPlayer.transform.rotation = transform.rotation;
 					seatBusy = true;
-                    anim06 = localPlayer.GetComponentInChildren<AvatarAnimController>();
-					anim06.sit_avatar(1);
+                    avatarAnim = localPlayer.GetComponentInChildren<AvatarAnimController>();
+					avatarAnim.sit_avatar(1);
 					localPlayer.transform.parent = transform;
 					localPlayer.transform.localPosition = new Vector3(0, 0, 1);
                     SendOnSeat(true);
@@ -162,7 +162,7 @@ public class DB_SeatOnMyOwnRobot : DB_SeatOnMyOwnObject
                     gICscrpt.MAJ_Seat_Robot();
 					if(camera_01 != null)
 					{
-						scrpt.maxDistance = maxCamDistance;
+						wowCamera.maxDistance = maxCamDistance;
 					}
 				}
 			}
@@ -306,12 +306,12 @@ public class DB_SeatOnMyOwnRobot : DB_SeatOnMyOwnObject
         {
             seat152_5.transform.parent = null;
         }
-        anim06.walk_idle_avatar();
+        avatarAnim.walk_idle_avatar();
         SendOnSeat(false);
         controler_robot_off();
         if (camera_01 != null)
         {
-            scrpt.maxDistance = maxCamDistanceOff;
+            wowCamera.maxDistance = maxCamDistanceOff;
         }
         seatBusy = false;
 

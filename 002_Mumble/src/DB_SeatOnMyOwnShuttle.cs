@@ -24,8 +24,8 @@ public class DB_SeatOnMyOwnShuttle: DB_SeatOnMyOwnObject {
 	////////// TEST PART ///////////////
 	
 	private MAv_UniversalMove_01 mavUnivMove ;	
-	private AvatarAnimController anim06 ; // for local player
-	private WowCamera_003 scrpt ; 
+	private AvatarAnimController avatarAnim ; // for local player
+	private WowCamera_003 wowCamera ; 
 	private CharacterController controller ; // for local player
 	private GameObject localPlayer ;
 	private GameObject camera_01 ;
@@ -62,7 +62,7 @@ public class DB_SeatOnMyOwnShuttle: DB_SeatOnMyOwnObject {
 		localPlayer = GameObject.FindWithTag("Player") ;
 		controller = localPlayer.GetComponent<CharacterController>() ;
 		mavUnivMove = localPlayer.GetComponent<MAv_UniversalMove_01>() ;
-		scrpt = camera_01.GetComponent<WowCamera_003>() ;
+		wowCamera = camera_01.GetComponent<WowCamera_003>() ;
 		
 		maxCamDistance = 10000 ;
 		controllerCenterOn = new Vector3(0f,-1f,10f) ;
@@ -100,8 +100,8 @@ public class DB_SeatOnMyOwnShuttle: DB_SeatOnMyOwnObject {
 				localPlayer.transform.position = transform.position - new Vector3(0f, 0.7f, 0f);
 				localPlayer.transform.rotation = transform.rotation ;
 				seatBusy = true ;
-				anim06 = localPlayer.GetComponentInChildren<AvatarAnimController>() ;
-				anim06.sit_avatar(1f) ;
+				avatarAnim = localPlayer.GetComponentInChildren<AvatarAnimController>() ;
+				avatarAnim.sit_avatar(1f) ;
 				transform.root.parent = localPlayer.transform ;	
 				
 				SendOnSeat( true) ;
@@ -114,7 +114,7 @@ public class DB_SeatOnMyOwnShuttle: DB_SeatOnMyOwnObject {
 				controler_shuttle_on() ;
 				
 				if( camera_01 != null) {
-					scrpt.maxDistance = maxCamDistance ; // normalement pas utile maintenant		
+					wowCamera.maxDistance = maxCamDistance ; // normalement pas utile maintenant		
 				}// gestion camera ->zoom distance 
 				
 				NetworkTransformSender transformSender = localPlayer.GetComponent<NetworkTransformSender>() ;
@@ -218,11 +218,11 @@ public class DB_SeatOnMyOwnShuttle: DB_SeatOnMyOwnObject {
 		controler_shuttle_off() ;
 		
 		if( camera_01 != null) {
-			scrpt.maxDistance = maxCamDistanceOff ; // normalement pas utile maintenant
+			wowCamera.maxDistance = maxCamDistanceOff ; // normalement pas utile maintenant
 		}		
 		seatBusy = false ;
-		if( anim06 != null) {
-			anim06.walk_idle_avatar() ;
+		if( avatarAnim != null) {
+			avatarAnim.walk_idle_avatar() ;
 		}	
 		
 	}// fin method

@@ -36,10 +36,10 @@ public class DB_SeatOnMyOwnUnicorn: DB_SeatOnMyOwnObject {
 	private NetworkTransformSender ntwkTrSender_00 ; // for local player
 	private NetworkTransformSender ntwkTrSender_01 ; // for unicorn
 	
-	private AvatarAnimController anim06 ; // for local player
+	private AvatarAnimController avatarAnim ; // for local player
 	
 	
-	private WowCamera_003 scrpt ; 
+	private WowCamera_003 wowCamera ; 
 	
 	private GameObject localPlayer ;
 	private GameObject camera_01 ;
@@ -83,7 +83,7 @@ public class DB_SeatOnMyOwnUnicorn: DB_SeatOnMyOwnObject {
 		ntwkTrSender_01 = transform.root.GetComponent<NetworkTransformSender>() ;
 		
 		
-		scrpt = camera_01.GetComponent<WowCamera_003>() ;
+		wowCamera = camera_01.GetComponent<WowCamera_003>() ;
 	} // fin start
 	
 	// Update is called once per frame
@@ -123,8 +123,8 @@ public class DB_SeatOnMyOwnUnicorn: DB_SeatOnMyOwnObject {
 					localPlayer.transform.position = pilotSeatTest.transform.position + new Vector3(0f, offsetY_seat_player, 0f);
 					localPlayer.transform.rotation = transform.root.rotation ;
 					seatBusy = true ;
-					anim06 = localPlayer.GetComponentInChildren<AvatarAnimController>() ;
-					anim06.sit_avatar(2f) ;
+					avatarAnim = localPlayer.GetComponentInChildren<AvatarAnimController>() ;
+					avatarAnim.sit_avatar(2f) ;
 					localPlayer.transform.parent = pilotSeatTest.transform ;	
 					
 					SendOnSeat( true) ;
@@ -138,12 +138,12 @@ public class DB_SeatOnMyOwnUnicorn: DB_SeatOnMyOwnObject {
 					gicScrpt.MAJ_Seat_Unicorn() ;
 					
 					if( camera_01 != null) {
-						scrpt.maxDistance = maxCamDistance ; // normalement pas utile maintenant		
+						wowCamera.maxDistance = maxCamDistance ; // normalement pas utile maintenant		
 					}// gestion camera ->zoom distance 
 					
-					NetworkTransformSender sender = localPlayer.GetComponent<NetworkTransformSender>() ;
-					if(sender) { 
-						sender.ForceSendTransform() ;
+					NetworkTransformSender transformSender = localPlayer.GetComponent<NetworkTransformSender>() ;
+					if(transformSender) { 
+						transformSender.ForceSendTransform() ;
 					}// fin if
 					
 				}// fin if
@@ -260,13 +260,13 @@ public class DB_SeatOnMyOwnUnicorn: DB_SeatOnMyOwnObject {
 		SendOnSeat( false) ;
 		
 		if( camera_01 != null) {
-			scrpt.maxDistance = maxCamDistanceOff ; // normalement pas utile maintenant
+			wowCamera.maxDistance = maxCamDistanceOff ; // normalement pas utile maintenant
 		}		
 		seatBusy = false ;
 		StaticSwitches.LinkedToUnicorn = false ;
 		
-		if( anim06 != null) {
-			anim06.walk_idle_avatar() ;
+		if( avatarAnim != null) {
+			avatarAnim.walk_idle_avatar() ;
 		}	
 		
 	}// fin method

@@ -33,8 +33,8 @@ public class DB_VesselSeatsManagement_02 : MonoBehaviour {
 	private NetworkTransformReceiver 	disabledScript ;
 	private NetworkTransformSender 		scriptNTS ;
 	private MAv_UniversalMove_01		mavUnivMove;
-	private AvatarAnimController		anim06;
-	private WowCamera_003 				scrpt ;
+	private AvatarAnimController		avatarAnim;
+	private WowCamera_003 				wowCamera ;
 	private CharacterController			controller ;
 
 	public	int			id_seater ;
@@ -95,7 +95,7 @@ public class DB_VesselSeatsManagement_02 : MonoBehaviour {
 		seatName = transform.name ;										// alimente la variable seatName, locale à ce script, avec le nom du gameObject en cours (chair00 par exemple...)
 		camera_01 = GameObject.FindWithTag ("MainCamera");
 		localPlayer = GameObject.FindWithTag ("Player") ;				// tagger le joueur sur lequel le gameObject [localPlayer] est parenté même si c'est le Viewer.
-		scrpt = (WowCamera_003) camera_01.GetComponent (typeof(WowCamera_003));
+		wowCamera = (WowCamera_003) camera_01.GetComponent (typeof(WowCamera_003));
 		
 	}
 
@@ -145,8 +145,8 @@ public class DB_VesselSeatsManagement_02 : MonoBehaviour {
 														
 							vessel.transform.parent 			= localPlayer.transform;
 
-							anim06 			= (AvatarAnimController) localPlayer.GetComponentInChildren (typeof(AvatarAnimController));
-							anim06.sit_avatar(1f);	//bool assis
+							avatarAnim 			= (AvatarAnimController) localPlayer.GetComponentInChildren (typeof(AvatarAnimController));
+							avatarAnim.sit_avatar(1f);	//bool assis
 
 							string 				thisseatName = seat.name;		// récupère le nom du siege occupé
 							write								= true ;		// true = on écrit notre avatar sure le siège
@@ -172,8 +172,8 @@ public class DB_VesselSeatsManagement_02 : MonoBehaviour {
 						seatBusy							= true ;									// siege pris
 						Transform 					parentTransform 		= transform ;
 		
-						anim06 			= (AvatarAnimController) localPlayer.GetComponentInChildren (typeof(AvatarAnimController));
-						anim06.sit_avatar(1f);	//bool assis
+						avatarAnim 			= (AvatarAnimController) localPlayer.GetComponentInChildren (typeof(AvatarAnimController));
+						avatarAnim.sit_avatar(1f);	//bool assis
 
 						localPlayer.transform.parent 		= parentTransform ;
 						localPlayer.transform.localPosition = new Vector3(0f,0.2f,0.2f) ;
@@ -268,7 +268,7 @@ public class DB_VesselSeatsManagement_02 : MonoBehaviour {
 			vessel.transform.parent					= null;
 			controler_vessel_off();
 			onChair00 								= false ;
-			anim06.walk_idle_avatar();										// retour walk
+			avatarAnim.walk_idle_avatar();										// retour walk
 			vessel.tag 								= DB_FlyShipCentralCommand.tag_vessel_libre;
 
 			VisiteGuidee scrptVG 					= vessel.GetComponent<VisiteGuidee>();	
@@ -281,7 +281,7 @@ public class DB_VesselSeatsManagement_02 : MonoBehaviour {
 			localPlayer.GetComponent<NetworkTransformSender>().enabled				= true ;
 			localPlayer.GetComponent<NetworkTransformSender>().SendMessage ("StartSending");
 
-			anim06.walk_idle_avatar();										// retour walk
+			avatarAnim.walk_idle_avatar();										// retour walk
 		}
 
 		GameObject 						cical	= GameObject.FindWithTag("GlobalInterfaceController");
@@ -332,8 +332,8 @@ public class DB_VesselSeatsManagement_02 : MonoBehaviour {
 
 				vessel.transform.parent 				= newPax.transform;
 				
-				anim06 			= (AvatarAnimController) newPax.GetComponentInChildren (typeof(AvatarAnimController));
-				anim06.sit_avatar(1f);	//bool assis
+				avatarAnim 			= (AvatarAnimController) newPax.GetComponentInChildren (typeof(AvatarAnimController));
+				avatarAnim.sit_avatar(1f);	//bool assis
 
 				idplayer_onseat 						= int.Parse (remoteNewPaxId);	// code sfsId, doit impérativement être repris par les scripts NetworkTransformSender/Receiver pour la mise à jour de ceux-ci
 				vessel.GetComponent<DB_FlyShipCentralCommand>().id_pilote 				= idplayer_onseat;
@@ -351,8 +351,8 @@ public class DB_VesselSeatsManagement_02 : MonoBehaviour {
 				
 				paxOnSeat								= true ;
 
-				anim06 			= (AvatarAnimController) newPax.GetComponentInChildren (typeof(AvatarAnimController));
-				anim06.sit_avatar(1f);	//bool assis
+				avatarAnim 			= (AvatarAnimController) newPax.GetComponentInChildren (typeof(AvatarAnimController));
+				avatarAnim.sit_avatar(1f);	//bool assis
 
 				idplayer_onseat 						= int.Parse (remoteNewPaxId);	// code sfsId, doit impérativement être repris par les scripts NetworkTransformSender/Receiver pour la mise à jour de ceux-ci
 			}
@@ -391,8 +391,8 @@ public class DB_VesselSeatsManagement_02 : MonoBehaviour {
 			scriptToDisabled.StartReceiving();
 
 
-			anim06 			= (AvatarAnimController) remotePax.GetComponentInChildren (typeof(AvatarAnimController));
-			anim06.walk_idle_avatar();										// retour walk
+			avatarAnim 			= (AvatarAnimController) remotePax.GetComponentInChildren (typeof(AvatarAnimController));
+			avatarAnim.walk_idle_avatar();										// retour walk
 
 		} 
 	}
