@@ -42,14 +42,14 @@ public class declencheurIA : MonoBehaviour {
 		{	exit();	}
 	}
 
-	IEnumerator ControlMove(bool inv)
+	IEnumerator ControlMove(bool canMove)
 	{
 		GameObject player = GameObject.FindGameObjectWithTag("Player");
 		MAv_UniversalMove_01 mytargetScript = player.GetComponent<MAv_UniversalMove_01>();
-		mytargetScript.enterKey = !inv;
+		mytargetScript.enterKey = !canMove;
 
 		yield return new WaitForSeconds (0.2f);
-		if(inv)
+		if(canMove)
 		{
 			mytargetScript.enabled = true;
 		}
